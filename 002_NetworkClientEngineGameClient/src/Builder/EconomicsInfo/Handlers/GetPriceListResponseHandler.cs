@@ -1,0 +1,25 @@
+using Network.Data.Common;
+using Network.Data.Common.Economics;
+
+namespace Network.ClientEngine.GameClient.Builder.EconomicsInfo.Handlers
+{
+    /// <summary>
+    /// Handles the price list reply. The second base argument, 42, is the result code this handler
+    /// treats as success.
+    /// </summary>
+    internal class GetPriceListResponseHandler : EconomicsInfoResponseHandler
+    {
+        public GetPriceListResponseHandler()
+            : base(SubCodes.Economics.GetPriceList, 42)
+        {
+        }
+
+        /// <summary>
+        /// A new instance on every read, so callers never share one default object.
+        /// </summary>
+        protected override ClientData DefaultData
+        {
+            get { return new PriceListData(); }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Network.Data.Common;
+using Network.Data.CityBuilder;
+
+namespace Network.ClientEngine.GameClient.Builder.GameInfo.Handlers
+{
+	/// <summary>
+	/// Reply handler for relief elements; its default data is an empty list.
+	/// </summary>
+	class GetReliefElementsResponseHandler : GameInfoResposeHandler
+	{
+		public GetReliefElementsResponseHandler() : base( (int)BuilderMessageCode.GetReliefElements, (byte)14 )
+		{
+
+		}
+
+		protected override ClientData DefaultData
+		{
+			get
+			{
+				return new ClientDataList<ReliefElementData>( );
+			}
+		}
+	}
+}

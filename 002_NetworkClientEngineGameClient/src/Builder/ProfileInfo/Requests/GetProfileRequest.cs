@@ -1,0 +1,20 @@
+namespace Network.ClientEngine.GameClient.Builder.ProfileInfo.Requests
+{
+    using Network.ClientEngine.GameClient.Builder.Requests;
+    using Network.Data.CityBuilder;
+
+    internal class GetProfileRequest : BuilderServerRequest
+    {
+        /// <summary>
+        /// Takes no payload; the builder server returns the profile.
+        /// </summary>
+        public override int SubCode
+        {
+            get
+            {
+                // 0x3ea is 1002 within the builder server's code space.
+                return 0x3ea;
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using Network.ClientEngine.Common.Handlers;
+using Network.ClientEngine.Common.Responses;
+using Network.Common;
+
+namespace Network.ClientEngine.GameClient.Handlers
+{
+    /// <summary>
+    /// The catch-all handler for code-15 events that no other handler claimed; it only logs them.
+    /// </summary>
+    public class GameDefaultEventHandler : DefaultEventHandler
+    {
+        public override void OnHandleMessage(IMessage message)
+        {
+            GameNetworkClient.Instance.GetGlobalLogger().LogFormatWarnign("Unexpected event with code {0} and subcode {1}.", message.Code, message.SubCode);
+        }
+
+		public override byte Code { get { return 15; } }
+		
+		/// <summary>
+		/// A null subcode lets this handler match any subcode under code 15.
+		/// </summary>
+		public override int? SubCode { get { return null; } }
+
+		public override void BeforeMessageReceived() { }
+
+		public override void AfterMessageReceived() { }
+    }
+}

@@ -1,0 +1,34 @@
+namespace Network.ClientEngine.GameClient.Login.Handlers
+{
+    using Network.Common;
+    using Network.Data.Common;
+    using Network.Data.Login;
+
+    internal class LoginResponseHandler : LoginServerResponseHandler
+    {
+        /// <summary>
+        /// Matches subcode 1001; result code 2 counts as success.
+        /// </summary>
+        public LoginResponseHandler() : base(0x3e9, 2)
+        { }
+
+        protected override ClientData ExtractParameters(IMessage message)
+        {
+            // Session fields are stored only when key 5 is present; key 6 is then assumed present
+            // too, or the indexer throws.
+            if (message.Parameters.ContainsKey(5))
+            {
+                Player.Instance.UserId = (string)message.Parameters[5];
+                Player.Instance.SessionId = (string)message.Parameters[6];
+            }
+            // Player state is set before the base extraction, so callbacks see the new session.
+            return base.ExtractParameters(message);
+        }
+
+        protected override ClientData DefaultData
+        {
+            // Empty login data stands in when the reply carries none.
+            get { return new LoginResponseData(); }
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using Network.Data.Common;
+
+namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
+{
+    /// <summary>
+    /// Handles member invite replies. Its success result code is 46, and its default is a
+    /// CharacterData with id 0.
+    /// </summary>
+    internal class InviteNewClanMemberResponseHandler : ClansResponseHandler
+    {
+        public InviteNewClanMemberResponseHandler() : base(SubCodes.Clans.InviteNewClanMember, 46)
+        {
+        }
+
+        protected override ClientData DefaultData
+        {
+            get { return new CharacterData(0); }
+        }
+    }
+}

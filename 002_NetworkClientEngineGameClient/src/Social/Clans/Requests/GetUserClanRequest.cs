@@ -1,0 +1,17 @@
+namespace Network.ClientEngine.GameClient.Social.Clans.Requests
+{
+    using Network.ClientEngine.GameClient.Social.Requests;
+    using Network.Data.Social;
+
+    internal class GetUserClanRequest : SocialServerRequest
+    {
+        public override int SubCode
+        {
+            get
+            {
+                // Takes no payload; 0x416 is 1046.
+                return 0x416;
+            }
+        }
+    }
+}

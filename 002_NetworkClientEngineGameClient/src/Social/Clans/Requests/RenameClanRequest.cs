@@ -1,0 +1,32 @@
+namespace Network.ClientEngine.GameClient.Social.Clans.Requests
+{
+    using Network.ClientEngine.GameClient.Social.Requests;
+    using Network.Data.Common;
+    using Network.Data.Social;
+
+    internal class RenameClanRequest : SocialServerRequest
+    {
+        /// <summary>
+        /// Both the old and new names are sent along with the clan id.
+        /// </summary>
+        public RenameClanRequest(ulong clanId, string oldName, string newName)
+        {
+            RenameClanData message = new RenameClanData
+            {
+                ClanId = clanId,
+                OldName = oldName,
+                NewName = newName
+            };
+            // Packed under key 28 like every other request payload.
+            this.Parameters.Add((byte) 28, NetworkDataPacker.ToByteArray(message));
+        }
+        public override int SubCode
+        {
+            get
+            {
+                // 0x40a is 1034 in the social code space.
+                return 0x40a;
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Requests
+{
+    using Network.ClientEngine.GameClient.Social.Requests;
+    using Network.Data.Social;
+
+    /// <summary>
+    /// Takes no payload; only the subcode 0x408 (1032) is sent.
+    /// </summary>
+    internal class GetTotalFriendsReques : SocialServerRequest
+    {
+        public override int SubCode
+        {
+            get
+            {
+                return 0x408;
+            }
+        }
+    }
+}

@@ -1,0 +1,20 @@
+namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Requests
+{
+    using Network.ClientEngine.GameClient.Social.Requests;
+    using Network.Data.Social;
+
+    /// <summary>
+    /// Takes no payload; the subcode alone selects the count.
+    /// </summary>
+    internal class GetTotalFriendshipInvitationsRequest : SocialServerRequest
+    {
+        public override int SubCode
+        {
+            get
+            {
+                // 0x3f7 is 1015 in the social code space.
+                return 0x3f7;
+            }
+        }
+    }
+}

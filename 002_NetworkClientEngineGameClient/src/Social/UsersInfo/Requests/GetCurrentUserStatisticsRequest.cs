@@ -1,0 +1,20 @@
+namespace Network.ClientEngine.GameClient.Social.UsersInfo.Requests
+{
+    using Network.ClientEngine.GameClient.Social.Requests;
+    using Network.Data.Social;
+
+    /// <summary>
+    /// Takes no payload; the subcode alone names the request.
+    /// </summary>
+    internal class GetCurrentUserStatisticsRequest : SocialServerRequest
+    {
+        public override int SubCode
+        {
+            get
+            {
+                // 0x3e9 is 1001 within the social server's code space.
+                return 0x3e9;
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using MathUtils;
+
+/// <summary>
+/// Attack intent pursuit starts from the unit's position at creation.
+/// </summary>
+public class AITaskAttackIntentPursuit : AITaskIntentPursuitBase
+{
+    public AITaskAttackIntentPursuit(Unit dgo, int weaponIndex)
+        : base(dgo, dgo.GetSimulationPosition(), weaponIndex)
+    { }
+}//AITaskAttackIntentPursuit

@@ -1,0 +1,10 @@
+/// <summary>
+/// Nothing is 0, so a default or unset status reads as Nothing.
+/// </summary>
+public enum AdRequestStatus
+{
+  Nothing,
+  Requested,
+  Ready,
+  Error,
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using MathGeom;
+
+
+public class FilterOwnerPlayer : BaseFilterScript
+{
+    public override bool ProcessFilter(int ObjectId)
+    {
+        // Returns false for every id, so this filter passes no object.
+        return false;
+    }
+}

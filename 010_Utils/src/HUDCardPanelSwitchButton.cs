@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour; only attaches as a marker component.
+/// </summary>
+public class HUDCardPanelSwitchButton : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+public class HideWaitScreenOnStart : UnityEngine.MonoBehaviour
+{
+	private void Start()
+	{
+		GlobalControllers.Instance.PersistentGUIController.HideWaitScreen();
+	}
+}

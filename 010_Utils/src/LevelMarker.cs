@@ -1,0 +1,9 @@
+public class LevelMarker : MapMarkerBase
+{
+	
+	// Update is called once per frame
+	void Update ()
+	{
+		
+	}
+}

@@ -1,0 +1,70 @@
+using UnityEngine;
+
+/// <summary>
+/// Represent is a class that is designed 
+/// to implement the functionality portion
+/// of the system.
+/// </summary>
+/// <ingroup Rewards
+public class RewardMoney : RewardBase, IRemoteConfigurationSeriazable
+{
+    [SerializeField]
+    private int amount = 0;
+
+    private static string amountKey = "Amount";
+
+    public int Amount
+    {
+        get {
+            return RemoteConfigurationCore.Instance.GetMatchRewardConfigurationValue
+            (this, amountKey, amount);
+        }
+    }
+    
+    public override void Apply()
+    {
+		var profileMoney = HCPlayerProfile.Instance.GetProfileComponent<HCPlayerProfileMoney>();
+        if (profileMoney != null)
+            profileMoney.ChangeMoney(Money.InternalType.Credits, amount);
+    }
+
+    /// <summary>
+    /// !Attention: Use this method instead of Awake to
+    /// avoid a fiasco when different programmers write
+    /// their own Awake methods and to avoid a situation
+    /// when Awake is not called at all!
+    /// </summary>
+    public void Reset()
+    {
+        this.description = "LEVEL_REWARD_MONEY";
+    }
+
+    public override bool OnGui()
+    {
+        return false;
+    }
+
+    public override object[] GetTokens()
+    {
+        object[] tokens = new object[1];
+        tokens [0] = this.Amount;
+
+        return tokens;
+    }
+
+    public void StoreToRemoteConfiguration()
+    {
+        RemoteConfigurationCore.BeginMatchRewardConfigurator (this);
+        base.StoreToRemoteConfiguration ();
+
+        RemoteConfigurationCore.StoreMatchRewardConfiguratorValue (amountKey,amount.ToString ());
+        RemoteConfigurationCore.EndMatchRewardConfigurator ();
+    }
+
+    public void ReadFromRemoteConfiguration()
+    {
+        this.amount = this.Amount;
+        // for rewardBase
+        base.ReadFromRemoteConfiguration ();
+    }
+}

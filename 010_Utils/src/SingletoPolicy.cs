@@ -1,0 +1,13 @@
+public class SingletoPolicy
+{
+}
+
+public class SingletoPolicyCreate : SingletoPolicy
+{
+
+}
+
+public class SingleTonPolicyDoNotCreate: SingletoPolicy
+{
+
+}

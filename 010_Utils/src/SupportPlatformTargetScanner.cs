@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; all behaviour comes from TargetScanner.
+/// </summary>
+public class SupportPlatformTargetScanner : TargetScanner
+{
+	public SupportPlatformTargetScanner()
+	{
+	}
+}

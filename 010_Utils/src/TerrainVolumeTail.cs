@@ -1,0 +1,14 @@
+public class TerrainVolumeTail : UnityEngine.MonoBehaviour
+{
+	
+	// Use this for initialization
+	void Start ()
+	{
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+		
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIMoreGamesButton : MonoBehaviour
+{
+    public void MoreGamesPressed()
+    {
+        HCSDKWrapper.Instance.ShowMoreGames();
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Writes a resource amount into the Text, as current, maximum or current/maximum.
+/// </summary>
+[RequireComponent(typeof(Text))]
+public class UIResourceTextUpdater : MonoBehaviour
+{
+	[SerializeField]
+	private Money.InternalType m_moneyType;
+
+	[SerializeField]
+	private bool m_maxValue;
+
+	[SerializeField]
+	private bool m_curMaxValue;
+
+	[SerializeField]
+	private bool HOMMstyle;
+
+	private Text m_text;
+
+	private HCPlayerProfileMoney m_moneyProfile;
+
+	private void Start()
+	{
+		this.m_text = base.gameObject.GetComponent<Text>();
+		this.m_moneyProfile = HCPlayerProfile.Instance.GetProfileComponent<HCPlayerProfileMoney>();
+		this.m_moneyProfile.ChangeComponentData.Subscribe(new WeakDelegate._Delegate(this.OnMoneyChanged));
+		this.OnMoneyChanged();
+	}
+
+	private string GetMoney()
+	{
+		if (this.m_maxValue)
+		{
+			return this.m_moneyProfile.GetMaxValue(this.m_moneyType).ToString();
+		}
+		if (this.m_curMaxValue)
+		{
+			return this.m_moneyProfile.GetMoney(this.m_moneyType).ToString() + "/" + this.m_moneyProfile.GetMaxValue(this.m_moneyType).ToString();
+		}
+		return this.m_moneyProfile.GetMoney(this.m_moneyType).ToString();
+	}
+
+	private void OnMoneyChanged()
+	{
+		// Compact form: 1500 shows 1.5K, 250000 shows 250K.
+		if (this.HOMMstyle)
+		{
+			string money = this.GetMoney();
+			// int.Parse throws on the current/maximum form, so the compact style only works with a
+			// single value.
+			int num = int.Parse(money);
+			if (num > 999 && num < 100000)
+			{
+				float num2 = (float)num / 1000f;
+				this.m_text.text = string.Format("{0:0.#}K", num2);
+				return;
+			}
+			if (num > 99999)
+			{
+				float num3 = (float)num / 1000f;
+				this.m_text.text = string.Format("{0:0}K", num3);
+				return;
+			}
+		}
+		this.m_text.text = this.GetMoney();
+	}
+
+	private void OnDestroy()
+	{
+		if (this.m_moneyProfile != null)
+		{
+			this.m_moneyProfile.ChangeComponentData.UnSubscribe(new WeakDelegate._Delegate(this.OnMoneyChanged));
+		}
+	}
+}

@@ -22,5 +22,13 @@ namespace Network.Data.CityBuilder
     GetConflicts = 1013,
     GetUnitsTypesInfo = 1014,
     GetPriceList = 1015,
+
+    // Other names the requests, handlers and managers use for the codes above.
+    GetFractions = GetFractionsInfo,
+    GetReliefElements = GetReliefElementsInfo,
+    GetUnitsTypes = GetUnitsTypesInfo,
+    GetResources = GetUserResources,
+    UpdateUserUnitsInfo = UpdateUnitsInfo,
+    CompleteProfile = UpdateProfile,
   }
 }

@@ -29,10 +29,10 @@ namespace Network.Data.Social
 
             // Optional members go through the ClientData nullable helpers, so a null leader name,
             // avatar or character id round-trips as null.
-            LiderName = GetNullableObjectData<string>(info, "lin");
-            LiderAvatarNo = GetNullableObjectData<byte?>(info, "lia");
-            FractionId = GetNullableObjectData<byte?>(info, "fid");
-            LiderCharacterId = GetNullableObjectData<ulong?>(info, "lic");
+            LiderName = (string)GetNullableObjectData<string>(info, "lin");
+            LiderAvatarNo = (byte?)GetNullableObjectData<byte?>(info, "lia");
+            FractionId = (byte?)GetNullableObjectData<byte?>(info, "fid");
+            LiderCharacterId = (ulong?)GetNullableObjectData<ulong?>(info, "lic");
         }
         public ulong Id { get; set; }
         public string Name { get; set; }

@@ -66,5 +66,24 @@ namespace Network.Data.Social
         /// The next new code should take 1053.
         /// </summary>
         RevokeDesiredClan = 1052,
+
+        // Other names the requests and handlers use for the codes above.
+        InviteFriend = ProposeFriedship,
+        FriendshipInvitement = FriendshipProposed,
+        FriendshipInvitationEvent = FriendshipProposed,
+        FriendshipRejected = FriendshipInvitementRejected,
+        RejectFriendshipInvitation = RejectFriendship,
+        RejectFriendshipInvitement = RejectFriendship,
+        AddToFriends = AddFriend,
+        GetTotalFriendshipInvitements = GetTotalFriendshipPropositions,
+        GetFriendshipInvitementsRejects = GetFriendshipRejects,
+        GetTotalBlackList = GetBlackListSize,
+        MateInvitation = MateInvited,
+        InvitationRejected = MateInvitationRejected,
+        GetTotalMatesInvitations = GetTotalMateInvitations,
+        GetMatesInvitations = GetMateInvitations,
+        GetCurrentUserStatistics = CurrentUserStatistics,
+        GetUserStatistics = UserStatistics,
+        GetTotalDesiredClansRequest = GetTotalDesiredClans,
     }
 }

@@ -41,7 +41,7 @@ namespace Network.ClientEngine.GameClient.Handlers
         protected virtual ClientData ExtractParameters(IMessage message)
         {
             if (message.Parameters.ContainsKey((byte)MessageParameterCode.Data))
-                return NetworkDataPacker.FromByteArray((byte[])message.Parameters[(byte)MessageParameterCode.Data]);
+                return (ClientData)NetworkDataPacker.FromByteArray((byte[])message.Parameters[(byte)MessageParameterCode.Data]);
 
             return null;
         }

@@ -1,5 +1,4 @@
 using Network.ClientEngine.Common.Handlers;
-using Network.ClientEngine.Common.Responses;
 using Network.Common;
 
 namespace Network.ClientEngine.GameClient.Handlers

@@ -39,7 +39,7 @@ namespace Network.ClientEngine.GameClient.Requests
             // On refusal the callback gets NotAllowed and null data right away, on the caller's
             // thread.
             if (!Player.Instance.SentRequest(Code, SubCode, Parameters))
-                responseCallback(SubCode, (short)ErrorCode.NotAllowed, null);
+                responseCallback(SubCode, (short)Network.Common.ErrorCode.CannotSendRequest, null);
         }
     }
 }

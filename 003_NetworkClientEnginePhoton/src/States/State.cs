@@ -27,6 +27,6 @@ namespace Network.ClientEngine.Photon.States
             return true;
         }
 
-        public virtual ClientState ClientState => ClientState.Established;
+        public virtual ClientState ClientState => ClientState.None;
     }
 }

@@ -12,10 +12,10 @@ namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Requests
         /// </summary>
         public GetFriendsFriendshipInvitationsRequest(ulong offset, ulong count)
         {
-            SearchUserRequestData message = new SearchUserRequestData
+            SearchUsersRequestData message = new SearchUsersRequestData
             {
-                RecordsOffset = offset,
-                RecordsLimit = count
+                RecordsOffset = (uint)offset,
+                RecordsLimit = (uint)count
             };
             // Packed under key 28 like every other request payload.
             this.Parameters.Add((byte) 28, NetworkDataPacker.ToByteArray(message));

@@ -1,4 +1,4 @@
-using Attributes;
+using static Attributes;
 using UnityEngine;
 
 /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
+using Assets.Scripts.Logic.Battle.TowerDefense.Controlled.Weaponry;
 
 /// <summary>
 /// Builds a text snapshot of simulation objects for sync comparison. Peers must produce identical

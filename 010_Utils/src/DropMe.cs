@@ -2,12 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public class DropInformation
-{
-	public GameObject dropTarget;
-	public PointerEventData pointerEventData;
-}
-
 /// <summary>
 /// Drop target that tints targetImage while a dragged object with an Image sprite hovers over it,
 /// and forwards drops as DropInformation through EventManager.

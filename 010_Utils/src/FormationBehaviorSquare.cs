@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Formation;
+using static Formation;
 using UnityEngine;
 
 public class FormationBehaviorSquare : FormationBehaviorBase

@@ -356,37 +356,37 @@ public class LandingBaseObject : BuildingObject
     private void CreateBuggy()
     {
         BattleControllers.GetLockStepController().SendBattleCommand(
-            new Network.Utils.LandingBaseGetUnitCommand(BattleControllers.GetLockStepController().BattleMoveNumber, GetOwner().GetId(), GetId(), UnitType.Buggy)
+            new LandingBaseGetUnitCommand(BattleControllers.GetLockStepController().BattleMoveNumber, GetOwner().GetId(), GetId(), UnitType.Buggy)
             );
     }
     private void CreateAirBuggy()
     {
         BattleControllers.GetLockStepController().SendBattleCommand(
-            new Network.Utils.LandingBaseGetUnitCommand(BattleControllers.GetLockStepController().BattleMoveNumber, GetOwner().GetId(), GetId(), UnitType.BuggyAa)
+            new LandingBaseGetUnitCommand(BattleControllers.GetLockStepController().BattleMoveNumber, GetOwner().GetId(), GetId(), UnitType.BuggyAa)
             );
     }
     private void CreateTank()
     {
         BattleControllers.GetLockStepController().SendBattleCommand(
-            new Network.Utils.LandingBaseGetUnitCommand(BattleControllers.GetLockStepController().BattleMoveNumber, GetOwner().GetId(), GetId(), UnitType.HeavyTank)
+            new LandingBaseGetUnitCommand(BattleControllers.GetLockStepController().BattleMoveNumber, GetOwner().GetId(), GetId(), UnitType.HeavyTank)
             );
     }
     private void CreateArtillery()
     {
         BattleControllers.GetLockStepController().SendBattleCommand(
-            new Network.Utils.LandingBaseGetUnitCommand(BattleControllers.GetLockStepController().BattleMoveNumber, GetOwner().GetId(), GetId(), UnitType.Artillery)
+            new LandingBaseGetUnitCommand(BattleControllers.GetLockStepController().BattleMoveNumber, GetOwner().GetId(), GetId(), UnitType.Artillery)
             );
     }
     private void CreateSupport()
     {
         BattleControllers.GetLockStepController().SendBattleCommand(
-                        new Network.Utils.LandingBaseGetUnitCommand(BattleControllers.GetLockStepController().BattleMoveNumber, GetOwner().GetId(), GetId(), UnitType.SupportPlatform)
+                        new LandingBaseGetUnitCommand(BattleControllers.GetLockStepController().BattleMoveNumber, GetOwner().GetId(), GetId(), UnitType.SupportPlatform)
                         );
     }
     private void CreateMissileLauncher()
     {
         BattleControllers.GetLockStepController().SendBattleCommand(
-                        new Network.Utils.LandingBaseGetUnitCommand(BattleControllers.GetLockStepController().BattleMoveNumber, GetOwner().GetId(), GetId(), UnitType.MissileLauncher)
+                        new LandingBaseGetUnitCommand(BattleControllers.GetLockStepController().BattleMoveNumber, GetOwner().GetId(), GetId(), UnitType.MissileLauncher)
                         );
     }
     #endregion commands constructors

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Scripts.Logic.Battle.TowerDefense.Controlled.Weaponry;
 
 using Assets.Scripts.Configurations;
 

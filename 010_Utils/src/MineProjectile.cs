@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Scripts.Logic.Battle.TowerDefense.Controlled.Weaponry;
 
 /// <summary>
 /// Mine that flies on a ballistic arc to its point, arms after an activation animation, and blows

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Scripts.Logic.Battle.TowerDefense.Controlled.Weaponry;
 
 /// <summary>
 /// Each shot attaches a single missile to the attach node picked by the scattering index, then

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Scripts.Logic.Battle.TowerDefense.Controlled.Weaponry;
 
 /// <summary>
 /// Single-target missile that follows one object and deals its damage on arrival; a zero damage

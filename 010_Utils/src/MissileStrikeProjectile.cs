@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Scripts.Logic.Battle.TowerDefense.Controlled.Weaponry;
 using System.Collections.Generic;
 
 /// <summary>

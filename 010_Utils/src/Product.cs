@@ -1,12 +1,5 @@
 using UnityEngine;
 
-public interface IRemoteConfigurationSeriazable
-{
-    void StoreToRemoteConfiguration();
-
-    void ReadFromRemoteConfiguration();
-}
-
 public class Product : MonoBehaviour, IRemoteConfigurationSeriazable
 {
     [SerializeField]

@@ -1,11 +1,5 @@
 using UnityEngine;
 
-public interface IPurchaseItemsCountProvider 
-{
-    int GetCount();
-    bool IsCountVisible();
-}
-
 public class ProductPurchaseProcessorBooster : ProductPurchaseProcessorBase, IPurchaseItemsCountProvider
 {
     [SerializeField]

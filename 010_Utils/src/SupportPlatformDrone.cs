@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Assets.Scripts.Logic.Battle.TowerDefense.Controlled.Weaponry;
 
 /// <summary>
 /// Drone that plays activation, follows its carrier and heals the carrier's target each tick until

@@ -15,7 +15,3 @@ public interface ITargetSeeker
     bool HasTarget(int controllerIndex = 0, bool onlyIfLocked = true);
 }
 
-public interface ITaskWithIntentPursuit
-{
-    void NotifyTargetAcquired(ObvoNexGameObject targetSeeker, int weaponIndex);
-}

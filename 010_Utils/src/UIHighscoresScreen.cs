@@ -1,4 +1,4 @@
-using SocialNetwork;
+using static SocialNetwork;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -927,6 +927,7 @@ namespace Network.Data.Social {
 
         private ClanStatisticsData(SerializationInfo info, StreamingContext context)
         {
+            ClanId = info.GetUInt64("cid");
             BattleScores = info.GetDouble("bs");
             BattleRating = info.GetDouble("br");
             BattleEfficiency = info.GetDouble("be");
@@ -940,6 +941,7 @@ namespace Network.Data.Social {
         /// </summary>
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
+            info.AddValue("cid", ClanId);
             info.AddValue("bs", BattleScores);
             info.AddValue("br", BattleRating);
             info.AddValue("be", BattleEfficiency);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MathUtils = FrameworkTools.MathUtils;
 using System;
 
 /// <summary>

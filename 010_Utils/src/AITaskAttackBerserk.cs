@@ -1,5 +1,4 @@
 using UnityEngine;
-using MathUtils;
 using System;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MathUtils;
 
 /// <summary>
 /// Idle for attack behavior: a newly acquired target starts a pursuit on top of this task.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MathUtils;
 
 /// <summary>
 /// Attack intent pursuit starts from the unit's position at creation.

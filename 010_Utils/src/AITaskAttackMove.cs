@@ -1,5 +1,4 @@
 using UnityEngine;
-using MathUtils;
 
 /// <summary>
 /// Moves to a point but stops to fight when a target appears, then carries on once the berserk task

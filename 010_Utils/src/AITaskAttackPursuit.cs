@@ -1,5 +1,4 @@
 using UnityEngine;
-using MathUtils;
 
 /// <summary>
 /// Attack pursuit takes the unit's position at creation as its start point.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using MathUtils;
 
 /// <summary>
 /// Base for one entry on a unit's movement task stack; the stack calls Start, Pause, Resume and

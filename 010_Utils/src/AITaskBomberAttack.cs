@@ -1,5 +1,4 @@
 using UnityEngine;
-using MathUtils;
 
 /// <summary>
 /// Flies to a point, pushes the destination past it once within drop range, and pops at the end.
@@ -56,7 +55,7 @@ public class AITaskBomberAttack : AITaskBase
             Vector3 curDest     = o.GetMover().GetDestination();
 
             // Checked in the plane, so altitude does not delay the drop point.
-            if (MathUtils.MathUtils.DistanceInPlane(o.GetSimulationPosition(), destination) <= drop)
+            if (MathUtils.DistanceInPlane(o.GetSimulationPosition(), destination) <= drop)
             {
                 curPos.y = 0;
                 curDest.y = 0;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using MathUtils;
 
 /// <summary>
 /// Idle for bombers: remembers where it was paused and flies back there on resume.

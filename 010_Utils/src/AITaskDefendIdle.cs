@@ -1,5 +1,4 @@
 using UnityEngine;
-using MathUtils;
 
 /// <summary>
 /// Defend idle never reacts to targets, so it never pushes a pursuit.

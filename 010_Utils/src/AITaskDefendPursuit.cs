@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using MathUtils;
 
 /// <summary>
 /// Returns the unit to startPoint and pops once the mover has arrived there.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MathUtils;
 
 /// <summary>
 /// Retreat for defend behavior; only an intent target makes it hand over.

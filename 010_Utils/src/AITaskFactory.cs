@@ -1,5 +1,4 @@
 using UnityEngine;
-using MathUtils;
 
 /// <summary>
 /// Builds movement tasks by behavior family; the overloads taking srcTask carry state from a task

@@ -34,7 +34,7 @@ public class ActionContainer
 	/// <param name="del">The function to call when the action is activated on press.</param>
 	/// <param name="activateOnDrag">True if the action should be activated on drag.</param>
 	/// <param name="status">The action status initial value.</param>
-	public void AddAction(string actionName, string actionGroup, WeakDelegate._Delegate del, bool activateOnDrag,
+	public void AddAction(string actionName, string actionGroup, WeakDelegate._Delegate del, bool activateOnDrag = false,
 	                      Action.ActionStatus status = Action.ActionStatus.Normal)
     {
         // The id goes into both actionSet, which keeps the order, and actions, which maps it to

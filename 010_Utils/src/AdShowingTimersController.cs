@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using HCCore.Spawners;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

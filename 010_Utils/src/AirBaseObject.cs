@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LANRILIA_SIM;
 
 /// <summary>
 /// Air base that delivers aircraft from the owner's reserve. An order is handled by dropping the

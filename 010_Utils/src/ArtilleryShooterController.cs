@@ -44,8 +44,8 @@ public class ArtilleryShooterController : ProjectilesShooterController
 		base.SetComponents(ownerComponents);
 		
 		ownerTf = ownerComponents.ownTf;
-		leftProjectileAnchorTf = GameObjectUtils.FindInChildren(ownerTf.gameObject, leftProjectileAnchorName, includeInactive: true).transform;
-		rightProjectileAnchorTf = GameObjectUtils.FindInChildren(ownerTf.gameObject, rightProjectileAnchorName, includeInactive: true).transform;
+		leftProjectileAnchorTf = GameObjectUtils.FindInChildren(ownerTf.gameObject, leftProjectileAnchorName, activeOnly: false).transform;
+		rightProjectileAnchorTf = GameObjectUtils.FindInChildren(ownerTf.gameObject, rightProjectileAnchorName, activeOnly: false).transform;
 		
 		fxSystems = ownerComponents.weapons[0].GetComponentsInChildren<ParticleSystem> ();
 		// The delays are restored to the field defaults each time components are assigned.

@@ -1,4 +1,3 @@
-using RensaBex;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -872,7 +871,7 @@ public class BattleControllers
         }
 
         var analytics = AnalyticsManager.Instance.GetEvent<MissionAnalyticsEvent>();
-        MissionAnalyticsEvent.Type t = GetGameConditionsController().IsWinStatus() ? MissionAnalyticsEvent.Type.Win : MissionAnalyticsEvent.Type.Lose;
+        MissionAnalyticsEvent.Type t = GetGameConditionsController().IsWinStatus() ? MissionAnalyticsEvent.Type.Complete : MissionAnalyticsEvent.Type.FailOrRetreat;
         analytics.GrabDataAndActivate(t);
                         
         var gameShopLead = AnalyticsManager.Instance.GetEvent<GameShopLeadAnalyticsEvent>();

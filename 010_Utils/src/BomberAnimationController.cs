@@ -1,5 +1,5 @@
 using UnityEngine;
-using MathUtils;
+using static MathUtils;
 
 /// <summary>
 /// Bomber: besides the winged base animation, it tilts four engines about X toward a target angle.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using weaponController;
 
 /// <summary>
 /// Base class for placeable buildings. A building is first placed in fitting mode, where trigger

@@ -84,7 +84,7 @@ public class CardAvailableController : MonoBehaviour
                 {
                     // Only a Default frame becomes Available, so other frame states set elsewhere
                     // are not overridden.
-                    if (cardBack.FrameState == HudCardBackController.CardFrameState.Default)
+                    if (cardBack.FrameState == HudCardBackController.CardFrameState.Unavailable)
                         cardBack.FrameState = HudCardBackController.CardFrameState.Available;
                 }
                 else

@@ -34,8 +34,11 @@ public class CardDescription : MonoBehaviour
 		Auto,
 		OnZone,
 		OnPoint,
-		OnUnit
+		OnUnit,
+		GlobalTimeBomb
 	}
+
+	public static class TargetFocusType { public const Focus Card = Focus.OnZone; }
 
 	/// <summary>
 	/// Unity stores enum fields by number, so changing these values remaps existing assets.

@@ -1,4 +1,3 @@
-using MahjongStrike.Models.Configuration;
 using UnityEngine;
 
 public enum CardUnavaliableReson

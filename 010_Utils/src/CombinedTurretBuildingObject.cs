@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using weaponController;
 
 /// <summary>
 /// A turret with separate air and ground weapon controllers. A small state machine controls them:

@@ -95,7 +95,7 @@ public class PlayerDescription : ISerializable
     /// A null sequence gives an empty unit map; each range is cloned so this description never
     /// shares range objects with the caller.
     /// </summary>
-    public PlayerDescription(IEnumerable<UnitsRange> unitRanges)
+    public PlayerDescription(IEnumerable<UnitsRange> unitRanges = null)
     {
         Color = new CommonColor(255, 255, 255, 255);
         FreedomPlayer = false;

@@ -89,7 +89,7 @@ public class ContoursController
 
         int layerIndex = NavMeshUtils.LayerNameToLayer(layerName);
 
-        int[] targetLayerMask = NavMeshUtils.LayerToLayersMask(layerIndex);
+        int targetLayerMask = NavMeshUtils.LayerToLayersMask(layerIndex);
 
         MeshDataStorage storeMesh = optimized.GetOptimizedMesh(targetLayerMask);
 

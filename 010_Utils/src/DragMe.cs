@@ -133,7 +133,7 @@ public class DragMe : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHa
 		{
 			// A card in the GoOld frame state cannot be dragged and plays an error animation
 			// instead.
-			if (backController.FrameState == HudCardBackController.ShowFrameState.GoOld)
+			if (backController.FrameState == HudCardBackController.CardFrameState.Unavailable)
 			{
 				backController.StartDragErrorAnimation();
 				return;

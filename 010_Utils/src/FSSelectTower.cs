@@ -1,5 +1,4 @@
 using UnityEngine;
-using MathGeom;
 
 public class FSSelectTower : BaseFilterScript
 {

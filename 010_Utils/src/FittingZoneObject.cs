@@ -1,4 +1,3 @@
-using Assets.Scripts.GameLogic.Interfaces.Fitting;
 using UnityEngine;
 
 public class FittingZoneObject : BuildingObject

@@ -1,10 +1,5 @@
 using UnityEngine;
-using Assets.Scripts.GUI.PersistentGUI;
 using System;
-using Fyber;
-using Fyber.Utils;
-using Fyber.Unity.Advertising.OfferWall;
-using Fyber.CustomResources;
 //---------------------------------------------------------
 public class Game : MonoBehaviour
 {

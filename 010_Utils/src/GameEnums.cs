@@ -20,7 +20,7 @@ public enum BuildingType
     NapalmStrike,
     MissileStrike,
     FittingZone,
-    BuildsCount
+    BuildsCount, Count = BuildsCount
 }
 
 public enum UnitType
@@ -41,5 +41,5 @@ public enum UnitType
     Destroyer,
     ExtraTank,
 
-    UnitsCount
+    UnitsCount, Count = UnitsCount, Atanka = Buggy
 }

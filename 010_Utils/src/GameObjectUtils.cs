@@ -1,8 +1,7 @@
-using RTSCore.Utils.Colors;
 using System;
 using UnityEngine;
 
-public class GameObjectUtils
+public static class GameObjectUtils
 {
 
     public class GameObjectsByNamesFilter : IObjectFilter<GameObject>
@@ -134,10 +133,10 @@ public class GameObjectUtils
         ObjectFilterResult predicate(TObjectType argument);
     }
 
-    public static void SetSharedMaterialRecursively(GameObject target,
+    public static void SetSharedMaterialRecursively(this GameObject target,
                                                     Material material,
-                                                    IObjectFilter<GameObject> gameObjectFilter,
-                                                    IObjectFilter<Material> materialFilter)
+                                                    IObjectFilter<GameObject> gameObjectFilter = null,
+                                                    IObjectFilter<Material> materialFilter = null)
     {
         // GetComponentsInChildren returns a flat list, so RejectWithChildren only skips the
         // renderer's own object here, not its descendants. Inactive objects are not included.
@@ -186,12 +185,12 @@ public class GameObjectUtils
 
     #region [====== Enable ======]
 
-    public static void SetVisibleRecursively(GameObject target, bool visible, IObjectFilter<GameObject> gameObjectFilter)
+    public static void SetVisibleRecursively(this GameObject target, bool visible, IObjectFilter<GameObject> gameObjectFilter = null)
     {
         EnableComponentsRecursively<MeshRenderer>(target, visible, gameObjectFilter);
     }
 
-    public static void EnableComponentsRecursively<TComponent>(GameObject target, bool enable, IObjectFilter<GameObject> gameObjectFilter) where TComponent : Component
+    public static void EnableComponentsRecursively<TComponent>(GameObject target, bool enable, IObjectFilter<GameObject> gameObjectFilter = null) where TComponent : Component
     {
         // With no filter everything is accepted. Reject skips only this object; children are still
         // visited.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HCUnity;
 using UnityEngine.UI;
 using System;
 
@@ -48,7 +47,7 @@ public class GameTimeUpdater : MonoBehaviour
         {
             if(timeLimit == -1)
             {
-                SetText(HCUnity.GameWorld.GetInstance().TimeSinceLevelStart);
+                SetText(GameWorld.GetInstance().TimeSinceLevelStart);
                 return;
             }
             else if(win)

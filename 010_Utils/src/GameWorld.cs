@@ -65,7 +65,7 @@ public class GameWorld : BaseScene
 		Init();
 		PrepareLevel();
 		
-		isFastMode = (SingletonMonoBehaviour<Utils.Quality.QualityController>.Instance.GetEffectsQuality() <= Utils.Quality.QualityController.EffectsQuality.Low);
+		isFastMode = (SingletonMonoBehaviour<Utils.Quality.QualityController>.Instance.GetEffectsQuality() <= Utils.Quality.QualityState.Low);
 		
 		if(isFastMode)
 		{

@@ -6,6 +6,7 @@ public enum GlobalEvents
     /// Zero, so a default GlobalEvents value is NoEvent.
     /// </summary>
     NoEvent = 0,
+    None = NoEvent,
 
     /// <summary>
     /// Members without a value count on from the previous one, so inserting one mid-block renumbers

@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
-using HCUnity;
 
 using UnityEngine.UI;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Xml;
 using ConfigurationEncryptor;
-using DataTypes;
 using UnityEngine;
 
 /// <summary>
@@ -337,7 +336,15 @@ public class HCPlayerProfile : MonoBehaviour
 		{
 			Encryptor encryptor = EncryptionFactory.GetEncryptor(true, true);
 			encryptor.AddInputData(array);
-			array2 = encryptor.Process();
+			try
+			{
+				array2 = encryptor.Process();
+			}
+			catch (NotSupportedException)
+			{
+				// The cipher refuses: only the local copy is kept.
+				return;
+			}
 		}
 		else
 		{
@@ -389,7 +396,15 @@ public class HCPlayerProfile : MonoBehaviour
 			{
 				Decryptor decryptor = EncryptionFactory.GetDecryptor(true, true);
 				decryptor.SetInputData(src);
-				list = decryptor.Process();
+				try
+				{
+					list = decryptor.Process();
+				}
+				catch (NotSupportedException)
+				{
+					// Read as an empty save, like data that fails to decode.
+					list = null;
+				}
 			}
 			else
 			{

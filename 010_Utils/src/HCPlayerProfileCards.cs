@@ -294,7 +294,7 @@ public class HCPlayerProfileCards : HCPlayerProfileBase
     /// Adds count copies, listing the card first if it is new; count is not checked, so a negative
     /// value lowers the total.
     /// </summary>
-    public void TakeCard(string cardId, int count)
+    public void TakeCard(string cardId, int count = 1)
     {
         bool isExist = false;
         foreach (string id in libraryCards)
@@ -341,7 +341,7 @@ public class HCPlayerProfileCards : HCPlayerProfileBase
         return p;
     }
 
-    public bool RemoveCard(string cardId, int count)
+    public bool RemoveCard(string cardId, int count = 1)
     {
         bool ret = false;
         if (cardsCount.ContainsKey(cardId))

@@ -64,7 +64,7 @@ public class HSChangeObjectAttribute : HSBaseCommand
         {
             switch (attr)
             {
-                case ObjectAttribute.HEALTH:
+                case ObjectAttribute.Health:
                     {
                         {
                             // Each step adds its share of value, and the shares sum to value over

@@ -22,7 +22,7 @@ public class HUDShowCardPanelButton : MonoBehaviour
 	{
 		if (!this.hideStarted)
 		{
-			LeanTween.move(base.transform as RectTransform, this.originalPos, 0.3f).setOnComplete(new Action(this.ButtonReturningComplete)).setEase(LeanTweenType.easeOutBack);
+			LeanTween.move(base.transform as RectTransform, this.originalPos, 0.3f).setOnComplete(new System.Action(this.ButtonReturningComplete)).setEase(LeanTweenType.easeOutBack);
 			this.ButtonMooving = true;
 		}
 		else
@@ -68,7 +68,7 @@ public class HUDShowCardPanelButton : MonoBehaviour
 			// The rest position drops by 50 after each show, so it shifts downward across repeated
 			// shows.
 			this.originalPos.y = this.originalPos.y - 50f;
-			LeanTween.move(base.transform as RectTransform, this.originalPos, 0.5f).setOnComplete(new Action(this.ButtonReturningComplete));
+			LeanTween.move(base.transform as RectTransform, this.originalPos, 0.5f).setOnComplete(new System.Action(this.ButtonReturningComplete));
 			this.ButtonMooving = true;
 		}
 	}

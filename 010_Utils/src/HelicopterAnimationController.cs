@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using MathUtils;
+using static MathUtils;
 
 /// <summary>
 /// Helicopter: tilts the two propeller frames about X in proportion to turn and speed.

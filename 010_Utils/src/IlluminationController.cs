@@ -13,7 +13,7 @@ public class IlluminationController
 	public void Init ()
 	{
 		// The illumination pass is created only above minimal effects quality.
-		if (SingletonMonoBehaviour<QualityController>.Instance.GetEffectsQuality () > EffectsQuality.MIN)
+		if (SingletonMonoBehaviour<QualityController>.Instance.GetEffectsQuality () > QualityState.VeryLow)
 		{
 			UnityEngine.Object rendererTemplate = Resources.Load ("Illumination");
 			GameObject illuminationRoot = UnityEngine.Object.Instantiate (rendererTemplate) as GameObject;

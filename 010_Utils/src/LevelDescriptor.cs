@@ -26,7 +26,7 @@ public class LevelDescriptor : MonoBehaviour, IRemoteConfigurationSeriazable
     [SerializeField]
     private bool canBuyTime = false;
     [SerializeField]
-    private Money.InternalType moneyType = Money.InternalType.None;
+    private Money.InternalType moneyType = (Money.InternalType)(-1);
     [SerializeField]
     private int costTime = 0;
     [SerializeField]

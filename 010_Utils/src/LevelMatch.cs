@@ -41,7 +41,7 @@ public class LevelMatch : MonoBehaviour, System.IComparable<LevelMatch>, IRemote
     private bool canBuyTime = false;
     [HideInInspector]
     [SerializeField]
-    private Money.InternalType moneyType = Money.InternalType.None;
+    private Money.InternalType moneyType = (Money.InternalType)(-1);
     [HideInInspector]
     [SerializeField]
     private int costTime = 0;

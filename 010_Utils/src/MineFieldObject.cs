@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Logic.Battle.TowerDefense.Controlled.Weaponry;
 
-using Assets.Scripts.Configurations;
 
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Assets.Scripts.Configurations;
 
 /// <summary>
 /// Building that fires a set number of missiles through its weapon controller and goes idle once

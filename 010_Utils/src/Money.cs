@@ -1,8 +1,6 @@
-using Network.Data.Cards.Abilities;
-
 public class Money
 {
-	public enum Type { External, Internal}
+	public enum Type { None = -1, External, Internal}
 	/// <summary>
 	/// Currencies spent or earned inside the game, as opposed to External real-money prices.
 	/// </summary>

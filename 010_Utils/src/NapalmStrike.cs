@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Assets.Scripts.Configurations;
 
 /// <summary>
 /// Building that burns for a fixed time after a preheat, draining its own health so its bar tracks

@@ -63,7 +63,7 @@ public class NetDialogController : SingletonMonoBehaviour<NetDialogController>
         currentICStatus = HEICStatus.heICDetecting;
 
         // Test deteching tab.
-        networkDetect.GetValue(out enableNetworkDetect);
+        networkDetect.GetValue(ref enableNetworkDetect);
 
         DontDestroyOnLoad(gameObject);
     }
@@ -199,7 +199,7 @@ public class NetDialogController : SingletonMonoBehaviour<NetDialogController>
     public void ShowNetworkConnectionDialog()
     {
         /// Loggins Display.
-        messageBoxGC.ShowBox(noGameCenterMessage, MessageBoxButton.OK, (WeakDelegate<int>)new WeakDelegate<int>._Delegate(RecheckConnection));
+        messageBoxGC.ShowBox(noGameCenterMessage, UIMessageBox.BtnOk, (WeakDelegate<int>)new WeakDelegate<int>._Delegate(RecheckConnection));
         // Cleared until RecheckConnection succeeds, but Update sets it back to true on the next
         // frame whenever detection is enabled.
         IsReady = false;

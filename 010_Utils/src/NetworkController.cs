@@ -16,6 +16,8 @@ public class NetworkController : MonoBehaviour
         new string[] { "FullServer", "192.168.0.86:5056" }
     };
 
+    public const string ServerAddressSetting = "ServerAddress";
+
     private readonly Observer onConnectedObserver = new Observer();
     private readonly Observer onDisconnectedObserver = new Observer();
     DelayProcessor delayProcess = new DelayProcessor(5f );
@@ -74,9 +76,12 @@ public class NetworkController : MonoBehaviour
         if (currentAddresses != null)
         {
             this.delayProcess.Reset();
-            DebugExtension.Log("Connecting to " + currentAddresses[0] + " on " + currentAddresses[1] + " Time from start " + Time.realtimeSinceStartup );
+            // The setting ServerAddressSetting, where present, points the connection at another
+            // host:port (this machine's server in a run or test).
+            string serverAddress = PlayerPrefs.GetString(ServerAddressSetting, currentAddresses[1]);
+            DebugExtension.Log("Connecting to " + currentAddresses[0] + " on " + serverAddress + " Time from start " + Time.realtimeSinceStartup );
 
-            GameNetworkClient.Create(currentAddresses[0], currentAddresses[1]);
+            GameNetworkClient.Create(currentAddresses[0], serverAddress);
             GameNetworkClient.Instance.Start(this.OnConnected, this.OnDisconnected);
         }
     }
@@ -125,10 +130,12 @@ public class NetworkController : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
+        this.TryToConnect();
     }
 
     private void OnApplicationQuit()
     {
+        this.TryToDisconnect();
     }
 
     private void OnConnected()
@@ -150,7 +157,17 @@ public class NetworkController : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
+        if (GameNetworkClient.Instance == null)
+        {
+            return;
+        }
 
+        GameNetworkClient.Instance.Update();
+
+        if (!this.wasConnected && this.delayProcess.Check(false))
+        {
+            this.ReconnectToNextAddress();
+        }
     }
 
     private void FixedUpdate()

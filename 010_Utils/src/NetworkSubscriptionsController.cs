@@ -23,7 +23,7 @@ public class NetworkSubcsriptionToken
     /// Overwrites the caller's delegate field; whatever it held before is replaced by this token's
     /// handler.
     /// </summary>
-    public void Bind(out Action action)
+    public void Bind(out System.Action action)
     {
         action = OnDelegate;
     }
@@ -149,7 +149,7 @@ public class NetworkSubscriptionsController
     {
     }
 
-    public NetworkSubcsriptionToken GetSubscriptionToken(ref Action action)
+    public NetworkSubcsriptionToken GetSubscriptionToken(ref System.Action action)
     {
         NetworkSubcsriptionToken token;
 

@@ -8,7 +8,7 @@ public class NewCampaignNotifier : MonoBehaviour
 		// Shows the unlock message once, then clears the flag so it does not repeat.
 		if (profileComponent != null && profileComponent.GetProperty("NewCampaignUnlocked", false))
 		{
-			GlobalControllers.Instance.PersistentGUIController.ShowMessageBox("ID_CAMPAIGN_IS_OPEN", MessageBoxType.INFORMATION);
+			GlobalControllers.Instance.PersistentGUIController.ShowMessageBox("ID_CAMPAIGN_IS_OPEN", UIMessageBox.BtnOk);
 			profileComponent.SetProperty("NewCampaignUnlocked", false);
 		}
 	}

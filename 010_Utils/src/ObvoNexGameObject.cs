@@ -55,7 +55,7 @@ public abstract class ObvoNexGameObject : MonoBehaviour
 	private AITaskStack movementTasks = null;
 	protected UnitBehaviorBase objectBehavior = null;
 
-	public Attributes.BattleLayer battleLayer = Attributes.BattleLayer.Ground;
+	public Attributes.BattleLayer battleLayer = Attributes.BattleLayer.Land;
 	protected int battleLayerMask = 0;
 	
 	private readonly Observer<ObvoNexGameObject> deadObserver = new Observer<ObvoNexGameObject>();
@@ -576,7 +576,7 @@ public abstract class ObvoNexGameObject : MonoBehaviour
 	}
 
 	//! Apply damage to this object.
-	public virtual void TakeDamage(float damage, ObvoNexGameObject source, string cardId = null)
+	public virtual void TakeDamage(float damage, ObvoNexGameObject source = null, string cardId = null)
 	{
 		float oldHealth = health;
 		// damageMod scales healing too, because healing arrives here as negative damage.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Fyber;
 
 /// <summary>
 /// A timed offer; its phase rules switch availability and its generator picks contents per active

@@ -59,7 +59,7 @@ public class PersistentGUIController
 		}
 	}
 
-	public void ShowMessageBox(string message, int buttonsSet, WeakDelegate<int>._Delegate handler, bool shadow = true, Dictionary<string, object> tokens = null)
+	public void ShowMessageBox(string message, int buttonsSet = UIMessageBox.BtnOk, WeakDelegate<int>._Delegate handler = null, bool shadow = true, Dictionary<string, object> tokens = null)
 	{
 		DebugExtension.Log("Start Show Message Box");
 		messageBoxGUI.ShowBox(message, buttonsSet, handler, shadow, tokens);

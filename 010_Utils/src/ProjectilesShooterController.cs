@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Controllers;
 
 public abstract class ProjectilesShooterController : ShooterController {
 	protected enum ProjectileShootState {

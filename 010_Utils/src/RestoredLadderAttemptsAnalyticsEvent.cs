@@ -74,7 +74,7 @@ public class RestoredLadderAttemptsAnalyticsEvent : IntervalBasedAnalyticsEvent
     private void LoadData()
     {
         HCPlayerProfileLocalProperties localProperties = HCPlayerProfile.Instance.GetProfileComponent<HCPlayerProfileLocalProperties>();
-        count = localProperties.GetProperty<int>(eventKey, 0);
+        count = localProperties.GetProperty(eventKey, 0);
     }
 
     private void StoreData()

@@ -46,7 +46,7 @@ public class ScatteringFieldWithObjectsCollection
 		return objectsIndicesList[currentIndex];
 	}
 	
-	public Vector3 GetNextPoint(Vector3 translation, Vector3 eulerRotation)
+	public Vector3 GetNextPoint(Vector3 translation, Vector3 eulerRotation = default)
 	{
 		int objectIndex = this.GetNextIndex();
 		return this.GetPointByIndex(objectIndex, translation, eulerRotation);

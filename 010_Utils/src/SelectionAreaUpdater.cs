@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Network.Shared;
 
 /// <summary>
 /// Keeps one SelectionArea registered with the selection controller while the object is visible and

@@ -1,4 +1,3 @@
-using Hydra.HydraCommon.Utils;
 using TextUtils;
 using UnityEngine;
 using UnityEngine.UI;

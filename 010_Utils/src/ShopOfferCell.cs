@@ -183,7 +183,7 @@ public class ShopOfferCell : MonoBehaviour
         }
         else
         {
-            GlobalControllers.Instance.PersistentGUIController.ShowMessageBox("ID_OFFER_IS_OVER", UIMessageBoxController.MessageBox.Type.Ok, OnMessageBoxOk);
+            GlobalControllers.Instance.PersistentGUIController.ShowMessageBox("ID_OFFER_IS_OVER", UIMessageBox.BtnOk, OnMessageBoxOk);
         }
 
         // Clearing the offer hides the dialog, since UpdateOffer deactivates a cell with no offer.

@@ -1,7 +1,3 @@
-using Fyber;
-using Fyber.Unity.Utils;
-using Hydra.HydraCommon.Utils;
-using Source.Events;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

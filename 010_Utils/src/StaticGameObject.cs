@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Providers;
 using UnityEngine;
 
 /// <summary>
@@ -14,7 +13,8 @@ public abstract class StaticGameObject : ObvoNexGameObject
         player2,
         player3,
         player4,
-        neutral_player
+        neutral_player,
+        PIDCount
     }
 
     [HideInInspector]

@@ -1,4 +1,3 @@
-using LANRILIA_SIM;
 using UnityEngine;
 
 /// <summary>

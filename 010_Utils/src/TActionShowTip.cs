@@ -1,5 +1,4 @@
 using UnityEngine;
-using HCSDK;
 
 /// <summary>
 /// Shows or hides the shared tutorial tip, changing it only when its visibility differs from the

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PublicEnums;
 using Utils.Quality;
 
 /// <summary>

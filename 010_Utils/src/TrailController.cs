@@ -72,7 +72,7 @@ public class TrailController : MonoBehaviour
 	{
 		// Decided once at Awake; with low effects quality no pools are created and the public
 		// methods do nothing.
-		isWorked = (SingletonMonoBehaviour<QualityController>.Instance.GetEffectsQuality() > QualityController.Quality.Low);
+		isWorked = (SingletonMonoBehaviour<QualityController>.Instance.GetEffectsQuality() > QualityState.Low);
 	}
 	
 	/// <summary>

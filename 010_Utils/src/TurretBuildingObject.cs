@@ -1,8 +1,6 @@
-using Network.Data.Definition;
 using System.Collections.Generic;
 using UnityEngine;
 using Network.Data.Battle;
-using Network.ClientEngine.GameClient.Data;
 
 
 /// <summary>
@@ -176,7 +174,7 @@ public class TurretBuildingObject : BuildingObject, ITargetSeeker
 					Player them = this.GetOwner();
 					if (them != null)
 					{
-						them.SelectSGO(this, false, null, false);
+						them.SelectSGO(this, false);
 					}
 				}
 				this.SetAnimation(TurrentAnimation.Destroy);

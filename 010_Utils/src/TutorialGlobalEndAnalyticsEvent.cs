@@ -29,6 +29,6 @@ public class TutorialGlobalEndAnalyticsEvent : AnalyticsEventBase
     {
         HCPlayerProfileTutorialProgress tutorialComponent = HCPlayerProfile.Instance.GetProfileComponent<HCPlayerProfileTutorialProgress>();
         // Only the exact string "1" counts as true; a missing key reads as empty and fails.
-        return tutorialComponent.GetProperty<string>(key, string.Empty) == "1";
+        return tutorialComponent.GetProperty(key, string.Empty) == "1";
     }
 }

@@ -51,7 +51,7 @@ public class UICardZoneController : MonoBehaviour {
             {
                 currentZoneType = cardController.Description.zoneType;
 
-                if (cardController.Description.zoneType == CardDescription.ZoneType.Ally)
+                if (cardController.Description.zoneType == CardDescription.ZoneType.Friend)
                 {
                     innerRing.material.mainTexture = blueSlashed;
                     outerRing.material.mainTexture = blueSlashed;

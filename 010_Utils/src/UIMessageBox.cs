@@ -69,7 +69,7 @@ public class UIMessageBox : MonoBehaviour
 		shadowedAlpha = backShadow.color.a;
 	}
 
-	public void ShowBox(string labelID, int buttonsSet, WeakDelegate<int> buttonPressHandler, bool shadow, Dictionary<string, object> tokens)
+	public void ShowBox(string labelID, int buttonsSet = BtnOk, WeakDelegate<int> buttonPressHandler = null, bool shadow = true, Dictionary<string, object> tokens = null)
 	{
 		if (shadow)
 		{

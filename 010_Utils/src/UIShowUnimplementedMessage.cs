@@ -17,6 +17,6 @@ public class UIShowUnimplementedMessage : MonoBehaviour
 	
 	public void ShowUnimplementedMessage(object sender)
 	{
-		GlobalControllers.Instance.PersistentGUIController.ShowMessageBox("ID_THIS_FEATURE_UNIMPLEMENTED", PopUpWindow.PopUpMessageType.OK, null, true, null);
+		GlobalControllers.Instance.PersistentGUIController.ShowMessageBox("ID_THIS_FEATURE_UNIMPLEMENTED", UIMessageBox.BtnOk, null, true, null);
 	}
 }

@@ -66,7 +66,7 @@ public class UIWorldMap : MonoBehaviour
 		HCPlayerProfileLocalProperties profileComponent = HCPlayerProfile.Instance.GetProfileComponent<HCPlayerProfileLocalProperties>();
 		// Uses the index from the parameters only when no campaign name is saved yet, and then
 		// saves it.
-		if (GlobalControllers.Instance.LevelLoadController.Parameters != string.Empty && profileComponent != null && profileComponent.GetProperty<string>("CurrentCampaignName", null) == null)
+		if (GlobalControllers.Instance.LevelLoadController.Parameters != string.Empty && profileComponent != null && profileComponent.GetProperty("CurrentCampaignName", null) == null)
 		{
 			int campaignIndex = int.Parse(array[0]);
 			CampaignsController.Instance.setActiveCampaign(campaignIndex);
@@ -74,7 +74,7 @@ public class UIWorldMap : MonoBehaviour
 		}
 		else if (profileComponent != null)
 		{
-			string property = profileComponent.GetProperty<string>("CurrentCampaignName", null);
+			string property = profileComponent.GetProperty("CurrentCampaignName", null);
 			if (property != null)
 			{
 				int campaignIndexByPrefabName = CampaignsController.Instance.GetCampaignIndexByPrefabName(property);
@@ -132,7 +132,7 @@ public class UIWorldMap : MonoBehaviour
 			GameObject point;
 			if (level.MapMarkerOverride)
 			{
-				point = Object.Instantiate(((Component)level.MapMarker).gameObject);
+				point = Object.Instantiate(level.MapMarker);
 			}
 			else
 			{

@@ -147,7 +147,7 @@ public abstract class Unit : MoveableGameObject, ITargetSeeker
         Utils.Quality.QualityState value = SingletonMonoBehaviour<Utils.Quality.QualityController>.Instance.GetGeometryQuality();
         // At Low or Medium geometry quality the LODGroups are removed and a QualityModelSelector
         // is left on the former LOD object.
-        if (value == Utils.Quality.QualityState.Low || value == Utils.Quality.QualityState.Medium)
+        if (value == Utils.Quality.QualityState.Low || value == Utils.Quality.QualityState.Med)
         {
             LODGroup lod = GetComponentInChildren<LODGroup>();
             if (lod != null)

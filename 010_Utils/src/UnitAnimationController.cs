@@ -275,7 +275,7 @@ public class UnitAnimationController
         // Turns the angle by 180 and half a sector so each clip is centred on its direction.
         // Example: weapon at 180 maps to 22.5, index 0, "FireF"; at 270 to 112.5, index 2,
         // "FireR".
-        angle = MathUtils.MathUtils.SimpifyAngle(MathUtils.MathUtils.SimpifyAngle(angle - 180) + sectorOffset / 2);
+        angle = MathUtils.SimpifyAngle(MathUtils.SimpifyAngle(angle - 180) + sectorOffset / 2);
         var index = (int)(angle / sectorOffset);
         return recoilAnimationNames[index];
     }

@@ -78,7 +78,7 @@ public class UnitsController
 		{
 			return result;
 		}
-		ICollection<Player> players = playersController.GetPlayers();
+		ICollection<Player> players = (ICollection<Player>)playersController.GetPlayers();
 		foreach (Player item in (IEnumerable<Player>)players)
 		{
 			result = item.GetSimpleGameObjectByPoint(point, linkId);

@@ -30,7 +30,7 @@ public class WorldMapCursorController : MonoBehaviour
 	{
 		if (CampaignsController.Instance.getActiveCampaign().isLocked)
 		{
-			GlobalControllers.Instance.PersistentGUIController.ShowMessageBox("ID_CAMPAIGN_IS_LOCKED", MessageBoxType.INFORMATION);
+			GlobalControllers.Instance.PersistentGUIController.ShowMessageBox("ID_CAMPAIGN_IS_LOCKED", UIMessageBox.BtnOk);
 			return;
 		}
 		if ((Object)currentSelection != (Object)null)

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 
@@ -82,7 +83,8 @@ namespace ExitGames.Client.Photon
         private void Run(string host, int port)
         {
             var tcp = new TcpClient { NoDelay = true };
-            try { tcp.Connect(host, port); }
+            // Servers are reached on this machine only: any other address is refused.
+            try { tcp.Connect(Array.Find(Dns.GetHostAddresses(host), IPAddress.IsLoopback) ?? throw new SocketException(), port); }
             catch (Exception) { tcp.Dispose(); mIncoming.Enqueue(StatusCode.ExceptionOnConnect); return; }
             lock (mLock)
             {

@@ -38,7 +38,7 @@ namespace TextUtils {
                 {
                     // Plain values are stored as they are. Other entries are wrapped so that the
                     // provider's change events reach this manager.
-                    if (item.dataType == TokenIdValueDescriptor.DataType.Value)
+                    if (item.dataType == TokenIdValueDescriptor.DataType.DataTypeString)
                         SetToken(item.tokenId, item.tokenValue);
                     else
                         SetToken(item.tokenId, new TokenDataWrapper(this, item));

@@ -90,7 +90,7 @@ namespace UI
 
 		public void Hide()
 		{
-			LeanTween.move(rect, CaculateHidePosition(), hideTime).setEase(hideAnimationType).setOnComplete((Action)onHideComplete);
+			LeanTween.move(rect, CaculateHidePosition(), hideTime).setEase(hideAnimationType).setOnComplete((System.Action)onHideComplete);
 		}
 
 		private void onHideComplete()

@@ -30,7 +30,7 @@ namespace UnityExtensions
 		/// </summary>
 		/// <typeparam name="T">The type of the component to find.</typeparam>
 		/// <param name="go">The GameObject to search the component in.</param>
-		public static T FindInParents<T>(GameObject go) where T : Component
+		public static T FindInParents<T>(this GameObject go) where T : Component
 		{
 			// A null GameObject gives null.
 			if (go == null) return default(T);

@@ -1,4 +1,3 @@
-using Utils.Common;
 using Utils.Wrappers.PluginWrapper;
 using Utils.Wrappers.PluginWrapper.Core;
 

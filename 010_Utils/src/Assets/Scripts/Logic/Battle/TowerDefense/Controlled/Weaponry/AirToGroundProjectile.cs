@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Assets.Scripts.Logic.HUD;
 using UnityEngine;
 
 namespace Assets.Scripts.Logic.Battle.TowerDefense.Controlled.Weaponry

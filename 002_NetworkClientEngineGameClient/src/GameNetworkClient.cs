@@ -39,6 +39,8 @@ namespace Network.ClientEngine.GameClient
 
         public static GameNetworkClient Instance { get; private set; }
 
+        private bool mPlayerCreated;
+
         private Action OnConnected { get; set; }
 
         private Action OnDisconnected { get; set; }
@@ -104,13 +106,14 @@ namespace Network.ClientEngine.GameClient
         }
 
         /// <summary>
-        /// The Player is created only on the first connect and kept across reconnects.
+        /// The Player is created on this client's first connect and kept across its reconnects.
         /// </summary>
         private void Connected()
         {
-            if (Player.Instance == null)
+            if (!mPlayerCreated)
             {
                 Player.Create(mClient);
+                mPlayerCreated = true;
             }
             
 

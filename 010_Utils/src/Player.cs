@@ -222,9 +222,8 @@ public class Player
         Dictionary<string, int> filledMatNames = new Dictionary<string, int>();
         for (i = 0; i < materialsForUnits.Length; i++)
         {
-            // Array index i maps to the enum value offset by UnitType.None, so slot i holds the
-            // material for that unit type.
-            UnitType ut = (UnitType)i + (int)UnitType.None;
+            // Slot i holds the material for unit type i, the index CreateUnits reads it by.
+            UnitType ut = (UnitType)i;
 
             string matName = GameOptions.GetInstance().GetUnitMaterialName(ut);
 

@@ -49,14 +49,17 @@ namespace UnityEngine
 		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		readonly List<Type> adding = new List<Type>(); // types whose requirements are being added (two may require each other)
 		public Component AddComponent(Type type)
 		{
+			adding.Add(type);
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
+					if (req != null && GetComponent(req) == null && !adding.Contains(req)) AddComponent(req);
+			adding.Remove(type);
 			if (type == typeof(RectTransform) && !(m_transform is RectTransform)) return m_transform.ToRect();
 			if (typeof(Transform).IsAssignableFrom(type)) return m_transform;
-			var c = (Component)Activator.CreateInstance(type, true);
+			var c = Host.NewComponent(type);
 			Attach(c);
 			c.Refresh();
 			return c;

@@ -262,6 +262,17 @@ namespace UnityEngine
 			Relinked(copy);
 			return map[original];
 		}
+		// A component class without a parameterless constructor (the game has one) is made without running one; its bases' constructors run.
+		internal static Component NewComponent(Type type)
+		{
+			const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			if (type.GetConstructor(all, null, Type.EmptyTypes, null) != null) return (Component)Activator.CreateInstance(type, true);
+			var c = RuntimeHelpers.GetUninitializedObject(type);
+			var b = type.BaseType;
+			while (b.GetConstructor(all, null, Type.EmptyTypes, null) == null) b = b.BaseType;
+			b.GetConstructor(all, null, Type.EmptyTypes, null).Invoke(c, null);
+			return (Component)c;
+		}
 		static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
 		{
 			var dst = new GameObject(src.name, false) { tag = src.tag, layer = src.layer, m_active = src.m_active, hideFlags = src.hideFlags };
@@ -270,7 +281,7 @@ namespace UnityEngine
 			dt.m_pos = st.m_pos; dt.m_rot = st.m_rot; dt.m_scale = st.m_scale;
 			map[src] = dst; map[st] = dt;
 			foreach (var c in src.components)
-				if (!(c is Transform) && !c.destroyed) { var n = (Component)Activator.CreateInstance(c.GetType(), true); dst.Attach(n); map[c] = n; }
+				if (!(c is Transform) && !c.destroyed) { var n = NewComponent(c.GetType()); dst.Attach(n); map[c] = n; }
 			foreach (var ch in st.m_children) { var cc = CopyTree(ch.gameObject, map); cc.m_transform.Link(dt); cc.asset = false; }
 			return dst;
 		}
@@ -313,9 +324,11 @@ namespace UnityEngine
 			}
 			if (depth < 8 && t.IsSerializable && !t.IsGenericType && t.Assembly != typeof(object).Assembly)
 			{
+				(v as ISerializationCallbackReceiver)?.OnBeforeSerialize();
 				var n = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 					? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 				for (var bt = t; bt != null && bt != typeof(object); bt = bt.BaseType) CopyDeclared(bt, v, n, map, depth + 1);
+				(n as ISerializationCallbackReceiver)?.OnAfterDeserialize();
 				return n;
 			}
 			return strict ? Skip : v;

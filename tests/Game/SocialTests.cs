@@ -1,0 +1,203 @@
+extern alias game;
+
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using HCPlayerProfile = game::HCPlayerProfile;
+using HCSDKWrapper = game::HCSDKWrapper;
+using SNM = game::SocialNetworksManager;
+using Net = game::SocialNetwork;
+
+namespace Tests.Game
+{
+    /// <summary>The boot scene's services as the game wires them, for the tests of areas G-I.</summary>
+    internal static class Services
+    {
+        public static readonly Type[] BaseParts = { typeof(game::HCPlayerProfileLocalProperties), typeof(game::HCPlayerProfileGameOptions) };
+
+        static FieldInfo Field(Type t, string name)
+        {
+            for (; t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null) return f;
+            }
+            throw new MissingFieldException(name);
+        }
+
+        /// <summary>What a scene file would hold: a serialized field of a component.</summary>
+        public static T Set<T>(T target, string field, object value) { Field(target.GetType(), field).SetValue(target, value); return target; }
+        public static object Get(object target, string field) { return Field(target.GetType(), field).GetValue(target); }
+        public static void SetStatic(Type type, string field, object value) { Field(type, field).SetValue(null, value); }
+
+        /// <summary>Fresh host on Android with its own folders; the application package holds the given files.</summary>
+        public static string Fresh(params (string path, string text)[] apkFiles)
+        {
+            Host.Reset();
+            SetStatic(typeof(HCSDKWrapper), "instance", null); // one wrapper per process: the previous test's is gone
+            string dir = Path.Combine(Path.GetTempPath(), "tests-ghi", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string apk = Path.Combine(dir, "game.apk");
+            using (var zip = ZipFile.Open(apk, ZipArchiveMode.Create))
+                foreach (var (path, text) in apkFiles)
+                    using (var w = new StreamWriter(zip.CreateEntry(path).Open())) w.Write(text);
+            Host.SetPaths(apk, Path.Combine(dir, "persistent"), Path.Combine(dir, "streaming"));
+            Host.Platform = RuntimePlatform.Android;
+            return dir;
+        }
+
+        /// <summary>A component whose fields are set before it wakes.</summary>
+        public static T Add<T>(string name, params (string field, object value)[] fields) where T : Component
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            var c = go.AddComponent<T>();
+            foreach (var (f, v) in fields) Set(c, f, v);
+            go.SetActive(true);
+            return c;
+        }
+
+        /// <summary>A component on a new child of parent (build under an inactive root: all wake together).</summary>
+        public static T Child<T>(GameObject parent, string name, params (string field, object value)[] fields) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            var c = go.AddComponent<T>();
+            foreach (var (f, v) in fields) Set(c, f, v);
+            return c;
+        }
+
+        /// <summary>An inactive object holding T (never woken), for references the test path does not use.</summary>
+        public static T Idle<T>(string name = "idle") where T : Component
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            return go.AddComponent<T>();
+        }
+
+        public static HCPlayerProfile Profile(params Type[] parts)
+        {
+            return Add<HCPlayerProfile>("HCPlayerProfile", ("ProfileNameOfComponents", BaseParts.Concat(parts).Select(t => t.FullName).ToList()));
+        }
+
+        public static T Part<T>() where T : game::HCPlayerProfileBase { return HCPlayerProfile.Instance.GetProfileComponent<T>(); }
+
+        /// <summary>Ping, network dialog, SDK wrapper and social manager; runs until the SDK is ready, signed out everywhere.</summary>
+        public static void Social()
+        {
+            // The dialog stops detecting for good once the application quits.
+            SetStatic(typeof(game::NetDialogController), "onQuitDetect", false);
+            var pingData = Field(typeof(game::Utils.PingController), "data").FieldType.GetElementType();
+            Add<game::Utils.PingController>("PingController", ("data", Array.CreateInstance(pingData, 0)), ("fallbackURL", "127.0.0.1"));
+            Add<game::NetDialogController>("NetDialogController",
+                ("networkDetect", new game::HCPlatformDependency { p_values = new List<string> { "", "", "true" } }),
+                ("messageBox", Idle<game::UIMessageBox>()), ("messageBoxGC", Idle<game::UIMessageBox>()));
+            new GameObject("HCSDKWrapper").AddComponent<HCSDKWrapper>();
+            new GameObject("SocialNetworksManager").AddComponent<SNM>();
+            for (int i = 0; i < 100 && !HCSDKWrapper.IsReady(); i++) Host.Frame(0.1f);
+            Assert.True(HCSDKWrapper.IsReady());
+            foreach (Net.Type t in Enum.GetValues(typeof(Net.Type))) HCSDKWrapper.Instance.LogoutFromNetwork(t);
+        }
+
+        public static void Run(float seconds) { for (float t = 0; t < seconds; t += 0.1f) Host.Frame(0.1f); }
+
+        /// <summary>Runs until the manager's own retry has signed in the main network and the cloud profile has loaded.</summary>
+        public static void SignedIn()
+        {
+            for (int i = 0; i < 200 && !(SNM.Instance.CheckMainNetwork() && HCPlayerProfile.IsReady()); i++) Host.Frame(0.1f);
+            Assert.True(SNM.Instance.CheckMainNetwork() && HCPlayerProfile.IsReady());
+        }
+
+        /// <summary>The local profile save (PlayerPrefs, Base64 of UTF-16 XML).</summary>
+        public static string LocalSave() { return System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(PlayerPrefs.GetString("LocalPlayer_v1_01local"))); }
+
+        public static Text Text(string name = "text") { return new GameObject(name).AddComponent<Text>(); }
+    }
+
+    public class SocialTests
+    {
+        const Net.Type Main = Net.Type.GOOGLE_PLAY_GAMES;
+
+        [Fact]
+        public void SignInComesOnlyFromTheManagersLoginCallThenTheCloudProfileLoads()
+        {
+            Services.Fresh();
+            Services.Profile();
+            Services.Social();
+            Services.Run(3f);
+
+            Assert.False(SNM.Instance.IsNetworkActive(Main));
+            Assert.False(SNM.Instance.IsLoggedInSomewhere());
+            Assert.False(SNM.Instance.Initialized);
+            Assert.False(HCPlayerProfile.IsReady());
+
+            Services.SignedIn();
+            Assert.True(SNM.Instance.Initialized);
+            Assert.True(SNM.Instance.IsNetworkActive(Main));
+            Assert.True(SNM.Instance.IsLoggedIn(Main));
+            Assert.False(SNM.Instance.IsLoggedIn(Net.Type.FACEBOOK));
+        }
+
+        [Fact]
+        public void CloudSaveGoesOnlyToTheSignedInMainNetworkAndComesBackAsItsDataPack()
+        {
+            Services.Fresh();
+            Services.Profile();
+            Services.Social();
+            Services.SignedIn();
+            var packs = new List<Net.DataDescriptor[]>();
+            game::WeakDelegate<Net.DataDescriptor[]>._Delegate onPack = packs.Add;
+            SNM.Instance.DataPackReceivedObserver.Subscribe(onPack);
+
+            // Saves are Base64 text (the profile reads them so); the SDK keeps them for later tests too.
+            string first = Convert.ToBase64String(Guid.NewGuid().ToByteArray());
+            SNM.Instance.SaveDataToAllNetworks(first);
+            SNM.Instance.RequestDataFromAllNetworks();
+            Services.Run(0.3f);
+            var pack = Assert.Single(packs);
+            Assert.Equal(Main, Assert.Single(pack).netType);
+            Assert.Equal(first, pack[0].data);
+
+            SNM.Instance.DeactivateNetwork(Main);
+            Assert.False(SNM.Instance.IsLoggedIn(Main));
+            SNM.Instance.SaveDataToAllNetworks(Convert.ToBase64String(new byte[3]));
+            SNM.Instance.RequestDataFromAllNetworks();
+            Assert.Empty(packs[1]); // nothing active to ask: an empty pack at once
+
+            SNM.Instance.ActivateNetwork(Main);
+            SNM.Instance.RequestDataFromAllNetworks();
+            Services.Run(0.3f);
+            Assert.Equal(first, Assert.Single(packs[2]).data);
+            GC.KeepAlive(onPack);
+        }
+
+        [Fact]
+        public void LoginButtonTogglesFacebookAndRelabelsItself()
+        {
+            Services.Fresh();
+            Services.Profile();
+            Services.Social();
+            Services.SignedIn();
+            Text label = Services.Text();
+            var button = Services.Add<game::UILoginButton>("UILoginButton", ("loginStateText", label));
+            Host.Frame();
+            Assert.Equal("ID_MAIN_SCREEN_LOGIN_BTN", label.text);
+
+            button.OnClick();
+            Assert.True(SNM.Instance.IsLoggedIn(Net.Type.FACEBOOK));
+            Assert.Equal("ID_MAIN_SCREEN_LOGOUT_BTN", label.text);
+
+            button.OnClick();
+            Assert.False(SNM.Instance.IsLoggedIn(Net.Type.FACEBOOK));
+            Assert.False(SNM.Instance.IsNetworkActive(Net.Type.FACEBOOK));
+            Assert.Equal("ID_MAIN_SCREEN_LOGIN_BTN", label.text);
+            Assert.True(SNM.Instance.IsLoggedIn(Main));
+        }
+    }
+}

@@ -137,7 +137,8 @@ public class ParamModificator
 			mods[attribute].value -= itervalue;
 			if(mods[attribute].value < 0f)
 			{
-				itervalue = mods[attribute].value*-1;
+				// Only this hit's own excess passes, also when an earlier hit has already spent the modifier.
+				itervalue = System.Math.Min(value, mods[attribute].value*-1);
 				mods[attribute].timer = 0f;
 			}
 			else

@@ -70,12 +70,12 @@ public static class GameHost
         new GameObject("AchievementManager").AddComponent<AchievementManager>();
         Utils.PingController ping = new GameObject("PingController").AddComponent<Utils.PingController>();
         SetField(ping, "data", Array.CreateInstance(ping.GetType().GetNestedType("PlatformPingData", System.Reflection.BindingFlags.NonPublic), 0));
-        SetField(ping, "fallbackURL", "localhost");
         NetDialogController net = new GameObject("NetDialogController").AddComponent<NetDialogController>();
         SetField(net, "networkDetect", new HCPlatformDependency { p_values = new List<string> { "true", "true", "true" } });
         SetField(net, "messageBox", MessageBox(net.gameObject, "MessageBox"));
         SetField(net, "messageBoxGC", MessageBox(net.gameObject, "MessageBoxGC"));
-        // The player profile and the kinds of data it keeps (the component list a scene holds).
+        // The player profile and the kinds of data it keeps (the component list a scene holds);
+        // HCPlayerProfileQualitySettings is left out: nothing sets its profile, and its Store throws.
         GameObject profile = new GameObject("HCPlayerProfile");
         profile.AddComponent<GameObjectSaver>();
         profile.AddComponent<HCPlayerProfile>().ProfileNameOfComponents = new List<string> { "HCPlayerProfileLocalProperties", "HCPlayerProfileGameOptions",

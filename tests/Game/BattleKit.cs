@@ -2,6 +2,7 @@ extern alias game;
 
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -10,31 +11,50 @@ using Player = game::Player;
 
 namespace Tests.Game
 {
-    // What a battle scene and the package hold, and the controllers BattleControllers.Init builds for them.
-    // Init itself cannot run to its end here: it builds the navigation through the native "pathfinder"
-    // plugin, and every unit moves through the native "rvo" one, both absent. So the kit builds the
-    // controllers the battle rules need the way InitSelf does (own constructors and Init, same order) and
-    // puts them where InitSelf would; the rendering, input, HUD and navigation pieces are left out.
+    // What a battle scene, the scenes before it and the package hold, and the controllers BattleControllers.Init
+    // builds for them. Init itself cannot run to its end here: it builds the navigation through the native
+    // "pathfinder" plugin, and every unit moves through the native "rvo" one, both absent. So the kit builds
+    // the controllers the battle rules need as InitSelf does (their own constructors and Init, in its order)
+    // and puts them in the private fields InitSelf fills; the frame loop then runs the battle as the game
+    // does (GameWorld.FixedUpdate -> BattleControllers.ExternalFixedUpdate). Rendering, input and navigation
+    // pieces are left out; the levels here hold buildings only, since units cannot be made without "rvo".
     static class BattleKit
     {
         public static game::LevelOptions Level;
         public static game::LevelMatch Match;
         public static game::GameWorld World;
         public static Player Me, Enemy;
+        // The configurator preset's "turret" (armed, sees 30, fires 20, 15 a round every 0.5 s), "wall" and
+        // "bunker" (a wall of target priority 5 instead of 1); all have 100 health, bounty 15 and kill score 7.
+        public static game::ArmedObjectConfigurator TurretConfig;
+        public static game::DamageableObjectConfigurator WallConfig;
 
-        /// <summary>A fresh process with a two-player battle; conditions fills the match's "Game conditions".</summary>
-        public static void Start(Action<GameObject> conditions = null)
+        /// <summary>A fresh process with a battle of me (player 0) against the enemy (1); conditions fills the
+        /// match's "Game conditions", scene places the level's buildings (and may still change the configurators,
+        /// level options and resources), waves replaces the package's waves.xml.</summary>
+        public static void Start(Action<GameObject> conditions = null, Action scene = null, string waves = null)
         {
             Host.Reset();
             string dir = Path.Combine(Path.GetTempPath(), "tests-j", Guid.NewGuid().ToString("N"));
-            Host.SetPaths(Path.Combine(dir, "game.apk"), Path.Combine(dir, "persistent"), Path.Combine(dir, "StreamingAssets"));
+            Directory.CreateDirectory(dir);
+            string apk = Path.Combine(dir, "game.apk");
+            Host.SetPaths(apk, Path.Combine(dir, "persistent"), Path.Combine(dir, "StreamingAssets"));
+            // The match's waves (WavesID "test_level") and unit limits, as the package holds them.
+            using (var zip = ZipFile.Open(apk, ZipArchiveMode.Create))
+            using (var w = new StreamWriter(zip.CreateEntry("assets/Configs/waves.xml").Open()))
+                w.Write(waves ?? "<root><wave id='test_level'><timeline time='1000' label='later'/></wave><limitations id='default_limitation'/></root>");
 
-            // Boot-scene services: the global controllers (found through "Game"), the profile, quality and options.
-            new GameObject("Network").AddComponent<game::NetworkController>().transform.SetParent(new GameObject("Game").transform);
+            // Services of the scenes before the battle: the global controllers (found through "Game"; the network
+            // connection stays off, the battles here are offline), the profile, quality, options, waves and
+            // campaigns; they start in the frame before the battle scene.
+            var network = new GameObject("Network").AddComponent<game::NetworkController>();
+            network.enabled = false;
+            network.transform.SetParent(new GameObject("Game").transform);
             new GameObject("ProductsManager").AddComponent<game::ProductsManager>();
-            Host.Frame();
-            typeof(game::GlobalControllers).GetField("_self", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-            game::GlobalControllers.Instance.LoggedToServer = false;
+            new GameObject("MutableApplicationSettings").AddComponent<game::MutableApplicationSettings>();
+            new GameObject("Waves").AddComponent<game::WaveController>().configName = new game::HCString { internalString = "waves" };
+            new GameObject("SocialNetworksManager").AddComponent<game::SocialNetworksManager>();
+            new GameObject("AchievementManager").AddComponent<game::AchievementManager>();
             var holder = new GameObject("HCPlayerProfile");
             holder.SetActive(false);
             holder.AddComponent<game::HCPlayerProfile>().ProfileNameOfComponents =
@@ -57,8 +77,27 @@ namespace Tests.Game
             area.AddComponent<game::AreaEffectsParentObject>();
             var indicator = new GameObject("target_indicator");
             Host.RegisterResource("target_indicator", indicator);
-            indicator.AddComponent<MeshFilter>();
-            indicator.AddComponent<game::OnUnitTargetIndicator>();
+            var mark = Child(indicator, "mark");
+            mark.AddComponent<Animation>();
+            mark.AddComponent<MeshFilter>();
+            mark.AddComponent<game::OnUnitTargetIndicator>();
+
+            // The configurator preset the match names ("default").
+            var preset = new GameObject("default");
+            Host.RegisterResource("ConfiguratorPresets/default", preset);
+            preset.AddComponent<game::ConfiguratorPreset>();
+            TurretConfig = Child(preset, "turret").AddComponent<game::ArmedObjectConfigurator>();
+            WallConfig = Child(preset, "wall").AddComponent<game::DamageableObjectConfigurator>();
+            var bunker = Child(preset, "bunker").AddComponent<game::DamageableObjectConfigurator>();
+            foreach (var c in new[] { TurretConfig, WallConfig, bunker })
+            {
+                Set(c, "maxHealth", 100f); Set(c, "armorType", game::Attributes.ArmorType.None);
+                Set(c, "bounty", 15); Set(c, "scoresForKill", 7); Set(c, "targetPriority", c == bunker ? 5f : 1f);
+            }
+            Set(TurretConfig, "viewRange", 30f); Set(TurretConfig, "weaponAngularVelocity", 3600f);
+            Set(TurretConfig, "fireRange", 20f); Set(TurretConfig, "attentionRange", 20f);
+            Set(TurretConfig, "onShotDamage", 15f); Set(TurretConfig, "delayBetweenRounds", 0.5f);
+            TurretConfig.ReachableBattleLayers = new[] { game::Attributes.BattleLayer.Land };
 
             // The campaign with the selected level's match, its conditions under "Game conditions".
             var campaign = new GameObject("campaign");
@@ -69,18 +108,27 @@ namespace Tests.Game
             sequence.levels = new[] { level.AddComponent<game::LevelDescriptor>() }.ToList();
             var match = new GameObject("match");
             match.transform.SetParent(level.transform);
-            match.AddComponent<game::LevelMatch>();
+            var levelMatch = match.AddComponent<game::LevelMatch>();
+            Set(levelMatch, "configuretorPreset", "default");
+            Set(levelMatch, "wavesID", "test_level");
+            Set(levelMatch, "waveLimitationID", "default_limitation");
+            Set(levelMatch, "endLevelScenario", "");
             var goals = new GameObject("Game conditions");
             goals.transform.SetParent(match.transform);
             conditions?.Invoke(goals);
-            var campaigns = new GameObject("CampaignsController").AddComponent<game::CampaignsController>();
-            Set(campaigns, "campaigns", new System.Collections.Generic.List<game::LevelSequenceDescriptor> { sequence });
-            campaigns.setActiveCampaign(0);
-            Match = campaigns.getActiveCampaign().getSelectedLevel().getCurrentMatch();
+            Set(new GameObject("CampaignsController").AddComponent<game::CampaignsController>(), "campaigns",
+                new System.Collections.Generic.List<game::LevelSequenceDescriptor> { sequence });
+            // Statics of an earlier battle or boot, as a new process has none.
+            typeof(BC).GetField("_self", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(game::GlobalControllers).GetField("_self", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            Host.Frame();
+            game::GlobalControllers.Instance.LoggedToServer = false;
+            Match = game::CampaignsController.Instance.getActiveCampaign().getSelectedLevel().getCurrentMatch();
 
             // The level: GameWorld (its Awake stops at the missing LevelOptions, before BattleControllers.Init),
             // the terrain and two spawn points.
             World = new GameObject("GameWorld").AddComponent<game::GameWorld>();
+
             Level = new GameObject("Level").AddComponent<game::LevelOptions>();
             Level.terrainSurface = Level.airSurface = new GameObject("surface");
             Level.terrainSurface.AddComponent<Collider>();
@@ -96,7 +144,10 @@ namespace Tests.Game
             Level.buildingCost = new int[(int)game::BuildingType.Count];
             Level.unitCost = new int[(int)game::UnitType.Count];
 
-            // BattleControllers.InitSelf, in its order.
+            scene?.Invoke();
+
+            // BattleControllers.Init, in its order.
+            typeof(game::ObvoNexGameObject).GetMethod("ResetUnitsIdsCounter", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
             var bc = new BC();
             typeof(BC).GetField("_self", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, bc);
             Set(bc, "sgoRegistry", new game::ComponentByGameObjectRegistry<game::ObvoNexGameObject>());
@@ -106,6 +157,9 @@ namespace Tests.Game
             cards.Init(Level);
             Set(bc, "fixedUpdatesProvider", new game::FixedUpdatesProvider());
             Set(bc, "dynamicMeshController", new game::DynamicMeshController());
+            var particlePools = new game::ParticlesController();
+            particlePools.Init();
+            Set(bc, "particleController", particlePools);
             var particles = new game::ParticleSystemController();
             particles.Init();
             Set(bc, "particleSystemController", particles);
@@ -127,13 +181,41 @@ namespace Tests.Game
             World.PlaceObject(fog);
             Set(bc, "fowController", fow);
             fow.Init();
+            var decals = new game::DecalsController();
+            decals.Init();
+            Set(bc, "decalsController", decals);
+            var decorations = new game::DecorationController();
+            decorations.Init();
+            Set(bc, "decorationsController", decorations);
+            Set(bc, "projectilesController", new game::ProjectilesController());
+            var selection = new game::SelectionAreaController();
+            selection.Init();
+            Set(bc, "selectionController", selection);
+            // The camera and the avoidance simulator stay inactive: the first reads input each frame, the second
+            // starts the native "rvo" simulator. An empty obstacle set counts as already handed to the simulator.
+            var camera = new GameObject("Main Camera");
+            camera.SetActive(false);
+            camera.AddComponent<Camera>();
+            var cameraController = camera.AddComponent<game::RTSCameraController>();
+            cameraController.Init(null);
+            Set(bc, "cameraController", cameraController);
+            var rvo = new GameObject("RVOSimulator");
+            rvo.SetActive(false);
+            Set(bc, "rvoSimulator", rvo.AddComponent<game::RVOSimulator>());
+            Set(game::RVOObstacleManager.Instance, "areStaticObstaclesDirty", false);
+            Set(game::RVOObstacleManager.Instance, "areDynamicObstaclesDirty", false);
             game::GlobalControllers.Instance.ConfiguratorController.SetConfiguration(Match.ConfiguretorPreset);
+            Set(bc, "worldGranulationController", new game::WorldGranulationController());
             var players = new game::PlayersController();
             Set(bc, "playersController", players);
             players.Init(Level, 0, new[] { new game::PlayerDescription { Id = 0 }, new game::PlayerDescription { Id = 1 } });
             Me = players.GetPlayerById(0);
             Enemy = players.GetPlayerById(1);
             game::FogOfWarControler.SetColorsArray(Me.GetFogColors());
+            // The HUD prefab stays inactive and uninitialised (it is all rendering).
+            var hud = new GameObject("HudGUI");
+            hud.SetActive(false);
+            Set(bc, "hudController", hud.AddComponent<game::UIHUDController>());
             var lockStep = new game::LockStepController();
             lockStep.Init();
             Set(bc, "lockStepController", lockStep);
@@ -141,13 +223,73 @@ namespace Tests.Game
             Set(bc, "gameConditionsController", goalsController);
             goalsController.Init(Level);
             buildings.Init();
+            var wavesController = new game::GameWaveController();
+            Set(bc, "gameWaveController", wavesController);
+            wavesController.Init(Match.WavesID, Match.WaveLimitationID);
             var end = new game::EndLevelScenarioController();
             Set(bc, "endLevelScenarioController", end);
             end.Init(Match);
+            // The AI prefab the match names, found and started as InitSelf does.
+            if (!string.IsNullOrEmpty(Match.AISettings?.ToString()))
+                UnityEngine.Object.Instantiate(Resources.Load(Match.AISettings.ToString(), typeof(GameObject))).name = "AIRoot";
+            UnityEngine.Object.FindObjectOfType<game::AIManager>()?.Init();
             var ended = new game::Observer<bool>();
             Set(bc, "gameEndObserver", ended);
             Set(bc, "gameLoseAlert", new game::Observer());
             ended.Subscribe((game::WeakDelegate<bool>._Delegate)Delegate.CreateDelegate(typeof(game::WeakDelegate<bool>._Delegate), bc, "FinalizeGameSession"));
+        }
+
+        /// <summary>A level building of player owner (0 me, 1 the enemy, 4 neutral) at position, of the
+        /// preset's configurator named (by default "turret" for a turret, else "wall"); placed before the battle
+        /// starts.</summary>
+        public static T Building<T>(int owner, Vector3 position, string configurator = null) where T : game::BuildingObject
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            go.transform.position = position;
+            var root = Child(go, "Root");
+            Child(root, "MainGfx").AddComponent<Animation>();
+            Child(Child(root, "WeaponBase_ground"), "Weapon_ground");
+            Child(Child(root, "WeaponBase_ground_Dummy"), "Weapon_ground_Dummy");
+            Child(go, "WeaponCollider_ground").AddComponent<game::WeaponCollider>();
+            go.AddComponent<Collider>();
+            go.layer = LayerMask.NameToLayer("Units");
+            var b = go.AddComponent<T>();
+            Set(b, "objectEffectsPrefabName", new game::HCString());
+            bool armed = b is game::TurretBuildingObject;
+            Set(b, "buildingConfiguratorName", configurator ?? (armed ? "turret" : "wall"));
+            b.buildType = armed ? game::BuildingType.Turret : game::BuildingType.LandBase;
+            b.Player = (game::StaticGameObject.PlayerID)owner;
+            go.SetActive(true);
+            return b;
+        }
+
+        /// <summary>Battle time through the frame loop, one fixed step a frame.</summary>
+        public static void Run(float seconds)
+        {
+            for (int i = 0; i < Mathf.RoundToInt(seconds / 0.02f); i++) Host.Frame(0.02f);
+        }
+
+        /// <summary>A card of the given cost on go (its id is go's name), aimed as focus says, whose filter
+        /// picks the objects its action script acts on.</summary>
+        public static TAction Card<TFilter, TAction>(GameObject go, int cost, game::CardDescription.Focus focus = game::CardDescription.Focus.Auto)
+            where TFilter : game::BaseFilterScript where TAction : game::BaseActionScript
+        {
+            var card = go.AddComponent<game::CardDescription>();
+            card.cost = cost;
+            card.TargetFocus = focus;
+            card.areaEffects = card.objectEffects = new game::CardDescription.EffectDescription[0];
+            card.filterScript = go.AddComponent<TFilter>();
+            var action = go.AddComponent<TAction>();
+            card.actionScript = action;
+            return action;
+        }
+
+        public static GameObject Child(GameObject parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            return go;
         }
 
         /// <summary>A private or serialized field, as the scene file or package would have set it.</summary>

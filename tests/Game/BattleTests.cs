@@ -1,19 +1,445 @@
 extern alias game;
 
+using System;
 using UnityEngine;
 using Xunit;
 using BC = game::BattleControllers;
+
+using Turret = game::TurretBuildingObject;
+using Wall = game::BuildingObject;
 
 namespace Tests.Game
 {
     public class BattleTests
     {
-        [Fact]
-        public void Smoke()
+        Turret turret;
+        Wall wall, far;
+
+        // A battle with my turret at (10,0,10) and an enemy wall 10 away, in its fire range.
+        void Duel(Action setup = null, Action<GameObject> conditions = null)
         {
-            BattleKit.Start();
-            Assert.NotNull(BattleKit.Me);
-            Assert.Equal(3, BC.GetPlayersController().GetPlayersCount());
+            BattleKit.Start(conditions, () =>
+            {
+                turret = BattleKit.Building<Turret>(0, new Vector3(10, 0, 10));
+                wall = BattleKit.Building<Wall>(1, new Vector3(20, 0, 10));
+                setup?.Invoke();
+            });
+        }
+
+        static void RunUntil(Func<bool> done, float limit = 10f)
+        {
+            for (float t = 0; t < limit && !done(); t += 0.02f) BattleKit.Run(0.02f);
+            Assert.True(done());
+        }
+
+        // Job 62 and issue 6: the turret finds the enemy in range and its shots go through DamageCalculator:
+        // Damage 15 x its owner's damage modifier (1 + 0.5) x the armour's share (1 - 0.2), divided by the
+        // target's armour modifier.
+        [Fact]
+        public void TurretShotsDealDamageThroughTheCalculator()
+        {
+            Duel(() => { BattleKit.Set(BattleKit.WallConfig, "armorType", game::Attributes.ArmorType.Simple); BattleKit.Set(BattleKit.WallConfig, "armor", 0.2f); });
+            turret.TemporarilyChangeAttribute(game::AttrType.Damage, 100, 0.5f, "rage", game::ModificatorSpecies.Positive);
+
+            RunUntil(() => wall.Health < 100);
+            Assert.Same(wall, turret.GetTarget(0));
+            Assert.Equal(100 - 15 * 1.5f * 0.8f, wall.Health, 3);
+
+            wall.TemporarilyChangeAttribute(game::AttrType.Armor, 100, 1f, "shield", game::ModificatorSpecies.Positive);
+            BattleKit.Run(0.5f);
+            Assert.Equal(100 - 18 - 9, wall.Health, 3);
+        }
+
+        // Job 62: the scanner takes the enemy of the highest target priority within fire range; a cheaper
+        // nearer enemy, a dearer one just out of range and a neutral one are passed over.
+        [Fact]
+        public void ScannerPicksTheHighestPriorityEnemyInRange()
+        {
+            Wall bunker = null;
+            Duel(() =>
+            {
+                BattleKit.Building<Wall>(1, new Vector3(10, 0, 30), "bunker");
+                BattleKit.Building<Wall>(4, new Vector3(10, 0, 5), "bunker");
+                bunker = BattleKit.Building<Wall>(1, new Vector3(10, 0, 25), "bunker");
+            });
+
+            RunUntil(() => turret.GetTarget(0) != null);
+            Assert.Same(bunker, turret.GetTarget(0));
+        }
+
+        // Job 61: the level's buildings go to their owners at the start; one shot down to zero health dies at
+        // the players' death check, the enemies of its owner get its bounty and kill score, the turret lets go.
+        [Fact]
+        public void DestroyedBuildingPaysItsKillersAndIsDropped()
+        {
+            Duel(() => BattleKit.Set(BattleKit.WallConfig, "maxHealth", 30f));
+            Assert.Same(BattleKit.Enemy, wall.GetOwner());
+            Assert.Contains(wall, BattleKit.Enemy.GetBuildingsOnMap());
+            Assert.Equal(30f, wall.Health);
+
+            RunUntil(() => !wall.IsAlive());
+            Assert.Equal(0f, wall.Health);
+            Assert.Equal(15, BattleKit.Me.Money);
+            Assert.Equal(7, BattleKit.Me.ScoresForKills);
+            Assert.Equal(0, BattleKit.Enemy.Money);
+            Assert.Null(turret.GetTarget(0));
+        }
+
+        // Job 61: a damage block absorbs hits up to its strength and passes only each hit's own excess, also
+        // after an earlier hit spent it; once it expires, healing (negative damage) stops at full health.
+        [Fact]
+        public void DamageBlockPassesOnlyEachHitsExcess()
+        {
+            Duel();
+            wall.TemporarilyChangeAttribute(game::AttrType.BlockDamage, 10f, 50f, "shield", game::ModificatorSpecies.Positive);
+            wall.TakeDamage(40f, turret);
+            Assert.Equal(100f, wall.Health);
+            wall.TakeDamage(20f, turret);
+            Assert.Equal(90f, wall.Health);
+            wall.TakeDamage(5f, turret);
+            Assert.Equal(85f, wall.Health);
+
+            BattleKit.Run(0.02f);
+            Assert.True(wall.IsDamageGranted());
+            wall.TakeDamage(-30f);
+            Assert.Equal(100f, wall.Health);
+        }
+
+        // Job 55: offline, a command sent through LockStepController applies at once; a command read back from
+        // its binary data (as moves arrive from the server) applies the same way; an unknown one is refused.
+        [Fact]
+        public void CaptureCommandsApplyDirectlyAndFromTheirData()
+        {
+            Duel();
+            BattleKit.Me.CaptureNewBuilding(wall);
+            Assert.Same(BattleKit.Me, wall.GetOwner());
+            Assert.Contains(wall, BattleKit.Me.GetBuildingsOnMap());
+            Assert.DoesNotContain(wall, BattleKit.Enemy.GetBuildingsOnMap());
+
+            game::BattleCommandFactory.Init();
+            var data = new game::PlayerCaptureBuildingCommand(0, BattleKit.Enemy.GetId(), wall.GetId()).Data;
+            game::BattleCommandFactory.CommandFromData(data).Apply();
+            Assert.Same(BattleKit.Enemy, wall.GetOwner());
+
+            var writer = new System.IO.BinaryWriter(new System.IO.MemoryStream());
+            writer.Write("Teleport");
+            var unknown = new global::Network.Data.Battle.BattleCommandData(0) { Data = ((System.IO.MemoryStream)writer.BaseStream).ToArray() };
+            Assert.Throws<Exception>(() => { game::BattleCommandFactory.CommandFromData(unknown); });
+        }
+
+        // Job 55: the move checksum lists every simulated object by type, id, position, health and build
+        // progress, so a hit changes it; destroyable decorations are left out.
+        [Fact]
+        public void ChecksumFollowsTheSimulatedState()
+        {
+            Duel(() =>
+            {
+                var tree = new GameObject("tree").AddComponent<game::HCDestroyableDecoration>();
+                tree.destroyableStages = new game::HCDestroyableDecoration.DestroyableStages[0];
+                BattleKit.Set(tree, "objectEffectsPrefabName", new game::HCString());
+            });
+            string before = BC.CalculateCheckSum(), wallState = @"(^|; )BuildingObject\[" + wall.GetId() + @"\]\(pos:20;0;10;rot:[^;]*;[^;]*;[^;]*;h:";
+            Assert.Matches(wallState + @"100;bp:1\); ", before);
+            Assert.Matches(@"^TurretBuildingObject\[" + turret.GetId() + @"\]\(pos:10;0;10;", before);
+            Assert.DoesNotContain("HCDestroyableDecoration", before);
+
+            wall.TakeDamage(40f, turret);
+            Assert.Matches(wallState + @"60;bp:1\); ", BC.CalculateCheckSum());
+        }
+
+        // Job 56: the money goal needs more than its limit, the time limit loses once reached; while the
+        // conditions are locked time does not count.
+        [Fact]
+        public void ConditionsTellWinAndLoss()
+        {
+            BattleKit.Start(goals =>
+            {
+                BattleKit.Set(goals.AddComponent<game::GCCollectMoney>(), "moneyLimit", 100);
+                BattleKit.Set(goals.AddComponent<game::GCTimeLimitLose>(), "timeLimit", 60f);
+            });
+            var conditions = BC.GetGameConditionsController();
+            BattleKit.Me.AddMoney(100);
+            conditions.Update(59f);
+            Assert.False(conditions.IsGameEnd());
+            BattleKit.Me.AddMoney(1);
+            Assert.True(conditions.IsWinStatus());
+
+            conditions.Lock();
+            conditions.Update(5f);
+            Assert.False(conditions.IsLoseStatus());
+            conditions.UnLock();
+            conditions.Update(1f);
+            Assert.True(conditions.IsLoseStatus());
+        }
+
+        // Job 56: a win needs every ordinary win condition, or any one marked force_win.
+        [Fact]
+        public void WinNeedsAllGoalsOrAForcedOne()
+        {
+            BattleKit.Start(goals =>
+            {
+                BattleKit.Set(goals.AddComponent<game::GCCollectMoney>(), "moneyLimit", 100);
+                BattleKit.Set(goals.AddComponent<game::GCTimeLimitWin>(), "timeLimit", 10f);
+                var forced = goals.AddComponent<game::GCTimeLimitWin>();
+                BattleKit.Set(forced, "timeLimit", 20f);
+                forced.force_win = true;
+            });
+            var conditions = BC.GetGameConditionsController();
+            conditions.Update(10f);
+            Assert.False(conditions.IsWinStatus());
+            conditions.Update(10f);
+            Assert.True(conditions.IsWinStatus());
+        }
+
+        // Job 54: a battle whose goal comes true ends through the frame loop: the match is won in the campaign,
+        // the kill and win scores go to the profile and the game-end event fires once.
+        [Fact]
+        public void WonBattleEndsThroughTheLoop()
+        {
+            BattleKit.Start(goals => BattleKit.Set(goals.AddComponent<game::GCDestroyEnemyTurrets>(), "count", 1), () =>
+            {
+                turret = BattleKit.Building<Turret>(0, new Vector3(10, 0, 10));
+                BattleKit.Building<Turret>(1, new Vector3(20, 0, 10));
+            });
+            turret.TemporarilyChangeAttribute(game::AttrType.Damage, 100, 2f, "rage", game::ModificatorSpecies.Positive);
+            var ended = new System.Collections.Generic.List<bool>();
+            game::WeakDelegate<bool>._Delegate onEnd = ended.Add;
+            BC.GameEndObserver.Subscribe(onEnd);
+
+            RunUntil(() => BC.IsGameOver());
+            BattleKit.Run(0.5f);
+            Assert.Equal(new[] { true }, ended);
+            Assert.True(BattleKit.Match.completed);
+            var stats = game::HCPlayerProfile.Instance.GetProfileComponent<game::HCPlayerProfileStatistics>();
+            Assert.Equal(7, stats.ScoresForKills);
+            Assert.Equal(5 * (BattleKit.Match.ID + 1), stats.ScoresForWins);
+
+            UnityEngine.Object.Destroy(BattleKit.World.gameObject);
+            Host.Frame();
+            Assert.False(BC.IsInited());
+            Assert.Null(game::GameWorld.GetInstance());
+            GC.KeepAlive(onEnd);
+        }
+
+        // Job 54: pauses nest, and while paused the battle clock and the simulation stand still; a listener of
+        // the lose alert may hold the end by pausing (the offer of more time), and once it lets go the next
+        // step raises the alert again and ends the battle lost.
+        [Fact]
+        public void PausedBattleStandsStillAndALoseAlertCanHoldTheEnd()
+        {
+            Duel(conditions: goals => BattleKit.Set(goals.AddComponent<game::GCTimeLimitLose>(), "timeLimit", 1f));
+            var world = BattleKit.World;
+            world.Pause(true);
+            world.Pause(true);
+            world.Pause(false);
+            BattleKit.Run(2f);
+            Assert.Equal(0f, world.TimeSinceLevelStart);
+            Assert.Equal(100f, wall.Health);
+
+            world.Pause(false);
+            int alerts = 0;
+            game::WeakDelegate._Delegate hold = () => { if (alerts++ == 0) world.Pause(true); };
+            BC.GameLoseAlert.Subscribe(hold);
+            RunUntil(() => alerts == 1);
+            BattleKit.Run(1f);
+            Assert.Equal(1, alerts);
+            Assert.False(BC.IsGameOver());
+            world.Pause(false);
+            RunUntil(() => BC.IsGameOver());
+            Assert.Equal(2, alerts);
+            Assert.False(BattleKit.Match.completed);
+            GC.KeepAlive(hold);
+        }
+
+        // Job 64: each step a player's fog clears within the view range of its objects; the local player's
+        // fog hides the enemy objects outside it and shows those inside.
+        [Fact]
+        public void FogHidesEnemiesOutsideTheViewRange()
+        {
+            Wall seen = null, hidden = null;
+            BattleKit.Start(scene: () =>
+            {
+                turret = BattleKit.Building<Turret>(0, new Vector3(10, 0, 10));
+                seen = BattleKit.Building<Wall>(1, new Vector3(10, 0, 35));
+                hidden = BattleKit.Building<Wall>(1, new Vector3(60, 0, 60));
+            });
+            BattleKit.Run(0.1f);
+            Assert.False(BattleKit.Me.IsPointUnderFog(seen.GetObjectPosition()));
+            Assert.True(BattleKit.Me.IsPointUnderFog(hidden.GetObjectPosition()));
+            Assert.True(seen.IsVisible());
+            Assert.False(hidden.IsVisible());
+        }
+
+        // Job 57: a card in hand is played when its player can pay: its filter picks the objects its script
+        // acts on (here the enemy turrets cease fire for 2 s), the cost is paid, the card leaves the hand and
+        // enters the battle's history; short of money it is refused with that reason.
+        [Fact]
+        public void PlayedCardPaysAndActsOnWhatItsFilterPicks()
+        {
+            BattleKit.Start(scene: () =>
+            {
+                var card = new GameObject("Blackout");
+                Host.RegisterResource("CardDescriptions/Blackout", card);
+                BattleKit.Card<game::FilterEnemyPlayer, game::ASCardStopEnemyTowers>(card, 30).time = 2f;
+                game::CardDescriptionsController.Init();
+                BattleKit.Level.RedefineDeck = true;
+                BattleKit.Level.cards = new[] { new game::HCString { internalString = "Cards/Blackout" } };
+                BattleKit.Level.StartMoney = 40;
+                wall = BattleKit.Building<Wall>(0, new Vector3(10, 0, 10));
+                turret = BattleKit.Building<Turret>(1, new Vector3(20, 0, 10));
+            });
+            var cards = BC.GetGameCardController();
+            Assert.Equal(new[] { "Blackout" }, cards.GetCardsInHand(BattleKit.Me));
+            RunUntil(() => wall.Health < 100);
+
+            Assert.True(BattleKit.Me.TryUseCard("Blackout"));
+            float health = wall.Health;
+            Assert.Equal(10, BattleKit.Me.Money);
+            Assert.Null(cards.GetCardsInHand(BattleKit.Me));
+            Assert.Equal("Blackout", Assert.Single(cards.GetGameSessionHistory()).card_id);
+            BattleKit.Run(1.9f);
+            Assert.Equal(health, wall.Health);
+            RunUntil(() => wall.Health < health);
+
+            Assert.False(BattleKit.Me.IsCanUseCard("Blackout", out var reasons));
+            Assert.Equal(new[] { game::CardUnavaliableReson.NotEnoughMoney }, reasons);
+        }
+
+        // Job 59: the AI prefab the match names plays its cards for the enemy, free of cost, once their
+        // activators are ready (here 1 s into the battle) at the target their selector picks.
+        [Fact]
+        public void AiPlaysItsCardWhenItsActivatorIsReady()
+        {
+            BattleKit.Start(goals =>
+            {
+                var ai = new GameObject("AI");
+                Host.RegisterResource("AI/test", ai);
+                ai.AddComponent<game::AIManager>();
+                BattleKit.Card<game::FilterEnemyPlayer, game::ASCardStopEnemyTowers>(BattleKit.Child(BattleKit.Child(ai, "CardDescriptions"), "Blackout"), 30).time = 5f;
+                var handler = BattleKit.Child(BattleKit.Child(ai, "CardHandlers"), "Blackout");
+                handler.AddComponent<game::AICardHandler>();
+                handler.AddComponent<game::AITargetSelectorDefault>();
+                var after1s = BattleKit.Child(handler, "after 1 s").AddComponent<game::AIActivatorTimeFromStart>();
+                BattleKit.Set(after1s, "useMinValue", true);
+                BattleKit.Set(after1s, "delayAfterLevelStartMin", 1f);
+                goals.transform.parent.GetComponent<game::LevelMatch>().AISettings = new game::HCString { internalString = "AI/test" };
+            }, () => turret = BattleKit.Building<Turret>(0, new Vector3(10, 0, 10)));
+            var history = BC.GetGameCardController().GetGameSessionHistory();
+
+            RunUntil(() => history.Count > 0);
+            Assert.InRange(BattleKit.World.TimeSinceLevelStart, 1f, 1.05f);
+            Assert.Equal("Blackout@AIRoot", history[0].card_id);
+            Assert.Same(BattleKit.Enemy, history[0].OwnerPlayer);
+            Assert.Equal(0, BattleKit.Enemy.Money);
+            Assert.False(turret.IsFireGranted());
+        }
+
+        // Jobs 62, 63 and issue 6: a missile strike card (played at a point, as a player's aim or the AI gives
+        // it) places a strike from its player's reserve, which launches its missiles one by one; each flies straight to its point (LinerMotionMover) and hits
+        // what is within its blast for the shooter's damage through DamageCalculator (20, less a quarter
+        // for the wall's armour); the strike is used up after its last missile.
+        [Fact]
+        public void MissileStrikeHitsWhatIsInItsBlast()
+        {
+            game::MissileStrike strike = null;
+            BattleKit.Start(scene: () =>
+            {
+                StrikeCard();
+                BattleKit.Set(BattleKit.WallConfig, "armorType", game::Attributes.ArmorType.Simple);
+                BattleKit.Set(BattleKit.WallConfig, "armor", 0.25f);
+                wall = BattleKit.Building<Wall>(1, new Vector3(50, 0, 50));
+                far = BattleKit.Building<Wall>(1, new Vector3(50, 0, 60));
+            });
+            Assert.True(BC.GetGameCardController().UseCard("Strike", BattleKit.Me, true, new Vector3(50, 0, 50)));
+            Assert.Equal(30, BattleKit.Me.Money);
+            foreach (var b in BattleKit.Me.GetBuildingsOnMap()) strike = b as game::MissileStrike ?? strike;
+            Assert.NotNull(strike);
+
+            BattleKit.Run(0.2f);
+            Assert.Equal(100 - 2 * 20 * 0.75f, wall.Health, 3);
+            Assert.Equal(100f, far.Health);
+            Assert.False(strike.IsAlive());
+        }
+
+        // The missile strike card "Strike" (aimed at a point, cost 20): ActionStrike with 2 missiles of 20,
+        // the strike building (one in each player's reserve, its missiles scattered 1 left and right of the
+        // point) and its missile (speed 1000, blast radius 3).
+        static void StrikeCard()
+        {
+            var preset = BattleKit.TurretConfig.transform.parent.gameObject;
+            var strikeConfig = BattleKit.Child(preset, "strike").AddComponent<game::ArmedObjectConfigurator>();
+            BattleKit.Set(strikeConfig, "maxHealth", 1f);
+            strikeConfig.ReachableBattleLayers = new[] { game::Attributes.BattleLayer.Land };
+            var missileConfig = BattleKit.Child(preset, "missile").AddComponent<game::AreaTargetProjectileConfigurator>();
+            BattleKit.Set(missileConfig, "velocity", 1000f);
+            BattleKit.Set(missileConfig, "areaRadius", 3f);
+
+            var missile = new GameObject("missile");
+            Host.RegisterResource("Strike/missile", missile);
+            BattleKit.Child(missile, "trail").AddComponent<TrailRenderer>();
+            BattleKit.Child(missile, "rocket_tactical_FX").AddComponent<Animation>();
+            BattleKit.Child(missile, "DestinationMarker").AddComponent<Animation>();
+            BattleKit.Child(missile, "WeaponCollider").AddComponent<game::WeaponCollider>();
+            var projectile = missile.AddComponent<game::MissileStrikeProjectile>();
+            BattleKit.Set(projectile, "projectileConfiguratorName", "missile");
+            BattleKit.Set(projectile, "objectEffectsPrefabName", new game::HCString());
+
+            var building = new GameObject("strike");
+            Host.RegisterResource("Strike/building", building);
+            BattleKit.Child(building, "WeaponCollider").AddComponent<game::WeaponCollider>();
+            // The scattering grid is a prefab of its own, around the origin; the strike adds its position.
+            var grid = new GameObject("grid");
+            Host.RegisterResource("Strike/grid", grid);
+            BattleKit.Child(grid, "left").transform.localPosition = new Vector3(-1, 0, 0);
+            BattleKit.Child(grid, "right").transform.localPosition = new Vector3(1, 0, 0);
+            var scattering = grid.AddComponent<game::ScatteringFieldWithObjectsCollection>();
+            BattleKit.Set(scattering, "objectsSequence", "0-1");
+            var strike = building.AddComponent<game::MissileStrike>();
+            strike.buildType = game::BuildingType.MissileStrike;
+            BattleKit.Set(strike, "buildingConfiguratorName", "strike");
+            BattleKit.Set(strike, "objectEffectsPrefabName", new game::HCString());
+            strike.missilePrefabNames = new[] { new game::HCString { internalString = "Strike/missile" } };
+            strike.shooterScattering = scattering;
+            game::GameOptions.GetInstance().missileStrikePrefabName = "Strike/building";
+            BattleKit.Level.BuildingCache[(int)game::BuildingType.MissileStrike] = 1;
+
+            var card = new GameObject("Strike");
+            Host.RegisterResource("CardDescriptions/Strike", card);
+            var action = BattleKit.Card<game::FilterOwnerPlayer, game::ActionStrike>(card, 20, game::CardDescription.Focus.OnPoint);
+            action.missilescount = 2;
+            action.missiledamage = 20;
+            game::CardDescriptionsController.Init();
+            BattleKit.Level.RedefineDeck = true;
+            BattleKit.Level.cards = new[] { new game::HCString { internalString = "Strike" } };
+            BattleKit.Level.StartMoney = 50;
+        }
+
+        // Job 58: at its timeline time the match's wave orders its units at the enemy's delivery base, whose
+        // spawner then starts the delivery; a wave for a player at its unit limit is dropped. (The delivery
+        // itself creates units, which need the native "rvo" plugin: it stops there, with a logged error.)
+        [Fact]
+        public void WaveOrdersItsUnitsAtTheDeliveryBaseUnlessAtTheLimit()
+        {
+            foreach (string limit in new[] { "", "<limits player_id='player2' limit_value='0'/>" })
+            {
+                game::LandingBaseSpawnerObject spawner = null;
+                BattleKit.Start(waves: "<root><wave id='test_level'><timeline time='1' label='first'/>" +
+                    "<desc player_id='player2' delivery_object='Dock'><flow label='first' unit='HeavyTank' count='2'/></desc></wave>" +
+                    "<limitations id='default_limitation'>" + limit + "</limitations></root>", scene: () =>
+                {
+                    var dock = BattleKit.Building<game::DeliveryBaseObject>(1, new Vector3(80, 0, 80), "turret");
+                    dock.name = "Dock";
+                    dock.movers = new GameObject[0];
+                    dock.acessibleUnitTypes = new[] { game::UnitType.HeavyTank };
+                    spawner = BattleKit.Building<game::LandingBaseSpawnerObject>(1, new Vector3(70, 0, 70));
+                    spawner.DeliveryBase = dock;
+                });
+                var waves = BC.GetGameWaveController();
+                RunUntil(() => waves.IsWaveInProgress());
+                Assert.InRange(BattleKit.World.TimeSinceLevelStart, 1f, 1.05f);
+                BattleKit.Run(0.02f);
+                Assert.Equal(limit != "", spawner.IsOrderFree());
+            }
         }
     }
 }

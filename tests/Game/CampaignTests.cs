@@ -17,8 +17,10 @@ using Wallet = game::HCPlayerProfileMoney;
 
 namespace Tests.Game
 {
-    public class CampaignTests
+    public class CampaignTests : IDisposable
     {
+        public void Dispose() => ProfileWorld.Quit();
+
         // What a scene or prefab file holds: a serialized field of a component.
         static void Set(object target, string field, object value)
         {

@@ -123,6 +123,7 @@ namespace Tests.Game
             box.SetActive(true);
             var wait = Child(ui, "UIWaitScreen");
             Set(wait.AddComponent<game::UIWaitScreen>(), ("m_labelObject", Label(wait).gameObject));
+            if (UnityEngine.Object.FindObjectOfType<game::TextUtils.LocalizationManager>() == null) Localization();
             if (game::ProductsManager.Instance == null) new GameObject("ProductsManager").AddComponent<game::ProductsManager>();
             Host.Frame();
             SetStatic(typeof(game::GlobalControllers), "_self", null);

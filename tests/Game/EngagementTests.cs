@@ -191,17 +191,11 @@ namespace Tests.Game
             var go = new GameObject("push");
             go.SetActive(false);
             var push = go.AddComponent<Push.PushNotificationController>();
-            Set(go.GetComponent<Push.EnergyRestoredPushNotification>(), "_enabled", true);
-            Set(go.GetComponent<Push.EnergyRestoredPushNotification>(), "id", 1);
-            Set(go.GetComponent<Push.EnergyRestoredPushNotification>(), "_textStringId", "ID_PUSH_ENERGY");
-            Set(go.GetComponent<Push.EnergyRestoredPushNotification>(), "_actionNameStringId", "ID_GAME");
-            Set(go.GetComponent<Push.LedderAttemptsRestoredPushNotification>(), "_enabled", true);
-            Set(go.GetComponent<Push.LedderAttemptsRestoredPushNotification>(), "id", 2);
-            Set(go.GetComponent<Push.FreeBoosterReadyPushNotification>(), "_enabled", true);
-            Set(go.GetComponent<Push.FreeBoosterReadyPushNotification>(), "id", 3);
-            var comeback = go.GetComponent<Push.UserComebackPushNotification>();
-            Set(comeback, "_enabled", true);
-            Set(comeback, "id", 10);
+            Push.PushNotificationBase Enable<T>(int id) where T : Push.PushNotificationBase { return Set(Set(go.GetComponent<T>(), "_enabled", true), "id", id); }
+            Set(Set(Enable<Push.EnergyRestoredPushNotification>(1), "_textStringId", "ID_PUSH_ENERGY"), "_actionNameStringId", "ID_GAME");
+            Enable<Push.LedderAttemptsRestoredPushNotification>(2);
+            Enable<Push.FreeBoosterReadyPushNotification>(3);
+            var comeback = Enable<Push.UserComebackPushNotification>(10);
             var timers = (List<Push.TimeStringActionData>)Get(comeback, "_timers");
             timers.Add(new Push.TimeStringActionData { TimeData = 86400, TextStringId = "ID_COME_BACK", ActionNameStringId = "ID_GAME" });
             timers.Add(new Push.TimeStringActionData { TimeData = 259200, TextStringId = "ID_MISS_YOU", ActionNameStringId = "ID_GAME" });
@@ -297,6 +291,10 @@ namespace Tests.Game
             Fresh(("assets/Configs/events.xml", Events));
             Profile(typeof(game::HCPlayerProfileTimeEvents), typeof(Money));
             new GameObject("AnalyticsManager").AddComponent<game::AnalyticsManager>();
+            // The event objects live for the whole process: drop what earlier tests left pending.
+            foreach (var pending in ((System.Collections.IDictionary)typeof(game::AnalyticsManager).GetField("events",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Values)
+                Set(pending, "isDirty", false);
             new GameObject("SocialNetworksManager").AddComponent<SNM>();
             new GameObject("AchievementManager").AddComponent<AchievementManager>(); // the wallet reports to it
             var button = Add<game::UIAnalyticsEventSender>("shop button");
@@ -318,6 +316,72 @@ namespace Tests.Game
             Assert.Equal(1, props.GetProperty(band, -1)); // only ever rises
             money.ChangeMoney(Cur.Credits, 5000);
             Assert.Equal(4, props.GetProperty(band, -1));
+        }
+        static T Asset<T>(string name) where T : Component
+        {
+            var go = new GameObject(name);
+            Host.RegisterResource(name, go);
+            go.AddComponent<RectTransform>();
+            return go.AddComponent<T>();
+        }
+
+        static Text Label(GameObject parent, string name) { return Node(parent, name).AddComponent<Text>(); }
+
+        [Fact]
+        public void HelpListsItsChaptersAndPagesThroughThemWithinBounds()
+        {
+            Fresh();
+            var tank = UnityEngine.Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+            Host.RegisterResource("help/tank", tank);
+            var book = Asset<game::HelpDescriptor>("HelpDescriptor").gameObject;
+            foreach (var (chapter, pages) in new[] { ("ID_CH_UNITS", 2), ("ID_CH_BASES", 1) })
+            {
+                var c = Node(book, chapter);
+                Set(c.AddComponent<game::NormalHelpChapter>(), "chapterTitleID", chapter);
+                for (int i = 1; i <= pages; i++)
+                    Set(Set(Node(c, "page").AddComponent<game::HelpPageDescriptor>(), "helpSpriteName", new game::HCString { internalString = "help/tank" }), "textID", chapter + "_" + i);
+            }
+            var chapterButton = Asset<game::HelpChapterButton>("HelpChapterButton");
+            chapterButton.gameObject.AddComponent<Image>();
+            chapterButton.gameObject.AddComponent<Button>();
+            var title = Label(chapterButton.gameObject, "title");
+            Set(chapterButton, "text", title.gameObject.AddComponent<game::TextUtils.TextLocalization>());
+
+            var root = new GameObject("HelpMenu");
+            root.SetActive(false);
+            var panel = Node(root, "chapters").AddComponent<RectTransform>();
+            var layout = Node(root, "normal").AddComponent<game::NormalHelpChapterLayout>();
+            Text page = Label(root, "page"), count = Label(root, "count"), pageText = Label(root, "text");
+            Button prev = Node(root, "prev").AddComponent<Button>(), next = Node(root, "next").AddComponent<Button>();
+            var image = Node(root, "image").AddComponent<Image>();
+            Node(image.gameObject, "selector");
+            foreach (var (field, value) in new (string, object)[] { ("curPageText", page), ("PageCountText", count), ("prevPageButton", prev), ("nextPageButton", next),
+                ("pageImage", image), ("pageText", pageText.gameObject.AddComponent<game::TextUtils.TextLocalization>()), ("scrollbar", Node(root, "bar").AddComponent<Scrollbar>()),
+                ("textPanel", Node(root, "tp").AddComponent<RectTransform>()), ("ScrollTextPanel", Node(root, "stp").AddComponent<RectTransform>()) })
+                Set(layout, field, value);
+            var menu = root.AddComponent<game::HelpMenu>();
+            Set(Set(Set(Set(Set(menu, "helpDescriptorPrefab", book.GetComponent<game::HelpDescriptor>()), "chapterButtonPrefab", chapterButton), "chapterButtonsPanel", panel),
+                "NormalPagePanel", layout), "GalleryPagePanel", Node(root, "gallery").AddComponent<game::HelpChapterLayout>());
+            Set(menu, "m_hideOnStart", false);
+            root.SetActive(true);
+
+            var buttons = panel.GetComponentsInChildren<game::HelpChapterButton>();
+            Assert.Equal(new[] { "ID_CH_UNITS", "ID_CH_BASES" }, buttons.Select(b => b.GetComponentInChildren<Text>().text));
+            Assert.Equal(("1", "2", "ID_CH_UNITS_1"), (page.text, count.text, pageText.text));
+            Assert.Same(tank, image.sprite);
+            Assert.False(prev.interactable || buttons[0].GetComponent<Button>().interactable);
+            menu.NextPage();
+            Assert.Equal(("2", "ID_CH_UNITS_2"), (page.text, pageText.text));
+            Assert.False(next.interactable);
+            Assert.True(prev.interactable);
+            menu.NextPage(); // past the last page: stays
+            Assert.Equal("2", page.text);
+
+            buttons[1].Click();
+            Assert.Equal(("1", "1", "ID_CH_BASES_1"), (page.text, count.text, pageText.text));
+            Assert.True(buttons[0].GetComponent<Button>().interactable);
+            var chapters = ((game::HelpDescriptor)Get(menu, "helpDescriptor")).chapters;
+            Assert.Null(((game::HelpPageDescriptor)chapters[0].pages[0]).HelpImage); // the left chapter's sprites are unloaded
         }
     }
 }

@@ -15,7 +15,7 @@ using Wallet = game::HCPlayerProfileMoney;
 namespace Tests.Game
 {
     // What the boot scene and the package hold for the profile: the configs in the APK archive,
-    // card prefabs, the analytics and achievement services and the profile with its parts.
+    // card prefabs, the analytics, social and achievement services and the profile with its parts.
     static class ProfileWorld
     {
         public const string Events = "<root>" +
@@ -46,18 +46,11 @@ namespace Tests.Game
             "HCPlayerProfileTransactionsQueues",
         };
 
-        public static string NewFolder()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "tests-bc", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         /// <summary>A fresh process on the data in dir (a new folder when null); returns the folder.</summary>
         public static string Start(string dir = null, string events = Events, string boosters = Boosters)
         {
             Host.Reset();
-            dir ??= NewFolder();
+            dir ??= Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "tests-bc", Guid.NewGuid().ToString("N"))).FullName;
             string apk = Path.Combine(dir, "game.apk");
             Host.SetPaths(apk, Path.Combine(dir, "persistent"), Path.Combine(dir, "StreamingAssets"));
             File.Delete(apk);
@@ -78,6 +71,7 @@ namespace Tests.Game
             holder.SetActive(false);
             holder.AddComponent<Profile>().ProfileNameOfComponents = Parts.ToList();
             holder.SetActive(true);
+            new GameObject("SocialNetworks").AddComponent<game::SocialNetworksManager>();
             new GameObject("Achievements").AddComponent<game::AchievementManager>();
             Host.Frame();
             return dir;
@@ -89,16 +83,26 @@ namespace Tests.Game
         public static game::LevelLoadController Loader()
         {
             new GameObject("GameOptions").AddComponent<game::GameOptions>();
-            var g = new GameObject("Game");
-            g.AddComponent<game::NetworkController>().enabled = false;
+            network = new GameObject("Game").AddComponent<game::NetworkController>();
+            network.enabled = false;
             new GameObject("ProductsManager").AddComponent<game::ProductsManager>();
             Host.Frame();
             return game::GlobalControllers.Instance.LevelLoadController;
         }
+        static game::NetworkController network;
+
+        /// <summary>After a test: the process-wide battle command table that Loader's NetworkController filled is emptied again.</summary>
+        public static void Quit()
+        {
+            network?.DeInit();
+            network = null;
+        }
     }
 
-    public class ProfileTests
+    public class ProfileTests : IDisposable
     {
+        public void Dispose() => ProfileWorld.Quit();
+
         static Wallet W => ProfileWorld.Part<Wallet>();
         static int Energy => W.GetMoney(Money.InternalType.Energy);
 
@@ -179,16 +183,16 @@ namespace Tests.Game
         [Fact]
         public void MissedIntervalsCountTogetherAndKeepTheRemainder()
         {
-            ProfileWorld.Start(events: "<root><TimeEvents id='ledder_attempt' interval='00:00:00.2' loop='true'/></root>");
+            ProfileWorld.Start(events: "<root><TimeEvents id='ledder_attempt' interval='00:00:00.3' loop='true'/></root>");
             var events = ProfileWorld.Part<game::HCPlayerProfileTimeEvents>();
             W.ChangeMoney(Money.InternalType.LedderAttempt, -10);
+            events.ResetTimer("ledder_attempt");
 
-            System.Threading.Thread.Sleep(500);
+            System.Threading.Thread.Sleep(750);
             events.Update(0.02f);
 
             Assert.Equal(2, W.GetMoney(Money.InternalType.LedderAttempt));
-            TimeSpan left = events.GetTimeLeft("ledder_attempt");
-            Assert.InRange(left.TotalMilliseconds, 1, 199);
+            Assert.InRange(events.GetTimeLeft("ledder_attempt").TotalMilliseconds, 1, 200);
         }
 
         // Job 15: without the refill price the dialog sends the player to the currency shop and opens

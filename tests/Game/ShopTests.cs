@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using HeroCraftSDK.API;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Ev = game::GlobalEvents;
 using EventManager = game::EventManager;
@@ -30,6 +31,7 @@ namespace Tests.Game
         {
             ProfileWorld.Start();
             Kit.Localization();
+            Kit.Describe(("Tank", 1, game::CardDescription.Type.Command), ("Arty", 2, game::CardDescription.Type.Strike));
             Kit.SetStatic(typeof(game::TransactionManager), "self", null);
             Kit.SetStatic(typeof(Sdk), "instance", null);
             var wrapper = new GameObject("HCSDKWrapper").AddComponent<Sdk>();
@@ -57,25 +59,34 @@ namespace Tests.Game
             offer.GetComponent<game::OfferContentsGenerator>().Also(("cardIndicesSequence", new[] { 0, 1 }), ("skullsCount", 7),
                 ("cardsIds", new[] { "Tank", "Arty" }.Select(id => new game::HCString { internalString = id }).ToArray()));
             shop.AddComponent<Products>();
-            for (int i = 0; i < 100 && sdk && !Sdk.IsReady(); i++) Host.Frame(0.1f);
-            Assert.Equal(sdk, Sdk.IsReady());
-            // Ready: its connection watch (a NetDialogController these tests do without) stays off.
-            wrapper.enabled = false;
             Host.Frame();
+            if (sdk)
+            {
+                for (int i = 0; i < 100 && !Sdk.IsReady(); i++) Host.Frame(0.1f);
+                // Ready: its connection watch (a NetDialogController these tests do without) stays off.
+                wrapper.enabled = false;
+                Host.Frame();
+            }
+            Assert.Equal(sdk, Sdk.IsReady());
             return Products.Instance;
 
             GameObject Child(string id) => Kit.Child(shop, id);
-            GameObject Internal(string id, int price, Money.InternalType payWith)
+            GameObject Lot(string id)
             {
                 var go = Child(id);
-                go.AddComponent<Product>().captionTID = "ID_" + id;
+                var p = go.AddComponent<Product>();
+                p.captionTID = "ID_" + id; p.descTID = "ID_" + id + "_DESC"; p.shopLotImage = new game::HCString { internalString = "lot_" + id };
+                return go;
+            }
+            GameObject Internal(string id, int price, Money.InternalType payWith)
+            {
+                var go = Lot(id);
                 Kit.Set(go.AddComponent<game::PriceDescriptorInternal>(), ("price", price), ("internalMoneyType", payWith));
                 return go;
             }
             GameObject External(string id, int index)
             {
-                var go = Child(id);
-                go.AddComponent<Product>().captionTID = "ID_" + id;
+                var go = Lot(id);
                 Kit.Set(go.AddComponent<game::PriceDescriptorExternal>(), ("externalIndex", index));
                 return go;
             }
@@ -136,6 +147,57 @@ namespace Tests.Game
             Assert.Equal("US$ 1.99", store.GetPriceString());
             Assert.Equal(1.99, store.GetPriceF());
             Assert.Equal("USD", store.GetCurrency());
+        }
+
+        // Job 31: the shop's buttons (the screen itself, its cell prefabs and banners are not built): a lot
+        // opens the buy dialog with its price and currency; buying checks the wallet first, and when short
+        // shows the not-enough-money dialog, whose buy button opens the premium currency window; the
+        // booster lot opens the booster screen only when there is a booster to open.
+        [Fact]
+        public void ShopButtonsRouteToDialogsAndCheckTheWallet()
+        {
+            ShopWorld.Start();
+            Kit.Globals();
+            var ui = new GameObject("ShopCanvas");
+            var screen = Kit.Child(ui, "ShopScreen");
+            screen.SetActive(false);
+            var shop = screen.AddComponent<game::ShopScreen>();
+            game::TextUtils.TextLocalization Label(string n)
+            {
+                var l = Kit.Child(ui, n);
+                l.AddComponent<Text>(); l.AddComponent<game::TextUtils.TextTokenManager>();
+                return l.AddComponent<game::TextUtils.TextLocalization>();
+            }
+            Image Img(string n) => Kit.Child(ui, n).AddComponent<Image>();
+            var buy = Kit.Live<game::BuyDialog>(ui, "BuyDialog", ("shop", shop), ("headText", Label("Head")), ("descText", Label("Desc")),
+                ("LotImage", Img("Lot")), ("externalCost", Kit.Text(ui, "External")), ("internalCost", Kit.Text(ui, "Internal")),
+                ("creditsImg", Img("Credits")), ("skullsImg", Img("Skulls")));
+            var premium = Kit.Live<game::BuyMoneyDialog>(ui, "BuyMoney", ("shop", shop), ("LotAnchors", new GameObject[0]));
+            var poor = Kit.Live<game::NotEnoughMoney>(ui, "NotEnoughMoney", ("shop", shop));
+            Kit.Set(shop, ("buyDialog", buy), ("premiumMoneyDialog", premium), ("notEnoughMoney", poor));
+            Host.Frame();
+            var loader = game::GlobalControllers.Instance.LevelLoadController;
+
+            shop.LotAction("open_booster");
+            Assert.Null(loader.SceneName);
+            shop.LotAction("Credits100");
+            Assert.True(buy.gameObject.activeSelf);
+            Assert.Equal("50", buy.internalCost.text);
+            Assert.True(buy.skullsImg.gameObject.activeSelf && !buy.creditsImg.gameObject.activeSelf && !buy.externalCost.gameObject.activeSelf);
+            buy.OnBuyButtonPress();
+            Assert.False(buy.gameObject.activeSelf);
+            Assert.True(poor.gameObject.activeSelf);
+            Assert.Equal(0, Credits);
+            poor.OnBuyButton();
+            Assert.True(premium.gameObject.activeSelf && !poor.gameObject.activeSelf);
+
+            ShopWorld.W.ChangeMoney(Money.InternalType.Skulls, 50);
+            shop.LotAction("Credits100");
+            buy.OnBuyButtonPress();
+            Assert.Equal(100, Credits);
+            ProfileWorld.Part<game::HCPlayerprofileBooster>().TakeBooster("standart_booster", 1);
+            shop.LotAction("open_booster");
+            Assert.Equal("BoosterScreen", loader.SceneName);
         }
 
         // Job 32: an in-game currency purchase goes through the wallet: refused when the balance is
@@ -282,6 +344,54 @@ namespace Tests.Game
             shop.PurchaseProduct("Offer1");
             Host.Frame();
             Assert.Equal("Credits100", Banner().InternalProductId);
+        }
+
+        // Job 36: when the battle's time limit is hit, the buy-time dialog locks the battle and offers
+        // extra seconds for the campaign's price; short of currency it sends the player to the currency
+        // shop and comes back; paid, it winds the limit's counter back and resumes the battle.
+        [Fact]
+        public void BuyingBattleTimeChargesTheWalletAndResumesTheBattle()
+        {
+            BattleKit.Start(goals => Kit.Set(goals.AddComponent<game::GCTimeLimitLose>(), ("timeLimit", 60f)));
+            // The boot scene's profile with its wallet, its analytics and achievements.
+            Kit.Live<game::HCPlayerProfile>(null, "Profile", ("ProfileNameOfComponents",
+                new List<string> { "HCPlayerProfileMoney", "HCPlayerProfileCompain", "HCPlayerProfileStatistics", "HCPlayerProfileLocalProperties" }));
+            new GameObject("Analytics").AddComponent<game::AnalyticsManager>();
+            new GameObject("Achievements").AddComponent<game::AchievementManager>();
+            // The campaigns controller starts on the first frame, taking a fresh copy of the active
+            // campaign; the battle's conditions are read again from it, as BattleControllers.Init does.
+            Host.Frame();
+            game::BattleControllers.GetGameConditionsController().Init(BattleKit.Level);
+            var wallet = game::HCPlayerProfile.Instance.GetProfileComponent<Wallet>();
+            Kit.Set(game::CampaignsController.Instance.getActiveCampaign(), ("canBuyTime", true), ("costTime", 30), ("timeInSeconds", 20),
+                ("moneyType", Money.InternalType.Credits));
+            var hud = new GameObject("HUD");
+            var price = Kit.Live<game::UICurrency>(hud, "Price", ("SkullCurrency", Kit.Child(hud, "S")), ("CreditCurrency", Kit.Child(hud, "C")),
+                ("EnergyCurrency", Kit.Child(hud, "E")), ("TextField", Kit.Text(hud, "Cost")));
+            var dialog = Kit.Live<game::HUDBuyTimeSingleDialog>(hud, "BuyTime", ("currencyField", price));
+            Host.Frame();
+            var goals = game::BattleControllers.GetGameConditionsController();
+            var shopAsked = Watch(Ev.UIShowBuyCurrencyDialog);
+
+            goals.ModifyConditionRT<game::GCTimeLimitLose>("timeCounter", 60);
+            game::BattleControllers.GameLoseAlert.RaiseEvent();
+            Assert.True(dialog.gameObject.activeSelf);
+            Assert.True(game::BattleControllers.IsLocked());
+            Assert.Equal("30", price.TextField.text);
+
+            dialog.BuyPress();
+            Assert.Single(shopAsked);
+            Assert.False(dialog.gameObject.activeSelf);
+            Assert.True(game::BattleControllers.IsLocked());
+            EventManager.SendEvent(Ev.BuyCurrencyPackFinished);
+            Assert.True(dialog.gameObject.activeSelf);
+
+            wallet.ChangeMoney(Money.InternalType.Credits, 50);
+            dialog.BuyPress();
+            Assert.Equal(20, wallet.GetMoney(Money.InternalType.Credits));
+            Assert.InRange(goals.GetConditionRT<game::GCTimeLimitLose>("timeCounter"), 40f, 41f);
+            Assert.False(game::BattleControllers.IsLocked());
+            Assert.False(goals.IsGameEnd());
         }
     }
 }

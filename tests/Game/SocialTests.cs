@@ -36,12 +36,15 @@ namespace Tests.Game
         public static object Get(object target, string field) { return Field(target.GetType(), field).GetValue(target); }
         public static void SetStatic(Type type, string field, object value) { Field(type, field).SetValue(null, value); }
 
-        /// <summary>Fresh host on Android with its own folders; the application package holds the given files.</summary>
-        public static string Fresh(params (string path, string text)[] apkFiles)
+        /// <summary>Fresh host on Android (main network Google Play Games; the profile waits for the SDK) with its own
+        /// folders; the application package holds the given files.</summary>
+        public static void Fresh(params (string path, string text)[] apkFiles)
         {
             Host.Reset();
             SetStatic(typeof(HCSDKWrapper), "instance", null); // one wrapper per process: the previous test's is gone
-            string dir = Path.Combine(Path.GetTempPath(), "tests-ghi", Guid.NewGuid().ToString("N"));
+            // A text destroyed by the reset asks for the strings again and so leaves a new manager outside the scene.
+            SetStatic(typeof(game::Singleton<game::TextUtils.LocalizationManager, game::SingletoPolicyCreate>), "instance", null);
+            string dir = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             string apk = Path.Combine(dir, "game.apk");
             using (var zip = ZipFile.Open(apk, ZipArchiveMode.Create))
@@ -49,7 +52,6 @@ namespace Tests.Game
                     using (var w = new StreamWriter(zip.CreateEntry(path).Open())) w.Write(text);
             Host.SetPaths(apk, Path.Combine(dir, "persistent"), Path.Combine(dir, "streaming"));
             Host.Platform = RuntimePlatform.Android;
-            return dir;
         }
 
         /// <summary>A component whose fields are set before it wakes.</summary>
@@ -198,6 +200,43 @@ namespace Tests.Game
             Assert.False(SNM.Instance.IsNetworkActive(Net.Type.FACEBOOK));
             Assert.Equal("ID_MAIN_SCREEN_LOGIN_BTN", label.text);
             Assert.True(SNM.Instance.IsLoggedIn(Main));
+        }
+
+        [Fact]
+        public void LeaderboardSendsTheTotalScoreFirstThenListsTheMainNetworksRowsAndThePlayer()
+        {
+            Services.Fresh();
+            Services.Profile(typeof(game::HCPlayerProfileStatistics));
+            Services.Social();
+            Services.SignedIn();
+            var stats = Services.Part<game::HCPlayerProfileStatistics>();
+            stats.ScoresForWins = 30;
+            stats.ScoresForKills = 12;
+            var row = new GameObject("row");
+            Host.RegisterResource("row", row);
+            row.AddComponent<RectTransform>();
+            var entry = row.AddComponent<game::UIHighscoresTableEntry>();
+            foreach (string field in new[] { "rankText", "loginText", "scoresText" })
+            {
+                var text = new GameObject(field);
+                text.transform.SetParent(row.transform);
+                Services.Set(entry, field, text.AddComponent<Text>());
+            }
+            var table = new GameObject("table");
+            Text name = Services.Text("name"), scores = Services.Text("scores"), position = Services.Text("position");
+            var screen = Services.Add<game::UIHighscoresScreen>("UIHighscoresScreen", ("filterButtonsContainer", new GameObject("filters")),
+                ("tableEntriesContainer", table), ("playerName", name), ("playerScoresText", scores), ("playerPositionText", position), ("tableEntryPrefab", row));
+            Host.Frame();
+            Assert.Equal("42", scores.text);
+            Assert.Equal("--", position.text);
+
+            screen.gameObject.SetActive(true); // shown: asks the networks, then closes
+            Services.Run(0.5f);
+            var rows = table.GetComponentsInChildren<game::UIHighscoresTableEntry>();
+            Assert.Equal("1", ((Text)Services.Get(Assert.Single(rows), "rankText")).text);
+            Assert.Equal("sdk_wrapper_profile", ((Text)Services.Get(rows[0], "loginText")).text);
+            Assert.Equal("1", position.text);
+            Assert.Equal("sdk_wrapper_profile", name.text);
         }
     }
 }

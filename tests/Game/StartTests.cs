@@ -25,6 +25,7 @@ namespace Tests.Game
                 (typeof(game::HCSDKWrapper), "instance", null), (typeof(game::NetDialogController), "onQuitDetect", false),
                 (typeof(game::Utils.PushNotification.PushNotificationController), "instancesCount", 0) })
                 type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+            GameNetworkClient.Destroy();
             GameServer server = new GameServer();
             server.Start(0);
             string folder = Path.Combine(Path.GetTempPath(), "StartTests-" + Guid.NewGuid().ToString("N"));

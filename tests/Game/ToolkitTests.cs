@@ -50,7 +50,11 @@ namespace Tests.Game
             bool active = go.activeSelf;
             go.SetActive(false);
             var c = go.AddComponent<T>();
-            for (int i = 0; i < fields.Length; i += 2) Field(typeof(T), (string)fields[i]).SetValue(c, fields[i + 1]);
+            for (int i = 0; i < fields.Length; i += 2)
+            {
+                var f = Field(typeof(T), (string)fields[i]);
+                f.SetValue(c, f.FieldType.IsEnum && fields[i + 1] is int n ? Enum.ToObject(f.FieldType, n) : fields[i + 1]);
+            }
             go.SetActive(active);
             return c;
         }

@@ -28,6 +28,9 @@ namespace Tests.Network
         {
             Server.Start(0);
             Address = "127.0.0.1:" + Server.Port;
+            // A game test may have left the game's own client behind.
+            GameNetworkClient.Instance?.Finish();
+            GameNetworkClient.Destroy();
             Assert.True(GameNetworkClient.Create("FullServer", Address).Start(() => Connects++, () => Disconnects++));
             Pump(() => Connects == 1);
         }

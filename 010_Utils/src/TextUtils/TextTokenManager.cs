@@ -691,12 +691,14 @@ namespace TextUtils {
 						{
                             element.Provider = provider;
 							element.Value    = provider.GetTokenValue(tokenId);
+							provider.SubcribeOnTokenChange(this, tokenId);
 							valueChanged =  true;
 						}
 						else if (element.Provider == m_globalProvider && provider == m_localProvider)
                         {
 							element.Provider = provider;
 							element.Value    = provider.GetTokenValue(tokenId);
+							provider.SubcribeOnTokenChange(this, tokenId);
 							valueChanged =  true;        
                         }
 					}

@@ -55,7 +55,7 @@ namespace UnityEngine
 			adding.Add(type);
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && GetComponent(req) == null && !adding.Contains(req)) AddComponent(req);
+					if (req != null && GetComponent(req) == null && !adding.Exists(req.IsAssignableFrom)) AddComponent(req);
 			adding.Remove(type);
 			if (type == typeof(RectTransform) && !(m_transform is RectTransform)) return m_transform.ToRect();
 			if (typeof(Transform).IsAssignableFrom(type)) return m_transform;

@@ -93,7 +93,9 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (var g in objects.Where(g => g.m_transform.m_parent == null).ToArray()) DestroyNow(g);
+			// Objects made while others are torn down (an OnDestroy reading an auto-created singleton) go too.
+			for (int i = 0; i < 8 && objects.Count > 0; i++)
+				foreach (var g in objects.Where(g => g.m_transform.m_parent == null).ToArray()) DestroyNow(g);
 			objects.Clear(); destroyQueue.Clear(); invokes.Clear(); coroutines.Clear(); resources.Clear(); scenes.Clear();
 			pendingLoad = null; activeScene = new Scene("", -1); suspended = 0; quitSent = false; QuitRequested = false;
 			Platform = RuntimePlatform.LinuxPlayer; Language = SystemLanguage.English;

@@ -33,7 +33,6 @@ namespace UnityEngine.Events
 	public partial class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { Add(call); }
-		public void RemoveListener(UnityAction call) { Remove(call); }
 		public void Invoke() { Call(); }
 	}
 

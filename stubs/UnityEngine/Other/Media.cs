@@ -59,7 +59,6 @@ namespace UnityEngine
 
 	public partial class Animator : Behaviour
 	{
-		public float speed = 1f;
 		public void SetTrigger(string name) { }
 	}
 

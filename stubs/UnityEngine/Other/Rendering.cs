@@ -124,7 +124,6 @@ namespace UnityEngine
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) { shader = source.shader; name = source.name; props = new Dictionary<string, object>(source.props); }
 		T Get<T>(string n) { return props.TryGetValue(n, out object v) && v is T t ? t : default(T); }
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public bool HasProperty(string name) { return props.ContainsKey(name); }
 		public void SetColor(string name, Color value) { Set(name, value); }
@@ -180,7 +179,9 @@ namespace UnityEngine
 
 	public partial class Mesh : Object
 	{
-		public Vector3[] vertices { get; set; } = new Vector3[0];
+		// Like the engine, the getter hands out a copy (callers edit it and assign it back).
+		Vector3[] m_vertices = new Vector3[0];
+		public Vector3[] vertices { get { return (Vector3[])m_vertices.Clone(); } set { m_vertices = value ?? new Vector3[0]; } }
 		public Vector3[] normals { get; set; } = new Vector3[0];
 		public Vector4[] tangents { get; set; } = new Vector4[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
@@ -189,8 +190,7 @@ namespace UnityEngine
 		public Color32[] colors32 { get; set; } = new Color32[0];
 		public int[] triangles { get; set; } = new int[0];
 		public int subMeshCount { get; set; } = 1;
-		public int vertexCount { get { return vertices.Length; } }
-		public Bounds bounds { get; set; }
+		public int vertexCount { get { return m_vertices.Length; } }
 		public void SetTriangles(int[] triangles, int submesh) { this.triangles = triangles; }
 		public void MarkDynamic() { }
 	}
@@ -198,7 +198,13 @@ namespace UnityEngine
 	public partial class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-		public Mesh mesh { get { return sharedMesh ?? (sharedMesh = new Mesh()); } set { sharedMesh = value; } }
+		[NonSerialized] bool m_Own;
+		// Like the engine, the first read gives this filter its own copy of the shared mesh.
+		public Mesh mesh
+		{
+			get { if (!m_Own || sharedMesh == null) { sharedMesh = sharedMesh == null ? new Mesh() : Object.Instantiate(sharedMesh); m_Own = true; } return sharedMesh; }
+			set { sharedMesh = value; m_Own = true; }
+		}
 	}
 
 	public partial class Renderer : Component
@@ -214,7 +220,6 @@ namespace UnityEngine
 			set { sharedMaterials = value; m_Own = true; }
 		}
 		[NonSerialized] bool m_Own;
-		public bool isVisible { get { return false; } }
 		public int lightmapIndex { get; set; } = -1;
 		public bool receiveShadows { get; set; } = true;
 		public bool castShadows { get; set; } = true;
@@ -222,18 +227,12 @@ namespace UnityEngine
 	}
 	public partial class MeshRenderer : Renderer { }
 	public partial class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
-	public partial class LineRenderer : Renderer
-	{
-		public float startWidth = 1f, endWidth = 1f;
-		public void SetPosition(int index, Vector3 position) { }
-	}
 	public partial class TrailRenderer : Renderer { public float time = 5f, startWidth = 1f, endWidth = 1f; public void Clear() { } }
 
 	public partial class Canvas : Behaviour
 	{
 		public RenderMode renderMode { get; set; }
 		public Camera worldCamera { get; set; }
-		public float scaleFactor { get; set; } = 1f;
 		public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
 	}
 

@@ -12,7 +12,6 @@ namespace UnityEngine.UI
 		[SerializeField] protected Material m_Material;
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
 		public virtual Material material { get { return m_Material; } set { m_Material = value; } }
-		public virtual Texture mainTexture { get { return null; } }
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 		public virtual void SetAllDirty() { }
@@ -27,35 +26,26 @@ namespace UnityEngine.UI
 		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 		public Font font { get; set; }
 		public int fontSize { get; set; } = 14;
-		public override Texture mainTexture { get { return font != null ? font.material?.mainTexture : null; } }
-		// Rough measure (no font rendering): half an em per character, one line per text line.
-		public virtual float preferredWidth { get { float w = 0; foreach (string l in m_Text.Split('\n')) w = Math.Max(w, l.Length * fontSize * 0.5f); return w; } }
-		public virtual float preferredHeight { get { return m_Text.Length == 0 ? 0 : m_Text.Split('\n').Length * fontSize; } }
 	}
 
 	public partial class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
 		[SerializeField] Sprite m_Sprite;
 		[SerializeField] float m_FillAmount = 1f;
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-		public Type type { get; set; }
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
-		public override Texture mainTexture { get { return m_Sprite != null ? m_Sprite.texture : null; } }
 	}
 
 	public partial class RawImage : MaskableGraphic
 	{
 		[SerializeField] Texture m_Texture;
 		public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
-		public override Texture mainTexture { get { return m_Texture; } }
 	}
 
 	public partial class Selectable : UIBehaviour
 	{
 		[SerializeField] bool m_Interactable = true;
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-		public virtual void Select() { }
 	}
 
 	public partial class Button : Selectable
@@ -75,11 +65,9 @@ namespace UnityEngine.UI
 
 	public partial class Slider : Selectable
 	{
-		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
 		[Serializable] public partial class SliderEvent : UnityEvent<float> { }
 		[SerializeField] float m_Value, m_MinValue, m_MaxValue = 1f;
 		public SliderEvent onValueChanged = new SliderEvent();
-		public Direction direction { get; set; }
 		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; this.value = m_Value; } }
 		public virtual float value
 		{
@@ -93,16 +81,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public partial class Scrollbar : Selectable
-	{
-		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
-		[Serializable] public partial class ScrollEvent : UnityEvent<float> { }
-		[SerializeField] float m_Value;
-		public ScrollEvent onValueChanged = new ScrollEvent();
-		public Direction direction { get; set; }
-		public float size { get; set; } = 0.2f;
-		public float value { get { return m_Value; } set { float v = Mathf.Clamp01(value); if (m_Value == v) return; m_Value = v; onValueChanged.Invoke(v); } }
-	}
+	public partial class Scrollbar : Selectable { public float size { get; set; } = 0.2f; }
 
 	public partial class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{

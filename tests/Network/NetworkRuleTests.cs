@@ -80,30 +80,22 @@ namespace Tests.Network
             protected override void DoLogFormatError(string m, object[] p) => Got.Add("error");
         }
 
-        private class StatusListener : IPhotonPeerListener
-        {
-            public readonly List<StatusCode> Got = new List<StatusCode>();
-            public void DebugReturn(DebugLevel level, string message) { }
-            public void OnOperationResponse(OperationResponse operationResponse) { }
-            public void OnStatusChanged(StatusCode statusCode) => Got.Add(statusCode);
-            public void OnEvent(EventData eventData) { }
-        }
-
         [Fact]
-        public void PeerReportsARefusedConnectionOnlyFromService()
+        public void ARefusedConnectionLeavesTheClientDisconnectedAndReportsIt()
         {
             var free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
-            var listener = new StatusListener();
-            var peer = new PhotonPeer(listener, ConnectionProtocol.Udp);
-            Assert.True(peer.Connect("127.0.0.1:" + port, "FullServer"));
-            Thread.Sleep(200);
-            Assert.Empty(listener.Got);
-            for (var clock = Stopwatch.StartNew(); listener.Got.Count == 0 && clock.ElapsedMilliseconds < 5000; Thread.Sleep(1)) peer.Service();
-            Assert.Equal(new[] { StatusCode.ExceptionOnConnect }, listener.Got);
-            Assert.False(peer.OpCustom(new OperationRequest { OperationCode = 4, Parameters = new Dictionary<byte, object>() }, true, 0, false));
+            int disconnects = 0;
+            var client = new PhotonClient(new DefaultEvents(), new DefaultResponses(), () => { }, () => disconnects++) { ServerAddress = "127.0.0.1:" + port };
+
+            Assert.True(client.Connect());
+            Assert.Equal(ClientState.Connecting, client.ClientState);
+            for (var clock = Stopwatch.StartNew(); disconnects == 0 && clock.ElapsedMilliseconds < 5000; Thread.Sleep(1)) client.Update();
+
+            Assert.Equal(1, disconnects);
+            Assert.Equal(ClientState.Disconnected, client.ClientState);
         }
 
         [Fact]

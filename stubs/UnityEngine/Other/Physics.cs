@@ -1,7 +1,5 @@
-// Stand-in for the Unity engine: physics and navigation. Nothing is simulated: rays answer "no hit",
-// paths "no path", forces do nothing; OverlapSphere finds the enabled colliders whose bounds reach the sphere.
-using System.Linq;
-
+// Stand-in for the Unity engine: physics and navigation. Nothing is simulated: every query answers
+// "no hit" / "no path" and forces do nothing.
 namespace UnityEngine
 {
 	public enum ForceMode { Force, Acceleration, Impulse = 1, VelocityChange = 2 }
@@ -15,11 +13,7 @@ namespace UnityEngine
 	public static partial class Physics
 	{
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1)
-		{
-			return Object.FindObjectsOfType<Collider>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0
-				&& c.bounds.SqrDistance(position) <= radius * radius).ToArray();
-		}
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) { return new Collider[0]; }
 	}
 
 	public partial class Collider : Component

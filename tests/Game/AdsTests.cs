@@ -3,7 +3,6 @@ extern alias game;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -34,10 +33,10 @@ namespace Tests.Game
             foreach (var (id, minutes) in new[] { ("free_skulls", 5), ("AdmobBannerHidden", 1), ("AdmobBannerShowed", 1) })
             {
                 var t = Kit.Child(timers, id);
-                Kit.Set(t.AddComponent<game::AdTimer>(), ("timerId", id), ("loop", true), ("minutes", minutes));
-                if (id == "free_skulls") Kit.Set(Kit.Child(t, "reward").AddComponent<game::RewardAdsGoldenMoney>(), ("amount", 10));
+                SceneData.Set(t.AddComponent<game::AdTimer>(), ("timerId", id), ("loop", true), ("minutes", minutes));
+                if (id == "free_skulls") SceneData.Set(Kit.Child(t, "reward").AddComponent<game::RewardAdsGoldenMoney>(), ("amount", 10));
             }
-            Kit.Set(Kit.Child(timers, "counter").AddComponent<game::AdCounter>(), ("id", "interstitial"), ("showEvery", 3));
+            SceneData.Set(Kit.Child(timers, "counter").AddComponent<game::AdCounter>(), ("id", "interstitial"), ("showEvery", 3));
             timers.AddComponent<Timers>();
             timers.SetActive(true);
             var ads = new GameObject("AdsManager");
@@ -49,14 +48,14 @@ namespace Tests.Game
                 if (n is game::AdMobAdNetwork)
                 {
                     // Its serialized banner settings: no per-platform unit ids.
-                    var field = typeof(game::AdMobAdNetwork).GetField("data", BindingFlags.NonPublic | BindingFlags.Instance);
+                    var field = SceneData.Field(typeof(game::AdMobAdNetwork), "data");
                     var data = Activator.CreateInstance(field.FieldType, true);
-                    var units = field.FieldType.GetField("platformsData", BindingFlags.NonPublic | BindingFlags.Instance);
+                    var units = SceneData.Field(field.FieldType, "platformsData");
                     units.SetValue(data, Array.CreateInstance(units.FieldType.GetElementType(), 0));
                     field.SetValue(n, data);
                 }
             }
-            var manager = Kit.Set(ads.AddComponent<Ads>(), ("requestTimeout", 1f));
+            var manager = SceneData.Set(ads.AddComponent<Ads>(), ("requestTimeout", 1f));
             ads.SetActive(true);
             Host.Frame();
             Timers.Instance.adsEnabled = adsOn;

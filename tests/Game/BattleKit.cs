@@ -2,10 +2,10 @@ extern alias game;
 
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using static Tests.Game.SceneData;
 using BC = game::BattleControllers;
 using Player = game::Player;
 
@@ -40,9 +40,7 @@ namespace Tests.Game
             string apk = Path.Combine(dir, "game.apk");
             Host.SetPaths(apk, Path.Combine(dir, "persistent"), Path.Combine(dir, "StreamingAssets"));
             // The match's waves (WavesID "test_level") and unit limits, as the package holds them.
-            using (var zip = ZipFile.Open(apk, ZipArchiveMode.Create))
-            using (var w = new StreamWriter(zip.CreateEntry("assets/Configs/waves.xml").Open()))
-                w.Write(waves ?? "<root><wave id='test_level'><timeline time='1000' label='later'/></wave><limitations id='default_limitation'/></root>");
+            Package(apk, ("assets/Configs/waves.xml", waves ?? "<root><wave id='test_level'><timeline time='1000' label='later'/></wave><limitations id='default_limitation'/></root>"));
 
             // Services of the scenes before the battle: the global controllers (found through "Game"; the network
             // connection stays off, the battles here are offline), the profile, quality, options, waves and
@@ -119,8 +117,7 @@ namespace Tests.Game
             Set(new GameObject("CampaignsController").AddComponent<game::CampaignsController>(), "campaigns",
                 new System.Collections.Generic.List<game::LevelSequenceDescriptor> { sequence });
             // Statics of an earlier battle or boot, as a new process has none.
-            typeof(BC).GetField("_self", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-            typeof(game::GlobalControllers).GetField("_self", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            ResetGameStatics();
             Host.Frame();
             game::GlobalControllers.Instance.LoggedToServer = false;
             Match = game::CampaignsController.Instance.getActiveCampaign().getSelectedLevel().getCurrentMatch();
@@ -149,7 +146,7 @@ namespace Tests.Game
             // BattleControllers.Init, in its order.
             typeof(game::ObvoNexGameObject).GetMethod("ResetUnitsIdsCounter", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
             var bc = new BC();
-            typeof(BC).GetField("_self", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, bc);
+            SetStatic(typeof(BC), "_self", bc);
             Set(bc, "sgoRegistry", new game::ComponentByGameObjectRegistry<game::ObvoNexGameObject>());
             game::CheckSumCalculator.Init();
             var cards = new game::GameCardController();
@@ -283,24 +280,6 @@ namespace Tests.Game
             var action = go.AddComponent<TAction>();
             card.actionScript = action;
             return action;
-        }
-
-        public static GameObject Child(GameObject parent, string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform);
-            return go;
-        }
-
-        /// <summary>A private or serialized field, as the scene file or package would have set it.</summary>
-        public static void Set(object target, string field, object value)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return; }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
         }
     }
 }

@@ -38,7 +38,7 @@ namespace Tests.Game
         [Fact]
         public void TurretShotsDealDamageThroughTheCalculator()
         {
-            Duel(() => { BattleKit.Set(BattleKit.WallConfig, "armorType", game::Attributes.ArmorType.Simple); BattleKit.Set(BattleKit.WallConfig, "armor", 0.2f); });
+            Duel(() => { SceneData.Set(BattleKit.WallConfig, "armorType", game::Attributes.ArmorType.Simple); SceneData.Set(BattleKit.WallConfig, "armor", 0.2f); });
             turret.TemporarilyChangeAttribute(game::AttrType.Damage, 100, 0.5f, "rage", game::ModificatorSpecies.Positive);
 
             RunUntil(() => wall.Health < 100);
@@ -72,7 +72,7 @@ namespace Tests.Game
         [Fact]
         public void DestroyedBuildingPaysItsKillersAndIsDropped()
         {
-            Duel(() => BattleKit.Set(BattleKit.WallConfig, "maxHealth", 30f));
+            Duel(() => SceneData.Set(BattleKit.WallConfig, "maxHealth", 30f));
             Assert.Same(BattleKit.Enemy, wall.GetOwner());
             Assert.Contains(wall, BattleKit.Enemy.GetBuildingsOnMap());
             Assert.Equal(30f, wall.Health);
@@ -136,7 +136,7 @@ namespace Tests.Game
             {
                 var tree = new GameObject("tree").AddComponent<game::HCDestroyableDecoration>();
                 tree.destroyableStages = new game::HCDestroyableDecoration.DestroyableStages[0];
-                BattleKit.Set(tree, "objectEffectsPrefabName", new game::HCString());
+                SceneData.Set(tree, "objectEffectsPrefabName", new game::HCString());
             });
             string before = BC.CalculateCheckSum(), wallState = @"(^|; )BuildingObject\[" + wall.GetId() + @"\]\(pos:20;0;10;rot:[^;]*;[^;]*;[^;]*;h:";
             Assert.Matches(wallState + @"100;bp:1\); ", before);
@@ -154,8 +154,8 @@ namespace Tests.Game
         {
             BattleKit.Start(goals =>
             {
-                BattleKit.Set(goals.AddComponent<game::GCCollectMoney>(), "moneyLimit", 100);
-                BattleKit.Set(goals.AddComponent<game::GCTimeLimitLose>(), "timeLimit", 60f);
+                SceneData.Set(goals.AddComponent<game::GCCollectMoney>(), "moneyLimit", 100);
+                SceneData.Set(goals.AddComponent<game::GCTimeLimitLose>(), "timeLimit", 60f);
             });
             var conditions = BC.GetGameConditionsController();
             BattleKit.Me.AddMoney(100);
@@ -178,10 +178,10 @@ namespace Tests.Game
         {
             BattleKit.Start(goals =>
             {
-                BattleKit.Set(goals.AddComponent<game::GCCollectMoney>(), "moneyLimit", 100);
-                BattleKit.Set(goals.AddComponent<game::GCTimeLimitWin>(), "timeLimit", 10f);
+                SceneData.Set(goals.AddComponent<game::GCCollectMoney>(), "moneyLimit", 100);
+                SceneData.Set(goals.AddComponent<game::GCTimeLimitWin>(), "timeLimit", 10f);
                 var forced = goals.AddComponent<game::GCTimeLimitWin>();
-                BattleKit.Set(forced, "timeLimit", 20f);
+                SceneData.Set(forced, "timeLimit", 20f);
                 forced.force_win = true;
             });
             var conditions = BC.GetGameConditionsController();
@@ -197,7 +197,7 @@ namespace Tests.Game
         [Fact]
         public void WonBattleEndsThroughTheLoop()
         {
-            BattleKit.Start(goals => BattleKit.Set(goals.AddComponent<game::GCDestroyEnemyTurrets>(), "count", 1), () =>
+            BattleKit.Start(goals => SceneData.Set(goals.AddComponent<game::GCDestroyEnemyTurrets>(), "count", 1), () =>
             {
                 turret = BattleKit.Building<Turret>(0, new Vector3(10, 0, 10));
                 BattleKit.Building<Turret>(1, new Vector3(20, 0, 10));
@@ -228,7 +228,7 @@ namespace Tests.Game
         [Fact]
         public void PausedBattleStandsStillAndALoseAlertCanHoldTheEnd()
         {
-            Duel(conditions: goals => BattleKit.Set(goals.AddComponent<game::GCTimeLimitLose>(), "timeLimit", 1f));
+            Duel(conditions: goals => SceneData.Set(goals.AddComponent<game::GCTimeLimitLose>(), "timeLimit", 1f));
             var world = BattleKit.World;
             world.Pause(true);
             world.Pause(true);
@@ -316,13 +316,13 @@ namespace Tests.Game
                 var ai = new GameObject("AI");
                 Host.RegisterResource("AI/test", ai);
                 ai.AddComponent<game::AIManager>();
-                BattleKit.Card<game::FilterEnemyPlayer, game::ASCardStopEnemyTowers>(BattleKit.Child(BattleKit.Child(ai, "CardDescriptions"), "Blackout"), 30).time = 5f;
-                var handler = BattleKit.Child(BattleKit.Child(ai, "CardHandlers"), "Blackout");
+                BattleKit.Card<game::FilterEnemyPlayer, game::ASCardStopEnemyTowers>(SceneData.Child(SceneData.Child(ai, "CardDescriptions"), "Blackout"), 30).time = 5f;
+                var handler = SceneData.Child(SceneData.Child(ai, "CardHandlers"), "Blackout");
                 handler.AddComponent<game::AICardHandler>();
                 handler.AddComponent<game::AITargetSelectorDefault>();
-                var after1s = BattleKit.Child(handler, "after 1 s").AddComponent<game::AIActivatorTimeFromStart>();
-                BattleKit.Set(after1s, "useMinValue", true);
-                BattleKit.Set(after1s, "delayAfterLevelStartMin", 1f);
+                var after1s = SceneData.Child(handler, "after 1 s").AddComponent<game::AIActivatorTimeFromStart>();
+                SceneData.Set(after1s, "useMinValue", true);
+                SceneData.Set(after1s, "delayAfterLevelStartMin", 1f);
                 goals.transform.parent.GetComponent<game::LevelMatch>().AISettings = new game::HCString { internalString = "AI/test" };
             }, () => turret = BattleKit.Building<Turret>(0, new Vector3(10, 0, 10)));
             var history = BC.GetGameCardController().GetGameSessionHistory();
@@ -362,37 +362,37 @@ namespace Tests.Game
         static void StrikeCard()
         {
             var preset = BattleKit.TurretConfig.transform.parent.gameObject;
-            var strikeConfig = BattleKit.Child(preset, "strike").AddComponent<game::ArmedObjectConfigurator>();
-            BattleKit.Set(strikeConfig, "maxHealth", 1f);
+            var strikeConfig = SceneData.Child(preset, "strike").AddComponent<game::ArmedObjectConfigurator>();
+            SceneData.Set(strikeConfig, "maxHealth", 1f);
             strikeConfig.ReachableBattleLayers = new[] { game::Attributes.BattleLayer.Land };
-            var missileConfig = BattleKit.Child(preset, "missile").AddComponent<game::AreaTargetProjectileConfigurator>();
-            BattleKit.Set(missileConfig, "velocity", 1000f);
-            BattleKit.Set(missileConfig, "areaRadius", 3f);
+            var missileConfig = SceneData.Child(preset, "missile").AddComponent<game::AreaTargetProjectileConfigurator>();
+            SceneData.Set(missileConfig, "velocity", 1000f);
+            SceneData.Set(missileConfig, "areaRadius", 3f);
 
             var missile = new GameObject("missile");
             Host.RegisterResource("Strike/missile", missile);
-            BattleKit.Child(missile, "trail").AddComponent<TrailRenderer>();
-            BattleKit.Child(missile, "rocket_tactical_FX").AddComponent<Animation>();
-            BattleKit.Child(missile, "DestinationMarker").AddComponent<Animation>();
-            BattleKit.Child(missile, "WeaponCollider").AddComponent<game::WeaponCollider>();
+            SceneData.Child(missile, "trail").AddComponent<TrailRenderer>();
+            SceneData.Child(missile, "rocket_tactical_FX").AddComponent<Animation>();
+            SceneData.Child(missile, "DestinationMarker").AddComponent<Animation>();
+            SceneData.Child(missile, "WeaponCollider").AddComponent<game::WeaponCollider>();
             var projectile = missile.AddComponent<game::MissileStrikeProjectile>();
-            BattleKit.Set(projectile, "projectileConfiguratorName", "missile");
-            BattleKit.Set(projectile, "objectEffectsPrefabName", new game::HCString());
+            SceneData.Set(projectile, "projectileConfiguratorName", "missile");
+            SceneData.Set(projectile, "objectEffectsPrefabName", new game::HCString());
 
             var building = new GameObject("strike");
             Host.RegisterResource("Strike/building", building);
-            BattleKit.Child(building, "WeaponCollider").AddComponent<game::WeaponCollider>();
+            SceneData.Child(building, "WeaponCollider").AddComponent<game::WeaponCollider>();
             // The scattering grid is a prefab of its own, around the origin; the strike adds its position.
             var grid = new GameObject("grid");
             Host.RegisterResource("Strike/grid", grid);
-            BattleKit.Child(grid, "left").transform.localPosition = new Vector3(-1, 0, 0);
-            BattleKit.Child(grid, "right").transform.localPosition = new Vector3(1, 0, 0);
+            SceneData.Child(grid, "left").transform.localPosition = new Vector3(-1, 0, 0);
+            SceneData.Child(grid, "right").transform.localPosition = new Vector3(1, 0, 0);
             var scattering = grid.AddComponent<game::ScatteringFieldWithObjectsCollection>();
-            BattleKit.Set(scattering, "objectsSequence", "0-1");
+            SceneData.Set(scattering, "objectsSequence", "0-1");
             var strike = building.AddComponent<game::MissileStrike>();
             strike.buildType = game::BuildingType.MissileStrike;
-            BattleKit.Set(strike, "buildingConfiguratorName", "strike");
-            BattleKit.Set(strike, "objectEffectsPrefabName", new game::HCString());
+            SceneData.Set(strike, "buildingConfiguratorName", "strike");
+            SceneData.Set(strike, "objectEffectsPrefabName", new game::HCString());
             strike.missilePrefabNames = new[] { new game::HCString { internalString = "Strike/missile" } };
             strike.shooterScattering = scattering;
             game::GameOptions.GetInstance().missileStrikePrefabName = "Strike/building";

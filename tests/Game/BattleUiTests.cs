@@ -8,6 +8,7 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Game.SceneData;
 using BattleControllers = game::BattleControllers;
 using EventManager = game::EventManager;
 using GlobalEvents = game::GlobalEvents;
@@ -32,7 +33,7 @@ namespace Tests.Game
         public void Dispose()
         {
             foreach (var (e, h) in watched) EventManager.Unsubsribe(e, h);
-            ToolkitTests.Field(typeof(BattleControllers), "_self").SetValue(null, null);
+            SetStatic(typeof(BattleControllers), "_self", null);
             game::GameWorld.GetInstance()?.DeInit();
             Host.Reset();
         }
@@ -45,12 +46,8 @@ namespace Tests.Game
         // BattleControllers.Init needs a whole level; these jobs only read the few controllers given here.
         internal static void Battle(params (string field, object value)[] parts)
         {
-            var self = RuntimeHelpers.GetUninitializedObject(typeof(BattleControllers));
-            foreach (var (f, v) in parts) ToolkitTests.Field(typeof(BattleControllers), f).SetValue(self, v);
-            ToolkitTests.Field(typeof(BattleControllers), "_self").SetValue(null, self);
+            SetStatic(typeof(BattleControllers), "_self", Set(RuntimeHelpers.GetUninitializedObject(typeof(BattleControllers)), parts));
         }
-
-        static T Add<T>(GameObject go, params object[] fields) where T : Component => ToolkitTests.Add<T>(go, fields);
 
         static GameObject Child(GameObject parent, string name, bool active = true)
         {
@@ -94,7 +91,7 @@ namespace Tests.Game
             prefab.AddComponent<Animation>();
             prefab.AddComponent<Text>();
             var loc = prefab.AddComponent<game::TextUtils.TextLocalization>();
-            ToolkitTests.Field(typeof(game::HNMessageBase), "textLoc").SetValue(prefab.AddComponent<game::HNMessageBase>(), loc);
+            Set(prefab.AddComponent<game::HNMessageBase>(), "textLoc", loc);
             var panel = new GameObject("notices", typeof(RectTransform));
             Add<game::NotityController>(panel, "messagePrefab", prefab, "Method", 1, "showTime", 1f, "spacing", 10f, "scrollSpeed", 1000f);
             Add<game::TextUtils.LocalizationManager>(new GameObject("Localization"), "localizationFile", new TextAsset(

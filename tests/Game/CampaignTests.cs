@@ -3,9 +3,9 @@ extern alias game;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Tests.Game.SceneData;
 using Campaign = game::CampaignSequenceDescriptor;
 using Compain = game::HCPlayerProfileCompain;
 using Controller = game::CampaignsController;
@@ -20,17 +20,6 @@ namespace Tests.Game
     public class CampaignTests : IDisposable
     {
         public void Dispose() => ProfileWorld.Quit();
-
-        // What a scene or prefab file holds: a serialized field of a component.
-        static void Set(object target, string field, object value)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return; }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
 
         // A campaign prefab: levels Level1..n (only the first open, scene map_<n>), each with matches
         // Match0..m-1 costing 10 energy.

@@ -3,11 +3,11 @@ extern alias game;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Game.SceneData;
 using Cards = game::HCPlayerProfileCards;
 using Editor = game::UIDeckEditorEx;
 using Ev = game::GlobalEvents;
@@ -16,29 +16,11 @@ using HudCard = game::HudCardController;
 
 namespace Tests.Game
 {
-    /// <summary>What scenes and prefabs hold for the UI tests of areas D-F: serialized fields, prefab
-    /// assets (never woken), the card widget, the persistent message box.</summary>
+    /// <summary>What scenes and prefabs hold for the UI tests of areas D-F: prefab assets (never woken),
+    /// the card widget, the persistent message box.</summary>
     internal static class Kit
     {
         static int serial;
-
-        static FieldInfo Field(Type t, string name)
-        {
-            for (; t != null; t = t.BaseType)
-            {
-                var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            throw new MissingFieldException(name);
-        }
-
-        public static T Set<T>(T target, params (string field, object value)[] fields)
-        {
-            foreach (var (f, v) in fields) Field(target.GetType(), f).SetValue(target, v);
-            return target;
-        }
-        public static object Get(object target, string field) { return Field(target.GetType(), field).GetValue(target); }
-        public static void SetStatic(Type type, string field, object value) { Field(type, field).SetValue(null, value); }
 
         public static GameObject Prefab(string name)
         {
@@ -58,11 +40,7 @@ namespace Tests.Game
         /// <summary>A scene component whose fields are set before it wakes.</summary>
         public static T Live<T>(GameObject parent, string name, params (string field, object value)[] fields) where T : Component
         {
-            var go = parent == null ? new GameObject(name) : Child(parent, name);
-            go.SetActive(false);
-            var c = Set(go.AddComponent<T>(), fields);
-            go.SetActive(true);
-            return c;
+            return SceneData.Add<T>(parent == null ? new GameObject(name) : Child(parent, name), fields);
         }
 
         public static Text Text(GameObject parent, string name) { return Child(parent, name).AddComponent<Text>(); }
@@ -156,12 +134,12 @@ namespace Tests.Game
             var card = Kit.CardPrefab();
             var cell = Kit.Prefab("Cell");
             var cellRoot = Kit.Child(cell, "Root");
-            Kit.Set(Kit.Child(cell, "Input").AddComponent<game::UIDEInputInterceptor>(), ("cardRoot", cellRoot));
-            Kit.Set(cell.AddComponent<game::UIDeckCell>(), ("cardPrefab", card), ("rootCard", cellRoot), ("backImage", cell.AddComponent<Image>()));
+            Set(Kit.Child(cell, "Input").AddComponent<game::UIDEInputInterceptor>(), ("cardRoot", cellRoot));
+            Set(cell.AddComponent<game::UIDeckCell>(), ("cardPrefab", card), ("rootCard", cellRoot), ("backImage", cell.AddComponent<Image>()));
             var slot = Kit.Prefab("Slot");
             var slotRoot = Kit.Child(slot, "Root");
-            var slotInput = Kit.Set(Kit.Child(slot, "Input").AddComponent<game::UIDEInputInterceptor>(), ("inLibrary", true), ("cardRoot", slotRoot));
-            Kit.Set(slot.AddComponent<game::UIDELibrarySlot>(), ("cardsCountText", Kit.Text(slot, "Count")), ("glowFrame", Kit.Child(slot, "Glow")),
+            var slotInput = Set(Kit.Child(slot, "Input").AddComponent<game::UIDEInputInterceptor>(), ("inLibrary", true), ("cardRoot", slotRoot));
+            Set(slot.AddComponent<game::UIDELibrarySlot>(), ("cardsCountText", Kit.Text(slot, "Count")), ("glowFrame", Kit.Child(slot, "Glow")),
                 ("unavailableFrame", Kit.Child(slot, "Unavailable")), ("availableFrame", Kit.Child(slot, "Available")),
                 ("noneLeftFrame", Kit.Child(slot, "NoneLeft")), ("rootCardObject", slotRoot), ("cardPrefab", card), ("slotInputController", slotInput));
 
@@ -169,12 +147,12 @@ namespace Tests.Game
             root.SetActive(false);
             root.AddComponent<CanvasScaler>();
             var drag = Kit.Child(root, "Dragging");
-            var cart = Kit.Set(drag.AddComponent<game::UIDeckDraggingCart>(), ("cardPrefab", card), ("cardRoot", Kit.Child(drag, "Root")), ("marker", Kit.Child(drag, "Marker")));
+            var cart = Set(drag.AddComponent<game::UIDeckDraggingCart>(), ("cardPrefab", card), ("cardRoot", Kit.Child(drag, "Root")), ("marker", Kit.Child(drag, "Marker")));
             var filters = Kit.Child(root, "Filters");
             Toggle[] Toggles(string n) => Enumerable.Range(0, 4).Select(i => Kit.Child(filters, n + i).AddComponent<Toggle>()).ToArray();
-            Kit.Set(filters.AddComponent<game::UIDeckEditorFiltersDialogEx>(), ("m_showEventToTrack", Ev.DeckEditorShowFilters),
+            Set(filters.AddComponent<game::UIDeckEditorFiltersDialogEx>(), ("m_showEventToTrack", Ev.DeckEditorShowFilters),
                 ("togglePhaseFilters", Toggles("Phase")), ("toggleTypeFilters", Toggles("Type")));
-            var editor = Kit.Set(root.AddComponent<Editor>(), ("m_showEventToTrack", Ev.UIShowDeckEditor),
+            var editor = Set(root.AddComponent<Editor>(), ("m_showEventToTrack", Ev.UIShowDeckEditor),
                 ("deckCellPrefab", cell.GetComponent<game::UIDeckCell>()), ("deckCellsRoot", Kit.Child(root, "Deck", 200)),
                 ("deckScrollRect", Kit.Child(root, "DeckScroll").AddComponent<ScrollRect>()),
                 ("librarySlotPrefab", slot.GetComponent<game::UIDELibrarySlot>()), ("librarySlotsRoot", Kit.Child(root, "Library", -200)),
@@ -198,7 +176,7 @@ namespace Tests.Game
         static game::UIDELibrarySlot Slot(Editor e, string id) =>
             e.GetComponentsInChildren<game::UIDELibrarySlot>(true).Single(s => s.GetCardId() == id);
         static game::UIDeckCell Cell(Editor e, int i) => e.GetComponentsInChildren<game::UIDeckCell>(true)[i];
-        static bool Shown(game::UIDELibrarySlot s, string frame) => ((GameObject)Kit.Get(s, frame)).activeSelf;
+        static bool Shown(game::UIDELibrarySlot s, string frame) => ((GameObject)Get(s, frame)).activeSelf;
 
         // What the interceptor receives from the event system: press, a vertical pull past the
         // threshold (which captures the card), release at a point.
@@ -232,7 +210,7 @@ namespace Tests.Game
             editor.OnDoubleClickDetection(Cell(editor, 0).gameObject);
             Assert.Equal(new[] { "Tank", "Tank", "Arty" }, editor.GetCardsInDeck());
             Assert.True(Shown(Slot(editor, "Buggy"), "availableFrame"));
-            Assert.Equal("1", ((Text)Kit.Get(Slot(editor, "Buggy"), "cardsCountText")).text);
+            Assert.Equal("1", ((Text)Get(Slot(editor, "Buggy"), "cardsCountText")).text);
             Assert.Equal(new[] { "Arty" }, C.GetPlayerDeck());
 
             EventManager.SendEvent(Ev.DeckEditorOnOK);
@@ -303,8 +281,8 @@ namespace Tests.Game
             Start(("Tank", 1), ("Buggy", 1), ("Arty", 1));
             var editor = Open();
             var dialog = editor.GetComponentInChildren<game::UIDeckEditorFiltersDialogEx>(true);
-            var phase = (Toggle[])Kit.Get(dialog, "togglePhaseFilters");
-            var type = (Toggle[])Kit.Get(dialog, "toggleTypeFilters");
+            var phase = (Toggle[])Get(dialog, "togglePhaseFilters");
+            var type = (Toggle[])Get(dialog, "toggleTypeFilters");
             string[] Visible() => editor.GetComponentsInChildren<game::UIDELibrarySlot>(true).Where(s => s.gameObject.activeSelf).Select(s => s.GetCardId()).ToArray();
 
             EventManager.SendEvent(Ev.DeckEditorShowFilters);
@@ -366,7 +344,7 @@ namespace Tests.Game
             var cellPrefab = Kit.Prefab("LibCell");
             cellPrefab.AddComponent<RectTransform>();
             GameObject Part(string n) => Kit.Child(cellPrefab, n);
-            Kit.Set(cellPrefab.AddComponent<game::LibraryCell>(), ("cardPrefab", card), ("cardAnchor", Part("Anchor")), ("glowFrame", Part("Glow")),
+            Set(cellPrefab.AddComponent<game::LibraryCell>(), ("cardPrefab", card), ("cardAnchor", Part("Anchor")), ("glowFrame", Part("Glow")),
                 ("blueFrame", Part("Blue")), ("greyFrame", Part("Grey")), ("yellowFrame", Part("Yellow")), ("FrameRoot", Part("Frames")),
                 ("ButtonRoot", Part("Buttons")), ("textCount", Kit.Text(cellPrefab, "Count")));
             var root = new GameObject("Library");
@@ -375,11 +353,11 @@ namespace Tests.Game
             scroll.AddComponent<RectTransform>();
             var grid = Kit.Child(scroll, "Grid");
             grid.AddComponent<RectTransform>();
-            var lib = Kit.Set(root.AddComponent<game::UILibEditorLight>(), ("m_showEventToTrack", Ev.UIShowCardLib));
+            var lib = Set(root.AddComponent<game::UILibEditorLight>(), ("m_showEventToTrack", Ev.UIShowCardLib));
             lib.grid = grid.AddComponent<GridLayoutGroup>(); lib.libraryCellPrefab = cellPrefab.GetComponent<game::LibraryCell>();
             lib.scrollRect = scroll.AddComponent<ScrollRect>(); lib.sellButton = Kit.Child(root, "Sell");
             lib.bigCardDialogPrefab = Kit.BigCardPrefab(card); lib.bigCardDialogRoot = Kit.Child(root, "BigRoot");
-            Kit.Set(lib, ("toggleTypeFilterOff", Kit.Child(root, "Off").AddComponent<Toggle>()),
+            Set(lib, ("toggleTypeFilterOff", Kit.Child(root, "Off").AddComponent<Toggle>()),
                 ("toggleTypeFilters", new[] { Kit.Child(root, "T").AddComponent<Toggle>() }));
             root.SetActive(true);
             Host.Frame();
@@ -417,7 +395,7 @@ namespace Tests.Game
             C.SavePlayerDeck(new List<string> { "Tank", "Buggy", "Tank", "Tank" });
             var card = Kit.CardPrefab();
             var slot = Kit.Prefab("MenuCard");
-            Kit.Set(slot.AddComponent<game::UIMainMenuCard>(), ("cardPrefab", card), ("cardRoot", Kit.Child(slot, "Root")));
+            Set(slot.AddComponent<game::UIMainMenuCard>(), ("cardPrefab", card), ("cardRoot", Kit.Child(slot, "Root")));
             var ui = new GameObject("MainScreen");
             var strip = Kit.Live<game::UIMainScreenDeck>(ui, "Deck", ("cardsContainer", Kit.Child(ui, "Cards")), ("cardsPrefab", slot),
                 ("currentCount", Kit.Text(ui, "Count")), ("maxCount", Kit.Text(ui, "Max")), ("bigCardRoot", Kit.Child(ui, "Big")),

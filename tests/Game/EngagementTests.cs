@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Game.SceneData;
 using static Tests.Game.Services;
 using AchievementManager = game::AchievementManager;
 using Descriptor = game::AchievementDescriptor;
@@ -68,10 +69,10 @@ namespace Tests.Game
             Assert.Equal(100, synced.Last()[4101]);
             Assert.Equal(100, synced.Last()[4102]);
 
-            int credits = Part<Money>().GetMoney(Cur.Credits);
+            int credits = ProfileWorld.Part<Money>().GetMoney(Cur.Credits);
             wins.ApplyRewards();
             Assert.True(wins.RewardTaken);
-            Assert.Equal(credits + 50, Part<Money>().GetMoney(Cur.Credits));
+            Assert.Equal(credits + 50, ProfileWorld.Part<Money>().GetMoney(Cur.Credits));
             GC.KeepAlive(onSync);
         }
 
@@ -84,7 +85,7 @@ namespace Tests.Game
             var (manager, wins, once) = Achievements(4201);
             manager.RegisterEvent(Ach.AchBattleWin);
             once.ApplyRewards();
-            var saves = Part<game::HCPlayerProfileAchievements>();
+            var saves = ProfileWorld.Part<game::HCPlayerProfileAchievements>();
             var doc = new XmlDocument();
             doc.LoadXml("<xml/>");
             saves.StoreNet(doc, doc.DocumentElement, 258);
@@ -187,7 +188,6 @@ namespace Tests.Game
             var wrapperType = wrapper.GetType().BaseType;
             wrapperType.GetProperty("Core", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(wrapper, new Push.PluginWrapper.AndroidPushNotificationPluginCore());
             wrapperType.GetProperty("IsInit").SetValue(null, true);
-            SetStatic(typeof(Push.PushNotificationController), "instancesCount", 0);
             var go = new GameObject("push");
             go.SetActive(false);
             var push = go.AddComponent<Push.PushNotificationController>();
@@ -206,7 +206,7 @@ namespace Tests.Game
 
             push.Init();
             Assert.Empty(Notifications.Scheduled);
-            Part<Money>().ChangeMoney(Cur.Energy, -3);
+            ProfileWorld.Part<Money>().ChangeMoney(Cur.Energy, -3);
             Host.Pause(true);
 
             Assert.Equal(new[] { 1, 10, 11 }, Notifications.Scheduled.Select(n => n.id).OrderBy(i => i));
@@ -221,22 +221,20 @@ namespace Tests.Game
             Assert.Equal(3, Notifications.Scheduled.Count);
         }
 
-        static GameObject Node(GameObject parent, string name) { var go = new GameObject(name); go.transform.SetParent(parent.transform); return go; }
-
         static void TipPrefab()
         {
             var canvas = new GameObject("TutorialCanvas");
             Host.RegisterResource("TutorialCanvas", canvas);
             canvas.AddComponent<GraphicRaycaster>();
             canvas.AddComponent<game::UITutorialTip>();
-            var shield = Node(canvas, "Shield");
+            var shield = Child(canvas, "Shield");
             shield.AddComponent<game::UITutorialScreenShield>();
             shield.AddComponent<EventTrigger>();
-            var dialog = Node(canvas, "Dialog");
+            var dialog = Child(canvas, "Dialog");
             dialog.AddComponent<RectTransform>();
-            var text = Node(dialog, "Text");
+            var text = Child(dialog, "Text");
             text.AddComponent<Text>();
-            var ok = Node(dialog, "Ok").AddComponent<Button>();
+            var ok = Child(dialog, "Ok").AddComponent<Button>();
             var d = dialog.AddComponent<game::UITutorialDialog>();
             Set(d, "text", text.AddComponent<game::TextUtils.TextLocalization>());
             Set(d, "okButton", ok);
@@ -257,15 +255,15 @@ namespace Tests.Game
             Child<game::TActivatorTimeFromSceneStart>(start, "1 s", ("useMinValue", true), ("delayAfterSceneStartMin", 1f));
             Child<game::TActivatorLocalProperty>(start, "not done", ("key", "TUTORIAL_STEP1"), ("value", "done"), ("invertValue", true));
             Child<game::TActivatorTipIsShown>(Child<game::AIActivatorAggregator>(step1, "StopConditions").gameObject, "tip closed", ("invertValue", true));
-            var start1 = Node(step1, "OnStartActions");
+            var start1 = Child(step1, "OnStartActions");
             Set(start1.AddComponent<game::TActionShowTip>(), "tipTextId", "ID_TIP_FIRST");
             Set(Set(start1.AddComponent<game::TActionSetLocalProperty>(), "key", "TUTORIAL_STEP1"), "value", "started");
-            Set(Set(Node(step1, "OnStopActions").AddComponent<game::TActionSetLocalProperty>(), "key", "TUTORIAL_STEP1"), "value", "done");
+            Set(Set(Child(step1, "OnStopActions").AddComponent<game::TActionSetLocalProperty>(), "key", "TUTORIAL_STEP1"), "value", "done");
             var step2 = Child<game::TutorialEntry>(root, "step2").gameObject;
             Child<game::TActivatorEntryWasStopped>(Child<game::AIActivatorAggregator>(step2, "StartConditions").gameObject, "after step1", ("entryId", new game::HCString { internalString = "step1" }));
-            Set(Set(Node(step2, "OnStartActions").AddComponent<game::TActionSetLocalProperty>(), "key", "TUTORIAL_STEP2"), "value", "started");
+            Set(Set(Child(step2, "OnStartActions").AddComponent<game::TActionSetLocalProperty>(), "key", "TUTORIAL_STEP2"), "value", "started");
             root.SetActive(true);
-            var progress = Part<game::HCPlayerProfileTutorialProgress>();
+            var progress = ProfileWorld.Part<game::HCPlayerProfileTutorialProgress>();
 
             Run(0.5f);
             Assert.False(tutorial.IsTipVisible());
@@ -291,15 +289,11 @@ namespace Tests.Game
             Fresh(("assets/Configs/events.xml", Events));
             Profile(typeof(game::HCPlayerProfileTimeEvents), typeof(Money));
             new GameObject("AnalyticsManager").AddComponent<game::AnalyticsManager>();
-            // The event objects live for the whole process: drop what earlier tests left pending.
-            foreach (var pending in ((System.Collections.IDictionary)typeof(game::AnalyticsManager).GetField("events",
-                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Values)
-                Set(pending, "isDirty", false);
             new GameObject("SocialNetworksManager").AddComponent<SNM>();
             new GameObject("AchievementManager").AddComponent<AchievementManager>(); // the wallet reports to it
             var button = Add<game::UIAnalyticsEventSender>("shop button");
             Host.Frame();
-            var props = Part<Props>();
+            var props = ProfileWorld.Part<Props>();
 
             button.SendEvent();
             Assert.False(props.GetProperty("TAP_SHOP_BUTTON_EVENT", false)); // sent on the next fixed step
@@ -307,7 +301,7 @@ namespace Tests.Game
             Assert.True(props.GetProperty("TAP_SHOP_BUTTON_EVENT", false));
 
             const string band = "SOFT_CURRENCY_RESERVE_INTERVAL";
-            var money = Part<Money>();
+            var money = ProfileWorld.Part<Money>();
             money.ChangeMoney(Cur.Credits, 700 - money.GetMoney(Cur.Credits));
             Assert.Equal(-1, props.GetProperty(band, -1)); // below every band
             money.ChangeMoney(Cur.Credits, 500);
@@ -325,7 +319,7 @@ namespace Tests.Game
             return go.AddComponent<T>();
         }
 
-        static Text Label(GameObject parent, string name) { return Node(parent, name).AddComponent<Text>(); }
+        static Text Label(GameObject parent, string name) { return Child(parent, name).AddComponent<Text>(); }
 
         [Fact]
         public void HelpListsItsChaptersAndPagesThroughThemWithinBounds()
@@ -336,10 +330,10 @@ namespace Tests.Game
             var book = Asset<game::HelpDescriptor>("HelpDescriptor").gameObject;
             foreach (var (chapter, pages) in new[] { ("ID_CH_UNITS", 2), ("ID_CH_BASES", 1) })
             {
-                var c = Node(book, chapter);
+                var c = Child(book, chapter);
                 Set(c.AddComponent<game::NormalHelpChapter>(), "chapterTitleID", chapter);
                 for (int i = 1; i <= pages; i++)
-                    Set(Set(Node(c, "page").AddComponent<game::HelpPageDescriptor>(), "helpSpriteName", new game::HCString { internalString = "help/tank" }), "textID", chapter + "_" + i);
+                    Set(Set(Child(c, "page").AddComponent<game::HelpPageDescriptor>(), "helpSpriteName", new game::HCString { internalString = "help/tank" }), "textID", chapter + "_" + i);
             }
             var chapterButton = Asset<game::HelpChapterButton>("HelpChapterButton");
             chapterButton.gameObject.AddComponent<Image>();
@@ -349,19 +343,19 @@ namespace Tests.Game
 
             var root = new GameObject("HelpMenu");
             root.SetActive(false);
-            var panel = Node(root, "chapters").AddComponent<RectTransform>();
-            var layout = Node(root, "normal").AddComponent<game::NormalHelpChapterLayout>();
+            var panel = Child(root, "chapters").AddComponent<RectTransform>();
+            var layout = Child(root, "normal").AddComponent<game::NormalHelpChapterLayout>();
             Text page = Label(root, "page"), count = Label(root, "count"), pageText = Label(root, "text");
-            Button prev = Node(root, "prev").AddComponent<Button>(), next = Node(root, "next").AddComponent<Button>();
-            var image = Node(root, "image").AddComponent<Image>();
-            Node(image.gameObject, "selector");
+            Button prev = Child(root, "prev").AddComponent<Button>(), next = Child(root, "next").AddComponent<Button>();
+            var image = Child(root, "image").AddComponent<Image>();
+            Child(image.gameObject, "selector");
             foreach (var (field, value) in new (string, object)[] { ("curPageText", page), ("PageCountText", count), ("prevPageButton", prev), ("nextPageButton", next),
-                ("pageImage", image), ("pageText", pageText.gameObject.AddComponent<game::TextUtils.TextLocalization>()), ("scrollbar", Node(root, "bar").AddComponent<Scrollbar>()),
-                ("textPanel", Node(root, "tp").AddComponent<RectTransform>()), ("ScrollTextPanel", Node(root, "stp").AddComponent<RectTransform>()) })
+                ("pageImage", image), ("pageText", pageText.gameObject.AddComponent<game::TextUtils.TextLocalization>()), ("scrollbar", Child(root, "bar").AddComponent<Scrollbar>()),
+                ("textPanel", Child(root, "tp").AddComponent<RectTransform>()), ("ScrollTextPanel", Child(root, "stp").AddComponent<RectTransform>()) })
                 Set(layout, field, value);
             var menu = root.AddComponent<game::HelpMenu>();
             Set(Set(Set(Set(Set(menu, "helpDescriptorPrefab", book.GetComponent<game::HelpDescriptor>()), "chapterButtonPrefab", chapterButton), "chapterButtonsPanel", panel),
-                "NormalPagePanel", layout), "GalleryPagePanel", Node(root, "gallery").AddComponent<game::HelpChapterLayout>());
+                "NormalPagePanel", layout), "GalleryPagePanel", Child(root, "gallery").AddComponent<game::HelpChapterLayout>());
             Set(menu, "m_hideOnStart", false);
             root.SetActive(true);
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using Network.ClientEngine.GameClient;
 using Network.ClientEngine.GameClient.Login;
@@ -13,6 +12,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Game.SceneData;
 using EventManager = game::EventManager;
 using GlobalEvents = game::GlobalEvents;
 using MessageBox = game::UIMessageBox;
@@ -32,6 +32,7 @@ namespace Tests.Game
         {
             Host.Reset();
             Host.SetPaths(Path.Combine(dir, "game.apk"), Path.Combine(dir, "persistent"), Path.Combine(dir, "StreamingAssets"));
+            ResetGameStatics();
         }
 
         public void Dispose()
@@ -46,46 +47,18 @@ namespace Tests.Game
         void Watch(GlobalEvents e) { watched = e; EventManager.Subsribe(e, Seen); }
         void Seen(object param) { seen.Add((watched, param)); }
 
-        // A component whose serialized fields are set before it wakes, as a scene file would give them.
-        static T Add<T>(GameObject go, params object[] fields) where T : Component
+        static game::TextUtils.TextLocalization Label(GameObject parent)
         {
-            bool active = go.activeSelf;
-            go.SetActive(false);
-            var c = go.AddComponent<T>();
-            for (int i = 0; i < fields.Length; i += 2) Field(c.GetType(), (string)fields[i]).SetValue(c, fields[i + 1]);
-            go.SetActive(active);
-            return c;
-        }
-
-        static FieldInfo Field(Type t, string name, BindingFlags kind = BindingFlags.Instance)
-        {
-            for (; t != null; t = t.BaseType)
-            {
-                var f = t.GetField(name, kind | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            throw new MissingFieldException(name);
-        }
-
-        static GameObject Child(string name, Transform parent)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent);
-            return go;
-        }
-
-        static game::TextUtils.TextLocalization Label(Transform parent)
-        {
-            var go = Child("Label", parent);
+            var go = Child(parent, "Label");
             go.AddComponent<Text>();
             return go.AddComponent<game::TextUtils.TextLocalization>();
         }
 
-        static MessageBox NewMessageBox(string name, Transform parent = null)
+        static MessageBox NewMessageBox(string name, GameObject parent = null)
         {
-            var box = Child(name, parent);
-            GameObject Button(string n) { var b = Child(n, box.transform); Label(b.transform); return b; }
-            return Add<MessageBox>(box, "textField", Label(box.transform), "tokenMngr", box.AddComponent<game::TextUtils.TextTokenManager>(),
+            var box = Child(parent, name);
+            GameObject Button(string n) { var b = Child(box, n); Label(b); return b; }
+            return Add<MessageBox>(box, "textField", Label(box), "tokenMngr", box.AddComponent<game::TextUtils.TextTokenManager>(),
                 "okButton", Button("Ok"), "cancelButton", Button("Cancel"), "yesButton", Button("Yes"), "noButton", Button("No"),
                 "backShadow", box.AddComponent<Image>());
         }
@@ -98,28 +71,26 @@ namespace Tests.Game
             var root = new GameObject("Game");
             root.AddComponent<game::NetworkController>().enabled = false;
             var ui = new GameObject("PersistentUICanvas") { tag = "PersistentGameObject" };
-            NewMessageBox("UIMessageBox", ui.transform);
-            var wait = Child("UIWaitScreen", ui.transform);
-            Add<game::UIWaitScreen>(wait, "m_labelObject", Label(wait.transform).gameObject);
+            NewMessageBox("UIMessageBox", ui);
+            var wait = Child(ui, "UIWaitScreen");
+            Add<game::UIWaitScreen>(wait, "m_labelObject", Label(wait).gameObject);
             Add<game::TextUtils.LocalizationManager>(new GameObject("Localization"),
                 "localizationFile", new TextAsset("<localizations><sheet name='ui' languages='en'/></localizations>"));
             UnityEngine.Object.DontDestroyOnLoad(root);
             UnityEngine.Object.DontDestroyOnLoad(ui);
             new GameObject("Products").AddComponent<game::ProductsManager>();
             Host.Frame();
-            typeof(game::GlobalControllers).GetField("_self", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            SetStatic(typeof(game::GlobalControllers), "_self", null);
             return game::GlobalControllers.Instance;
         }
 
         // The boot scene's reachability watchdog: detection per the Android slot of its platform setting.
         static game::NetDialogController NewNetDialog(bool detect, float pingTimeout = 5000)
         {
-            // A quit seen by an earlier test's watchdog would stop every later detection loop of the process.
-            Field(typeof(game::NetDialogController), "onQuitDetect", BindingFlags.Static).SetValue(null, false);
             var go = new GameObject("NetDialog");
             var setting = new game::HCPlatformDependency { p_values = new List<string> { "", "", detect ? "true" : "false" } };
-            return Add<game::NetDialogController>(go, "networkDetect", setting, "messageBox", NewMessageBox("NoInternet", go.transform),
-                "messageBoxGC", NewMessageBox("NoGameCenter", go.transform), "noInternetConnectionMessage", "ID_NO_INTERNET",
+            return Add<game::NetDialogController>(go, "networkDetect", setting, "messageBox", NewMessageBox("NoInternet", go),
+                "messageBoxGC", NewMessageBox("NoGameCenter", go), "noInternetConnectionMessage", "ID_NO_INTERNET",
                 "noGameCenterMessage", "ID_NO_GAMECENTER", "pingTimeout", pingTimeout);
         }
 
@@ -139,7 +110,6 @@ namespace Tests.Game
         // The publisher SDK wrapper beside the profile and the watchdog, after the frames its start-up takes.
         static Sdk NewSdk()
         {
-            ForgetSdk();
             NewProfile();
             NewNetDialog(detect: false);
             var sdk = new GameObject("HCSDK").AddComponent<Sdk>();
@@ -148,7 +118,7 @@ namespace Tests.Game
         }
 
         // The wrapper's static handle outlives its scene: it would refuse the next wrapper and report the old one ready.
-        static void ForgetSdk() { Field(typeof(Sdk), "instance", BindingFlags.Static).SetValue(null, null); }
+        static void ForgetSdk() { SetStatic(typeof(Sdk), "instance", null); }
 
         // Resources/ConfiguratorPresets/Desert: a tank (health 100, bounty 5) and a turret.
         static void NewPreset()
@@ -156,8 +126,8 @@ namespace Tests.Game
             var preset = new GameObject("Desert");
             Host.RegisterResource("ConfiguratorPresets/Desert", preset);
             preset.AddComponent<game::ConfiguratorPreset>();
-            Add<game::UnitConfigurator>(Child("tank", preset.transform), "maxHealth", 100f, "bounty", 5);
-            Add<game::DamageableObjectConfigurator>(Child("turret", preset.transform), "maxHealth", 400f);
+            Add<game::UnitConfigurator>(Child(preset, "tank"), "maxHealth", 100f, "bounty", 5);
+            Add<game::DamageableObjectConfigurator>(Child(preset, "turret"), "maxHealth", 400f);
         }
 
         static void LoadConfiguration(string objects)
@@ -484,8 +454,8 @@ namespace Tests.Game
 
             Host.RunFrames(300);
 
-            Assert.Equal("FatalFail", Field(manager.GetType(), "state").GetValue(manager).ToString());
-            Assert.Equal(3, Field(manager.GetType(), "failuresCount").GetValue(manager));
+            Assert.Equal("FatalFail", Get(manager, "state").ToString());
+            Assert.Equal(3, Get(manager, "failuresCount"));
             Assert.Equal(250f, tank.MaxHealth);
         }
 
@@ -531,7 +501,7 @@ namespace Tests.Game
         public void DeveloperConsoleRemovesItselfOutsideDebugBuilds()
         {
             var console = new GameObject("DeveloperConsole");
-            Child("BackPanel", console.transform);
+            Child(console, "BackPanel");
             var proto = new GameObject("CButton");
             Host.RegisterResource("CButton", proto);
             proto.AddComponent<game::DCButton>();

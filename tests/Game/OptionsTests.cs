@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Game.SceneData;
 using static Tests.Game.Services;
 using EventManager = game::EventManager;
 using GlobalEvents = game::GlobalEvents;
@@ -27,7 +28,7 @@ namespace Tests.Game
         {
             Fresh();
             Profile();
-            var options = Part<GameOptions>();
+            var options = ProfileWorld.Part<GameOptions>();
             options.setMusicVolume(0.3f);
             options.setSoundsVolume(0.6f);
             var music = new GameObject("music").AddComponent<Slider>();
@@ -117,7 +118,7 @@ namespace Tests.Game
             Assert.Equal("Play now", play.text); // texts are stored URL-escaped
             Assert.Equal("English", label.text);
             Assert.False(button.GetComponent<Button>().interactable);
-            Assert.Equal("en", Part<GameOptions>().getCurrentLanguage());
+            Assert.Equal("en", ProfileWorld.Part<GameOptions>().getCurrentLanguage());
 
             UnityEngine.Object.Destroy(manager.gameObject);
             Host.Frame();
@@ -142,7 +143,7 @@ namespace Tests.Game
                 UnityEngine.Object.Destroy(manager.gameObject);
                 Host.Frame();
             }
-            Assert.Null(Part<GameOptions>().getCurrentLanguage()); // not saving: nothing stored
+            Assert.Null(ProfileWorld.Part<GameOptions>().getCurrentLanguage()); // not saving: nothing stored
             var last = Localization(false);
             Host.Frame();
             Assert.Equal("ID_MISSING", last.GetString("ID_MISSING").stringValue);
@@ -228,7 +229,7 @@ namespace Tests.Game
             Assert.False(dialog.activeSelf);
             Assert.Equal(3f, QualitySettings.lodBias); // the high profile: the device has its memory
             Assert.Equal(1, QualitySettings.masterTextureLimit);
-            var saved = JsonUtility.FromJson<game::Utils.Quality.QualityProfile>(Part<Props>().GetProperty("SavedQualityProfile"));
+            var saved = JsonUtility.FromJson<game::Utils.Quality.QualityProfile>(ProfileWorld.Part<Props>().GetProperty("SavedQualityProfile"));
             Assert.Equal("high", saved.id);
             Assert.Equal(0.5f, saved.finalRenderSize); // an unknown GPU gets half resolution and simple effects
             Assert.Equal("simple", saved.material_preset);

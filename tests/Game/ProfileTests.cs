@@ -3,7 +3,6 @@ extern alias game;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -53,10 +52,7 @@ namespace Tests.Game
             dir ??= Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "tests-bc", Guid.NewGuid().ToString("N"))).FullName;
             string apk = Path.Combine(dir, "game.apk");
             Host.SetPaths(apk, Path.Combine(dir, "persistent"), Path.Combine(dir, "StreamingAssets"));
-            File.Delete(apk);
-            using (ZipArchive zip = ZipFile.Open(apk, ZipArchiveMode.Create))
-                foreach (var (name, text) in new[] { ("events.xml", events), ("boosters.xml", boosters) })
-                    using (var w = new StreamWriter(zip.CreateEntry("assets/Configs/" + name).Open())) w.Write(text);
+            SceneData.Package(apk, ("assets/Configs/events.xml", events), ("assets/Configs/boosters.xml", boosters));
             foreach (var c in CardSet)
             {
                 var prefab = new GameObject(c.id);

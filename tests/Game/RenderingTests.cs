@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Tests.Game.SceneData;
 using BattleControllers = game::BattleControllers;
 using EventManager = game::EventManager;
 using GlobalEvents = game::GlobalEvents;
@@ -32,12 +33,10 @@ namespace Tests.Game
         public void Dispose()
         {
             EventManager.Unsubsribe(GlobalEvents.CardUseAnimationFinished, onFinished);
-            ToolkitTests.Field(typeof(BattleControllers), "_self").SetValue(null, null);
+            SetStatic(typeof(BattleControllers), "_self", null);
             game::GameWorld.GetInstance()?.DeInit();
             Host.Reset();
         }
-
-        static T Add<T>(GameObject go, params object[] fields) where T : Component => ToolkitTests.Add<T>(go, fields);
 
         // The level root, kept out of the scene so that its Awake (which builds a whole battle) does not run.
         static game::GameWorld World(Vector2 xMargin = default, Vector2 zMargin = default)
@@ -204,7 +203,7 @@ namespace Tests.Game
             var back = Part("back", typeof(SpriteRenderer));
             var coins = Part("coins", typeof(MeshRenderer));
             var animator = prefab.AddComponent<game::HUDMeshAnimator>();
-            ToolkitTests.Field(typeof(game::HUDMeshAnimator), "back").SetValue(animator, back);
+            Set(animator, "back", back);
             animator.keys.Add(game::CardDescription.HudEffect.Money);
             animator.values.Add(coins);
             var effects = Add<game::MeshEffectsController>(new GameObject("effects"), "meshEffectPrefab", prefab);

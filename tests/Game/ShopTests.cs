@@ -30,10 +30,9 @@ namespace Tests.Game
         public static Products Start(bool sdk = true)
         {
             ProfileWorld.Start();
+            SceneData.ResetGameStatics();
             Kit.Localization();
             Kit.Describe(("Tank", 1, game::CardDescription.Type.Command), ("Arty", 2, game::CardDescription.Type.Strike));
-            Kit.SetStatic(typeof(game::TransactionManager), "self", null);
-            Kit.SetStatic(typeof(Sdk), "instance", null);
             var wrapper = new GameObject("HCSDKWrapper").AddComponent<Sdk>();
             Kit.Live<game::Utils.Rate.SimpleRateController>(null, "Rate", ("rules", new game::Utils.Rate.RateRuleBase[0]));
             var shop = new GameObject("ProductsManager");
@@ -43,7 +42,7 @@ namespace Tests.Game
                 .Also(("amount", 30), ("internalMoneyType", Money.InternalType.Skulls));
             var starter = Internal("Starter", 10, Money.InternalType.Credits);
             starter.GetComponent<Product>().isConsumable = false;
-            Kit.Set(starter.GetComponent<Product>(), ("isMostPopular", true));
+            SceneData.Set(starter.GetComponent<Product>(), ("isMostPopular", true));
             starter.AddComponent<game::ProductPurchaseProcessorCardsAndSkulls>().Also(("skullsAmount", 5),
                 ("cards", new[] { new game::ProductPurchaseProcessorCardsAndSkulls.CardAmount { id = "Tank", amount = 2 } }));
             Internal("MaxEnergy", 20, Money.InternalType.Credits).AddComponent<game::ProductPurchaseProcessorMaxValueIncrement>()
@@ -52,7 +51,7 @@ namespace Tests.Game
                 .Also(("boosterId", new game::HCString { internalString = "standart_booster" }));
             // A daily offer (one 24-hour active phase) of Tank or Arty by activation index, with 7 skulls.
             var offer = Child("Offer1").AddComponent<Offer>();
-            Kit.Set(offer.gameObject.AddComponent<game::PriceDescriptorInternal>(), ("price", 15), ("internalMoneyType", Money.InternalType.Skulls));
+            SceneData.Set(offer.gameObject.AddComponent<game::PriceDescriptorInternal>(), ("price", 15), ("internalMoneyType", Money.InternalType.Skulls));
             var day = new game::OfferActivationRules.Rule { phase = game::OfferActivationRules.Rule.Phase.Active };
             day.SetDurationInHours(24);
             offer.GetComponent<game::OfferActivationRules>().Also(("phaseSequence", new[] { day }));
@@ -81,18 +80,18 @@ namespace Tests.Game
             GameObject Internal(string id, int price, Money.InternalType payWith)
             {
                 var go = Lot(id);
-                Kit.Set(go.AddComponent<game::PriceDescriptorInternal>(), ("price", price), ("internalMoneyType", payWith));
+                SceneData.Set(go.AddComponent<game::PriceDescriptorInternal>(), ("price", price), ("internalMoneyType", payWith));
                 return go;
             }
             GameObject External(string id, int index)
             {
                 var go = Lot(id);
-                Kit.Set(go.AddComponent<game::PriceDescriptorExternal>(), ("externalIndex", index));
+                SceneData.Set(go.AddComponent<game::PriceDescriptorExternal>(), ("externalIndex", index));
                 return go;
             }
         }
 
-        static T Also<T>(this T c, params (string, object)[] fields) where T : Component => Kit.Set(c, fields);
+        static T Also<T>(this T c, params (string, object)[] fields) where T : Component => SceneData.Set(c, fields);
 
         public static bool FirstPurchase => game::TransactionManager.IsFirstPurchase;
     }
@@ -174,7 +173,7 @@ namespace Tests.Game
                 ("creditsImg", Img("Credits")), ("skullsImg", Img("Skulls")));
             var premium = Kit.Live<game::BuyMoneyDialog>(ui, "BuyMoney", ("shop", shop), ("LotAnchors", new GameObject[0]));
             var poor = Kit.Live<game::NotEnoughMoney>(ui, "NotEnoughMoney", ("shop", shop));
-            Kit.Set(shop, ("buyDialog", buy), ("premiumMoneyDialog", premium), ("notEnoughMoney", poor));
+            SceneData.Set(shop, ("buyDialog", buy), ("premiumMoneyDialog", premium), ("notEnoughMoney", poor));
             Host.Frame();
             var loader = game::GlobalControllers.Instance.LevelLoadController;
 
@@ -352,7 +351,7 @@ namespace Tests.Game
         [Fact]
         public void BuyingBattleTimeChargesTheWalletAndResumesTheBattle()
         {
-            BattleKit.Start(goals => Kit.Set(goals.AddComponent<game::GCTimeLimitLose>(), ("timeLimit", 60f)));
+            BattleKit.Start(goals => SceneData.Set(goals.AddComponent<game::GCTimeLimitLose>(), ("timeLimit", 60f)));
             // The boot scene's profile with its wallet, its analytics and achievements.
             Kit.Live<game::HCPlayerProfile>(null, "Profile", ("ProfileNameOfComponents",
                 new List<string> { "HCPlayerProfileMoney", "HCPlayerProfileCompain", "HCPlayerProfileStatistics", "HCPlayerProfileLocalProperties" }));
@@ -363,7 +362,7 @@ namespace Tests.Game
             Host.Frame();
             game::BattleControllers.GetGameConditionsController().Init(BattleKit.Level);
             var wallet = game::HCPlayerProfile.Instance.GetProfileComponent<Wallet>();
-            Kit.Set(game::CampaignsController.Instance.getActiveCampaign(), ("canBuyTime", true), ("costTime", 30), ("timeInSeconds", 20),
+            SceneData.Set(game::CampaignsController.Instance.getActiveCampaign(), ("canBuyTime", true), ("costTime", 30), ("timeInSeconds", 20),
                 ("moneyType", Money.InternalType.Credits));
             var hud = new GameObject("HUD");
             var price = Kit.Live<game::UICurrency>(hud, "Price", ("SkullCurrency", Kit.Child(hud, "S")), ("CreditCurrency", Kit.Child(hud, "C")),

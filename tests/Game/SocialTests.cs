@@ -3,12 +3,11 @@ extern alias game;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Game.SceneData;
 using HCPlayerProfile = game::HCPlayerProfile;
 using HCSDKWrapper = game::HCSDKWrapper;
 using SNM = game::SocialNetworksManager;
@@ -21,35 +20,16 @@ namespace Tests.Game
     {
         public static readonly Type[] BaseParts = { typeof(game::HCPlayerProfileLocalProperties), typeof(game::HCPlayerProfileGameOptions) };
 
-        static FieldInfo Field(Type t, string name)
-        {
-            for (; t != null; t = t.BaseType)
-            {
-                var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            throw new MissingFieldException(name);
-        }
-
-        /// <summary>What a scene file would hold: a serialized field of a component.</summary>
-        public static T Set<T>(T target, string field, object value) { Field(target.GetType(), field).SetValue(target, value); return target; }
-        public static object Get(object target, string field) { return Field(target.GetType(), field).GetValue(target); }
-        public static void SetStatic(Type type, string field, object value) { Field(type, field).SetValue(null, value); }
-
         /// <summary>Fresh host on Android (main network Google Play Games; the profile waits for the SDK) with its own
         /// folders; the application package holds the given files.</summary>
         public static void Fresh(params (string path, string text)[] apkFiles)
         {
             Host.Reset();
-            SetStatic(typeof(HCSDKWrapper), "instance", null); // one wrapper per process: the previous test's is gone
-            // A text destroyed by the reset asks for the strings again and so leaves a new manager outside the scene.
-            SetStatic(typeof(game::Singleton<game::TextUtils.LocalizationManager, game::SingletoPolicyCreate>), "instance", null);
+            ResetGameStatics();
             string dir = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             string apk = Path.Combine(dir, "game.apk");
-            using (var zip = ZipFile.Open(apk, ZipArchiveMode.Create))
-                foreach (var (path, text) in apkFiles)
-                    using (var w = new StreamWriter(zip.CreateEntry(path).Open())) w.Write(text);
+            Package(apk, apkFiles);
             Host.SetPaths(apk, Path.Combine(dir, "persistent"), Path.Combine(dir, "streaming"));
             Host.Platform = RuntimePlatform.Android;
         }
@@ -57,22 +37,13 @@ namespace Tests.Game
         /// <summary>A component whose fields are set before it wakes.</summary>
         public static T Add<T>(string name, params (string field, object value)[] fields) where T : Component
         {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            var c = go.AddComponent<T>();
-            foreach (var (f, v) in fields) Set(c, f, v);
-            go.SetActive(true);
-            return c;
+            return SceneData.Add<T>(new GameObject(name), fields);
         }
 
         /// <summary>A component on a new child of parent (build under an inactive root: all wake together).</summary>
         public static T Child<T>(GameObject parent, string name, params (string field, object value)[] fields) where T : Component
         {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform);
-            var c = go.AddComponent<T>();
-            foreach (var (f, v) in fields) Set(c, f, v);
-            return c;
+            return Set(SceneData.Child(parent, name).AddComponent<T>(), fields);
         }
 
         /// <summary>An inactive object holding T (never woken), for references the test path does not use.</summary>
@@ -88,13 +59,9 @@ namespace Tests.Game
             return Add<HCPlayerProfile>("HCPlayerProfile", ("ProfileNameOfComponents", BaseParts.Concat(parts).Select(t => t.FullName).ToList()));
         }
 
-        public static T Part<T>() where T : game::HCPlayerProfileBase { return HCPlayerProfile.Instance.GetProfileComponent<T>(); }
-
         /// <summary>Ping, network dialog, SDK wrapper and social manager; runs until the SDK is ready, signed out everywhere.</summary>
         public static void Social()
         {
-            // The dialog stops detecting for good once the application quits.
-            SetStatic(typeof(game::NetDialogController), "onQuitDetect", false);
             var pingData = Field(typeof(game::Utils.PingController), "data").FieldType.GetElementType();
             Add<game::Utils.PingController>("PingController", ("data", Array.CreateInstance(pingData, 0)), ("fallbackURL", "127.0.0.1"));
             Add<game::NetDialogController>("NetDialogController",
@@ -209,7 +176,7 @@ namespace Tests.Game
             Services.Profile(typeof(game::HCPlayerProfileStatistics));
             Services.Social();
             Services.SignedIn();
-            var stats = Services.Part<game::HCPlayerProfileStatistics>();
+            var stats = ProfileWorld.Part<game::HCPlayerProfileStatistics>();
             stats.ScoresForWins = 30;
             stats.ScoresForKills = 12;
             var row = new GameObject("row");
@@ -220,7 +187,7 @@ namespace Tests.Game
             {
                 var text = new GameObject(field);
                 text.transform.SetParent(row.transform);
-                Services.Set(entry, field, text.AddComponent<Text>());
+                SceneData.Set(entry, field, text.AddComponent<Text>());
             }
             var table = new GameObject("table");
             Text name = Services.Text("name"), scores = Services.Text("scores"), position = Services.Text("position");
@@ -233,8 +200,8 @@ namespace Tests.Game
             screen.gameObject.SetActive(true); // shown: asks the networks, then closes
             Services.Run(0.5f);
             var rows = table.GetComponentsInChildren<game::UIHighscoresTableEntry>();
-            Assert.Equal("1", ((Text)Services.Get(Assert.Single(rows), "rankText")).text);
-            Assert.Equal("sdk_wrapper_profile", ((Text)Services.Get(rows[0], "loginText")).text);
+            Assert.Equal("1", ((Text)SceneData.Get(Assert.Single(rows), "rankText")).text);
+            Assert.Equal("sdk_wrapper_profile", ((Text)SceneData.Get(rows[0], "loginText")).text);
             Assert.Equal("1", position.text);
             Assert.Equal("sdk_wrapper_profile", name.text);
         }

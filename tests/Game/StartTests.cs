@@ -3,7 +3,6 @@ extern alias host;
 
 using System;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using Network.ClientEngine.GameClient;
 using ServerStandIn;
@@ -21,10 +20,7 @@ namespace Tests.Game
         public void TheGameStartsConnectsAndStoresTheProfileOnQuit()
         {
             // Statics that earlier runs in this process leave behind; a real start begins without them.
-            foreach (var (type, name, value) in new (Type, string, object)[] { (typeof(game::GlobalControllers), "_self", null),
-                (typeof(game::HCSDKWrapper), "instance", null), (typeof(game::NetDialogController), "onQuitDetect", false),
-                (typeof(game::Utils.PushNotification.PushNotificationController), "instancesCount", 0) })
-                type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+            SceneData.ResetGameStatics();
             GameNetworkClient.Destroy();
             GameServer server = new GameServer();
             server.Start(0);

@@ -3,7 +3,6 @@ extern alias game;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -13,6 +12,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Game.SceneData;
 using EventManager = game::EventManager;
 using GlobalEvents = game::GlobalEvents;
 using Visibility = game::UI.UIVisibilityElementType;
@@ -44,37 +44,7 @@ namespace Tests.Game
             foreach (var e in events) { Action<object> h = p => seen.Add((e, p)); watched.Add((e, h)); EventManager.Subsribe(e, h); }
         }
 
-        // A component whose serialized fields are set before it wakes, as a scene file would give them.
-        internal static T Add<T>(GameObject go, params object[] fields) where T : Component
-        {
-            bool active = go.activeSelf;
-            go.SetActive(false);
-            var c = go.AddComponent<T>();
-            for (int i = 0; i < fields.Length; i += 2)
-            {
-                var f = Field(typeof(T), (string)fields[i]);
-                f.SetValue(c, f.FieldType.IsEnum && fields[i + 1] is int n ? Enum.ToObject(f.FieldType, n) : fields[i + 1]);
-            }
-            go.SetActive(active);
-            return c;
-        }
-
-        internal static FieldInfo Field(Type t, string name)
-        {
-            for (; t != null; t = t.BaseType)
-            {
-                var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            throw new MissingFieldException(name);
-        }
-
-        void Apk(params (string name, string text)[] entries)
-        {
-            using var zip = ZipFile.Open(Path.Combine(dir, "game.apk"), ZipArchiveMode.Create);
-            foreach (var (name, text) in entries)
-                using (var w = new StreamWriter(zip.CreateEntry(name).Open())) w.Write(text);
-        }
+        void Apk(params (string name, string text)[] entries) { Package(Path.Combine(dir, "game.apk"), entries); }
 
         // ---- job 74: dialog and scroll widgets ----
 

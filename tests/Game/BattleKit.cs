@@ -5,19 +5,19 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using static Tests.Game.SceneData;
 using BC = game::BattleControllers;
 using Player = game::Player;
 
 namespace Tests.Game
 {
-    // What a battle scene, the scenes before it and the package hold, and the controllers BattleControllers.Init
-    // builds for them. Init itself cannot run to its end here: it builds the navigation through the native
-    // "pathfinder" plugin, and every unit moves through the native "rvo" one, both absent. So the kit builds
-    // the controllers the battle rules need as InitSelf does (their own constructors and Init, in its order)
-    // and puts them in the private fields InitSelf fills; the frame loop then runs the battle as the game
-    // does (GameWorld.FixedUpdate -> BattleControllers.ExternalFixedUpdate). Rendering, input and navigation
-    // pieces are left out; the levels here hold buildings only, since units cannot be made without "rvo".
+    // What a battle scene, the scenes before it and the package hold: the services that live across scenes, the
+    // match, the level's contours and the prefabs BattleControllers.InitSelf instantiates. The battle starts as
+    // the game starts it: the scene loads, GameWorld wakes and BattleControllers.Init builds every controller
+    // (navigation through the "pathfinder" replacement, the avoidance simulator through the "rvo" one); the frame
+    // loop then runs it (GameWorld.FixedUpdate -> BattleControllers.ExternalFixedUpdate).
     static class BattleKit
     {
         public static game::LevelOptions Level;
@@ -41,6 +41,19 @@ namespace Tests.Game
             Host.SetPaths(apk, Path.Combine(dir, "persistent"), Path.Combine(dir, "StreamingAssets"));
             // The match's waves (WavesID "test_level") and unit limits, as the package holds them.
             Package(apk, ("assets/Configs/waves.xml", waves ?? "<root><wave id='test_level'><timeline time='1000' label='later'/></wave><limitations id='default_limitation'/></root>"));
+            // The game's shipped data, and the level's navigation contours (ContoursController's layout): a hole
+            // from 40 to 60 on x and z, in a domain from 0 to 100.
+            using (var zip = System.IO.Compression.ZipFile.Open(apk, System.IO.Compression.ZipArchiveMode.Update))
+            using (var w = new BinaryWriter(zip.CreateEntry("assets/Contours/Battle_Default.contours").Open()))
+            {
+                string shipped = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+                foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+                    if (zip.GetEntry("assets/" + Path.GetRelativePath(shipped, file)) == null)
+                        System.IO.Compression.ZipFileExtensions.CreateEntryFromFile(zip, file, "assets/" + Path.GetRelativePath(shipped, file));
+                w.Write(1); w.Write(4);
+                foreach (var (x, z) in new[] { (40f, 40f), (40f, 60f), (60f, 60f), (60f, 40f) }) { w.Write(x); w.Write(0f); w.Write(z); }
+                foreach (float f in new[] { 0f, 0f, 100f, 100f }) w.Write(f);
+            }
 
             // Services of the scenes before the battle: the global controllers (found through "Game"; the network
             // connection stays off, the battles here are offline), the profile, quality, options, waves and
@@ -53,14 +66,28 @@ namespace Tests.Game
             new GameObject("Waves").AddComponent<game::WaveController>().configName = new game::HCString { internalString = "waves" };
             new GameObject("SocialNetworksManager").AddComponent<game::SocialNetworksManager>();
             new GameObject("AchievementManager").AddComponent<game::AchievementManager>();
+            new GameObject("AnalyticsManager").AddComponent<game::AnalyticsManager>();
+            // The strings the HUD shows: the help chapter and the cards' names.
+            Add<game::TextUtils.LocalizationManager>(new GameObject("Localization"), "localizationFile", new TextAsset("<localizations><sheet name='battle' languages='en'>" +
+                string.Concat(new[] { "ID_HELP", "ID_Blackout", "ID_Strike" }.Select(id => "<string id='" + id + "' description=''><translation language='en'>" + id + "</translation></string>")) +
+                "</sheet></localizations>"));
+            var net = new GameObject("NetDialogController");
+            game::UIMessageBox Box(string name) { var box = Child(net, name).AddComponent<game::UIMessageBox>(); return Set(box, "backShadow", box.gameObject.AddComponent<UnityEngine.UI.Image>()); }
+            net.SetActive(false);
+            Set(net.AddComponent<game::NetDialogController>(), ("networkDetect", new game::HCPlatformDependency { p_values = new[] { "false", "false", "false" }.ToList() }),
+                ("messageBox", Box("MessageBox")), ("messageBoxGC", Box("MessageBoxGC")));
+            net.SetActive(true);
             var holder = new GameObject("HCPlayerProfile");
             holder.SetActive(false);
             holder.AddComponent<game::HCPlayerProfile>().ProfileNameOfComponents =
-                new[] { "HCPlayerProfileCompain", "HCPlayerProfileStatistics", "HCPlayerProfileLocalProperties" }.ToList();
+                new[] { "HCPlayerProfileCompain", "HCPlayerProfileStatistics", "HCPlayerProfileLocalProperties",
+                    "HCPlayerProfileTimeEvents", "HCPlayerProfileCards", "HCPlayerProfileMoney", "HCPlayerprofileBooster" }.ToList();
             holder.SetActive(true);
             // The quality profile and material aliases QualityController.Load reads from the package.
             var quality = game::Utils.Quality.QualityController.Instance;
-            Set(quality, "savedProfile", new game::Utils.Quality.QualityProfile { material_preset = "kit" });
+            Set(quality, "savedProfile", new game::Utils.Quality.QualityProfile { material_preset = "kit", terrainQuality = game::Utils.Quality.QualityState.High, renderTextures = new game::Utils.Quality.RenderTextureData[0] });
+            Set(quality, "platforms", new game::Utils.Quality.PlatformData[0]);
+            Set(quality, "profiles", new game::Utils.Quality.QualityProfile[0]);
             Set(quality, "aliaces", new[] { new game::Utils.Quality.Aliaces { groups = new[] { new game::Utils.Quality.Aliaces.Group {
                 id = "materails", settingParams = new[] { "kit" },
                 settings = new[] { new game::Utils.Quality.Aliaces.Setting { id = "paint", values = new[] { "Materials/paint" } } } } } } });
@@ -107,6 +134,7 @@ namespace Tests.Game
             var match = new GameObject("match");
             match.transform.SetParent(level.transform);
             var levelMatch = match.AddComponent<game::LevelMatch>();
+            sequence.levels[0].avaliableMatches = new[] { levelMatch }.ToList();
             Set(levelMatch, "configuretorPreset", "default");
             Set(levelMatch, "wavesID", "test_level");
             Set(levelMatch, "waveLimitationID", "default_limitation");
@@ -120,120 +148,125 @@ namespace Tests.Game
             ResetGameStatics();
             Host.Frame();
             game::GlobalControllers.Instance.LoggedToServer = false;
+            game::GlobalControllers.Instance.LevelLoadController.PlayerDescriptions = new[] { new game::PlayerDescription { Id = 0 }, new game::PlayerDescription { Id = 1 } };
             Match = game::CampaignsController.Instance.getActiveCampaign().getSelectedLevel().getCurrentMatch();
 
-            // The level: GameWorld (its Awake stops at the missing LevelOptions, before BattleControllers.Init),
-            // the terrain and two spawn points.
-            World = new GameObject("GameWorld").AddComponent<game::GameWorld>();
+            // What the battle scene holds, built as the scene loads: the level (LevelOptions and GameWorld, whose
+            // Awake starts the battle through BattleControllers.Init), the terrain, two spawn points, the camera.
+            foreach (var root in UnityEngine.Object.FindObjectsOfType<GameObject>()) UnityEngine.Object.DontDestroyOnLoad(root.transform.root.gameObject);
+            Prefabs();
+            Host.RegisterScene("Battle", 2, () =>
+            {
+                var go = new GameObject("Level");
+                Level = go.AddComponent<game::LevelOptions>();
+                Level.terrainSurface = Level.airSurface = new GameObject("surface");
+                Level.terrainSurface.AddComponent<Collider>();
+                Level.terrainVolume = new GameObject("volume");
+                Child(Level.terrainVolume, "corner").transform.position = new Vector3(100, 10, 100);
+                Level.pointOnRoadMarker = new GameObject("road");
+                Level.pointOnRoadMarker.transform.position = new Vector3(5, 0, 5);
+                Level.spawnPoints = new[] { new GameObject("spawn0"), new GameObject("spawn1") };
+                Level.spawnPoints[1].transform.position = new Vector3(90, 0, 90);
+                Level.positionSeedSize = 5;
+                Level.phaseCosts = new int[0];
+                Level.BuildingCache = new int[(int)game::BuildingType.Count];
+                Level.buildingCost = new int[(int)game::BuildingType.Count];
+                Level.unitCost = new int[(int)game::UnitType.Count];
+                new GameObject("Main Camera").AddComponent<Camera>();
+                new GameObject("RVOSimulator").AddComponent<game::RVOSimulator>();
+                new GameObject("RenderTarget").AddComponent<RawImage>().gameObject.AddComponent<game::RenderTargetController>();
+                scene?.Invoke();
+                World = go.AddComponent<game::GameWorld>();
+            });
+            SceneManager.LoadScene("Battle");
+            Host.Frame(0);
+            Me = BC.GetPlayersController().GetPlayerById(0);
+            Enemy = BC.GetPlayersController().GetPlayerById(1);
+        }
 
-            Level = new GameObject("Level").AddComponent<game::LevelOptions>();
-            Level.terrainSurface = Level.airSurface = new GameObject("surface");
-            Level.terrainSurface.AddComponent<Collider>();
-            Level.terrainVolume = new GameObject("volume");
-            var corner = new GameObject("corner");
-            corner.transform.SetParent(Level.terrainVolume.transform);
-            corner.transform.position = new Vector3(100, 10, 100);
-            Level.pointOnRoadMarker = new GameObject("road");
-            Level.spawnPoints = new[] { new GameObject("spawn0"), new GameObject("spawn1") };
-            Level.spawnPoints[1].transform.position = new Vector3(90, 0, 90);
-            Level.phaseCosts = new int[0];
-            Level.BuildingCache = new int[(int)game::BuildingType.Count];
-            Level.buildingCost = new int[(int)game::BuildingType.Count];
-            Level.unitCost = new int[(int)game::UnitType.Count];
-
-            scene?.Invoke();
-
-            // BattleControllers.Init, in its order.
-            typeof(game::ObvoNexGameObject).GetMethod("ResetUnitsIdsCounter", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
-            var bc = new BC();
-            SetStatic(typeof(BC), "_self", bc);
-            Set(bc, "sgoRegistry", new game::ComponentByGameObjectRegistry<game::ObvoNexGameObject>());
-            game::CheckSumCalculator.Init();
-            var cards = new game::GameCardController();
-            Set(bc, "gameCardController", cards);
-            cards.Init(Level);
-            Set(bc, "fixedUpdatesProvider", new game::FixedUpdatesProvider());
-            Set(bc, "dynamicMeshController", new game::DynamicMeshController());
-            var particlePools = new game::ParticlesController();
-            particlePools.Init();
-            Set(bc, "particleController", particlePools);
-            var particles = new game::ParticleSystemController();
-            particles.Init();
-            Set(bc, "particleSystemController", particles);
-            Set(bc, "hitMarkersAllocator", new game::HitMarkersAllocator());
-            var damage = new game::DamageCalculator();
-            damage.Init();
-            Set(bc, "damageCalculator", damage);
-            Set(bc, "unitsController", new game::UnitsController());
-            var buildings = new game::BuildingsController();
-            Set(bc, "buildingsController", buildings);
-            Set(bc, "terrainController", new game::TerrainController(Level.terrainSurface, Level.terrainVolume, Level.airSurface, null, Level.pointOnRoadMarker));
-            game::DynamicShadingConfgurator.Init();
-            var fog = new GameObject("FogOfWar");
-            fog.SetActive(false);
+        // The prefabs that BattleControllers.InitSelf instantiates, blank but for the components it reads.
+        static void Prefabs()
+        {
+            Prefab("RenderTextures").AddComponent<game::Utils.Quality.RenderTexturesController>();
+            var fog = Prefab("FogOfWar");
             var fow = fog.AddComponent<game::FogOfWarControler>();
             fow.fowDimensions = new Vector2(11, 11);
-            fow.fowCamera = new GameObject("fowCamera").AddComponent<Camera>();
-            fog.SetActive(true);
-            World.PlaceObject(fog);
-            Set(bc, "fowController", fow);
-            fow.Init();
-            var decals = new game::DecalsController();
-            decals.Init();
-            Set(bc, "decalsController", decals);
-            var decorations = new game::DecorationController();
-            decorations.Init();
-            Set(bc, "decorationsController", decorations);
-            Set(bc, "projectilesController", new game::ProjectilesController());
-            var selection = new game::SelectionAreaController();
-            selection.Init();
-            Set(bc, "selectionController", selection);
-            // The camera and the avoidance simulator stay inactive: the first reads input each frame, the second
-            // starts the native "rvo" simulator. An empty obstacle set counts as already handed to the simulator.
-            var camera = new GameObject("Main Camera");
-            camera.SetActive(false);
+            fow.fowCamera = Child(fog, "fowCamera").AddComponent<Camera>();
+            var input = Prefab("InputController");
+            input.AddComponent<game::HCInputController>();
+            input.AddComponent<MeshFilter>();
+            input.AddComponent<game::UnitsSelector>();
+            var camera = Prefab("Main Camera");
             camera.AddComponent<Camera>();
-            var cameraController = camera.AddComponent<game::RTSCameraController>();
-            cameraController.Init(null);
-            Set(bc, "cameraController", cameraController);
-            var rvo = new GameObject("RVOSimulator");
-            rvo.SetActive(false);
-            Set(bc, "rvoSimulator", rvo.AddComponent<game::RVOSimulator>());
-            Set(game::RVOObstacleManager.Instance, "areStaticObstaclesDirty", false);
-            Set(game::RVOObstacleManager.Instance, "areDynamicObstaclesDirty", false);
-            game::GlobalControllers.Instance.ConfiguratorController.SetConfiguration(Match.ConfiguretorPreset);
-            Set(bc, "worldGranulationController", new game::WorldGranulationController());
-            var players = new game::PlayersController();
-            Set(bc, "playersController", players);
-            players.Init(Level, 0, new[] { new game::PlayerDescription { Id = 0 }, new game::PlayerDescription { Id = 1 } });
-            Me = players.GetPlayerById(0);
-            Enemy = players.GetPlayerById(1);
-            game::FogOfWarControler.SetColorsArray(Me.GetFogColors());
-            // The HUD prefab stays inactive and uninitialised (it is all rendering).
-            var hud = new GameObject("HudGUI");
-            hud.SetActive(false);
-            Set(bc, "hudController", hud.AddComponent<game::UIHUDController>());
-            var lockStep = new game::LockStepController();
-            lockStep.Init();
-            Set(bc, "lockStepController", lockStep);
-            var goalsController = new game::GameConditionsController();
-            Set(bc, "gameConditionsController", goalsController);
-            goalsController.Init(Level);
-            buildings.Init();
-            var wavesController = new game::GameWaveController();
-            Set(bc, "gameWaveController", wavesController);
-            wavesController.Init(Match.WavesID, Match.WaveLimitationID);
-            var end = new game::EndLevelScenarioController();
-            Set(bc, "endLevelScenarioController", end);
-            end.Init(Match);
-            // The AI prefab the match names, found and started as InitSelf does.
-            if (!string.IsNullOrEmpty(Match.AISettings?.ToString()))
-                UnityEngine.Object.Instantiate(Resources.Load(Match.AISettings.ToString(), typeof(GameObject))).name = "AIRoot";
-            UnityEngine.Object.FindObjectOfType<game::AIManager>()?.Init();
-            var ended = new game::Observer<bool>();
-            Set(bc, "gameEndObserver", ended);
-            Set(bc, "gameLoseAlert", new game::Observer());
-            ended.Subscribe((game::WeakDelegate<bool>._Delegate)Delegate.CreateDelegate(typeof(game::WeakDelegate<bool>._Delegate), bc, "FinalizeGameSession"));
+            camera.AddComponent<game::RTSCameraController>();
+            camera.AddComponent<game::RenderResolutionController>();
+            var trails = Prefab("TrailController");
+            Set(trails.AddComponent<game::TrailController>(), "trailCamera", Child(trails, "camera").AddComponent<Camera>());
+            Prefab("MapPointMarker");
+            var lighting = Prefab("TerrainLightingSurface");
+            lighting.AddComponent<MeshFilter>();
+            lighting.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+            var minimap = Prefab("minimap");
+            Child(minimap, "camera").AddComponent<Camera>().gameObject.AddComponent<game::MinimapCameraController>().layersToPrerender = new LayerMask[0];
+            Child(minimap, "MinimapTerrain");
+            var frustum = Child(minimap, "MainCameraFrustrum");
+            frustum.AddComponent<MeshFilter>();
+            frustum.AddComponent<MeshRenderer>();
+            frustum.AddComponent<game::MinimapFrustrumProjection>();
+            Child(Prefab("Illumination"), "camera").AddComponent<Camera>();
+            Hud();
+        }
+
+        // The battle HUD: its controller with the dialogs, card panel, card-use effect and help it instantiates,
+        // blank but for what their start reads.
+        static void Hud()
+        {
+            var canvas = Prefab("HUDCanvasEx");
+            canvas.AddComponent<Canvas>();
+            GameObject Rect(GameObject parent, string name) { var go = Child(parent, name); go.AddComponent<RectTransform>(); return go; }
+            GameObject Blank(string name) { var go = Kit.Prefab(name); go.AddComponent<RectTransform>(); return go; }
+            var card = Kit.CardPrefab().GetComponent<game::HudCardController>();
+            var fullCard = Kit.CardPrefab();
+            fullCard.AddComponent<game::DragMe>();
+            var back = Blank("CardBack");
+            Set(back.AddComponent<game::HudCardBackController>(), ("m_unavailableFrame", Child(back, "unavailable")), ("m_availableFrame", Child(back, "available")),
+                ("m_unavailableAnimation", Child(back, "unavailableAnimation")), ("m_availableAnimation", Child(back, "availableAnimation")));
+            var hud = Rect(canvas, "hud");
+            var panel = Set(Rect(hud, "cards").AddComponent<game::HudCardPanelController>(), ("m_cutCardPrefab", card),
+                ("m_fullCardPrefab", fullCard.GetComponent<game::HudCardController>()), ("m_fullCardBackPrefab", back.GetComponent<game::HudCardBackController>()));
+            var effects = Kit.Prefab("MeshEffects");
+            Set(effects.AddComponent<game::MeshEffectsController>(), ("meshEffectPrefab", Kit.Prefab("MeshEffect")), ("cam", effects.AddComponent<Camera>()));
+            var use = Blank("UseCardEffect");
+            Rect(use, "text").AddComponent<Text>();
+            var useEffect = Set(use.AddComponent<game::UseCardEffectsController>(), ("card", card), ("cardPanel", Rect(use, "card").transform),
+                ("textPanel", use.transform.Find("text")), ("MeshEffectPanel", Rect(use, "mesh").transform), ("controller", effects.GetComponent<game::MeshEffectsController>()));
+            // Help: one chapter of one page, in the normal layout.
+            var book = Kit.Prefab("HelpDescriptor");
+            book.AddComponent<game::HelpDescriptor>();
+            Child(Set(Child(book, "chapter").AddComponent<game::NormalHelpChapter>(), "chapterTitleID", "ID_HELP").gameObject, "page").AddComponent<game::BaseHelpPageDescriptor>();
+            var chapterButton = Blank("HelpChapterButton");
+            var title = Child(chapterButton, "title");
+            title.AddComponent<Text>();
+            Set(chapterButton.AddComponent<game::HelpChapterButton>(), "text", title.AddComponent<game::TextUtils.TextLocalization>());
+            chapterButton.AddComponent<Image>();
+            chapterButton.AddComponent<Button>();
+            var help = Blank("Help");
+            var layout = Rect(help, "normal").AddComponent<game::HelpChapterLayout>();
+            Set(layout, ("curPageText", Rect(help, "page").AddComponent<Text>()), ("PageCountText", Rect(help, "count").AddComponent<Text>()),
+                ("prevPageButton", Rect(help, "prev").AddComponent<Button>()), ("nextPageButton", Rect(help, "next").AddComponent<Button>()));
+            var helpMenu = Set(help.AddComponent<game::HelpMenu>(), ("helpDescriptorPrefab", book.GetComponent<game::HelpDescriptor>()),
+                ("chapterButtonPrefab", chapterButton.GetComponent<game::HelpChapterButton>()), ("chapterButtonsPanel", Rect(help, "chapters").transform),
+                ("NormalPagePanel", layout), ("GalleryPagePanel", Rect(help, "gallery").AddComponent<game::HelpChapterLayout>()));
+            Set(hud.AddComponent<game::UIHUDController>(), ("cardPanelController", panel), ("cardsEffectController", useEffect), ("helpPrefab", helpMenu),
+                ("battleResultDialog", Blank("BattleResult")), ("purchaseTokensDialog", Blank("PurchaseTokens")), ("buyTimeDialog", Blank("BuyTime")),
+                ("RateMeDialog", Blank("RateMe")));
+        }
+
+        static GameObject Prefab(string path)
+        {
+            var go = new GameObject(path);
+            Host.RegisterResource(path, go);
+            return go;
         }
 
         /// <summary>A level building of player owner (0 me, 1 the enemy, 4 neutral) at position, of the
@@ -274,6 +307,7 @@ namespace Tests.Game
         {
             var card = go.AddComponent<game::CardDescription>();
             card.cost = cost;
+            card.cardNameId = "ID_" + go.name;
             card.TargetFocus = focus;
             card.areaEffects = card.objectEffects = new game::CardDescription.EffectDescription[0];
             card.filterScript = go.AddComponent<TFilter>();

@@ -52,9 +52,10 @@ public static class GameHost
         bool started = SceneManager.GetActiveScene().name == "Game" && GlobalControllers.Instance.Game != null;
         Debug.Log(started ? "Scene Game reached, controllers up" : "The game did not start");
         Host.RunFrames(framesAfterStart);
-        bool storedBefore = PlayerPrefs.HasKey(ProfileKey);
+        // The profile is stored before too (with the quality profile chosen): emptied here, the quit stores it again.
+        PlayerPrefs.SetString(ProfileKey, "");
         Host.Quit();
-        StoredOnQuit = !storedBefore && PlayerPrefs.HasKey(ProfileKey);
+        StoredOnQuit = PlayerPrefs.GetString(ProfileKey) != "";
         Debug.Log(StoredOnQuit ? "Profile stored on quit" : "Profile not stored on quit");
         return started;
     }
@@ -74,14 +75,35 @@ public static class GameHost
         SetField(net, "networkDetect", new HCPlatformDependency { p_values = new List<string> { "true", "true", "true" } });
         SetField(net, "messageBox", MessageBox(net.gameObject, "MessageBox"));
         SetField(net, "messageBoxGC", MessageBox(net.gameObject, "MessageBoxGC"));
-        // The player profile and the kinds of data it keeps (the component list a scene holds);
-        // HCPlayerProfileQualitySettings is left out: nothing sets its profile, and its Store throws.
+        // The player profile and the kinds of data it keeps (the component list a scene holds).
         GameObject profile = new GameObject("HCPlayerProfile");
         profile.AddComponent<GameObjectSaver>();
         profile.AddComponent<HCPlayerProfile>().ProfileNameOfComponents = new List<string> { "HCPlayerProfileLocalProperties", "HCPlayerProfileGameOptions",
             "HCPlayerProfileTimeEvents", "HCPlayerProfileMoney", "HCPlayerprofileBooster", "HCPlayerProfileCards", "HCPlayerProfileCompain",
             "HCPlayerProfileAds", "HCPlayerProfileAchievements", "HCPlayerProfileStatistics", "HCPlayerProfileRateStatus",
-            "HCPlayerProfileShopStatus", "HCPlayerProfileTutorialProgress", "HCPlayerProfileTransactionsQueues" };
+            "HCPlayerProfileShopStatus", "HCPlayerProfileTutorialProgress", "HCPlayerProfileTransactionsQueues", "HCPlayerProfileQualitySettings" };
+        Saved("QualityController").AddComponent<Utils.Quality.QualityController>();
+        Saved("AnalyticsManager").AddComponent<AnalyticsManager>();
+        // The remote configuration: downloaded at start, retried after a second, given up after three failures.
+        GameObject remote = new GameObject("RemoteConfigurationManager");
+        RemoteConfigurationManager configuration = remote.AddComponent<RemoteConfigurationManager>();
+        remote.AddComponent<RemoteConfigurationCache>();
+        SetField(configuration, "delayBetweenRequests", 600f);
+        SetField(configuration, "delayBetweenAttempts", 1f);
+        SetField(configuration, "maxFailedAttemptsCount", 3);
+        // The texts, from the localization file the scene names; the language chosen is kept in the profile.
+        TextUtils.LocalizationManager localization = new GameObject("LocalizationManager").AddComponent<TextUtils.LocalizationManager>();
+        SetField(localization, "localizationFile", new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Localization", "Localization.xml"))));
+        SetField(localization, "saveLanguage", true);
+        SetField(localization, "setDoNotDestroyOnLoad", true);
+    }
+
+    // An object of the boot scene that keeps itself across scenes.
+    private static GameObject Saved(string name)
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<GameObjectSaver>();
+        return go;
     }
 
     private static void BuildGameScene()

@@ -1,5 +1,5 @@
 // Stand-in for the install/event tracking SDK that EmbeddedMATPluginCore.cs calls. Every call is
-// accepted and does nothing.
+// accepted; what is measured is logged in one line and goes nowhere.
 namespace MATSDK
 {
     public class MATItem
@@ -22,8 +22,8 @@ namespace MATSDK
     {
         public static void Init(string advertiserId, string conversionKey) { }
         public static void SetDebugMode(bool debug) { }
-        public static void MeasureSession() { }
-        public static void MeasureEvent(string eventName) { }
-        public static void MeasureEvent(MATEvent matEvent) { }
+        public static void MeasureSession() { UnityEngine.Debug.Log("MAT: session measured"); }
+        public static void MeasureEvent(string eventName) { UnityEngine.Debug.Log("MAT: event " + eventName); }
+        public static void MeasureEvent(MATEvent matEvent) { UnityEngine.Debug.Log("MAT: event " + matEvent.name + ", revenue " + matEvent.revenue + " " + matEvent.currencyCode); }
     }
 }

@@ -69,7 +69,7 @@ namespace Tests.Game
             new GameObject("AnalyticsManager").AddComponent<game::AnalyticsManager>();
             // The strings the HUD shows: the help chapter and the cards' names.
             Add<game::TextUtils.LocalizationManager>(new GameObject("Localization"), "localizationFile", new TextAsset("<localizations><sheet name='battle' languages='en'>" +
-                string.Concat(new[] { "ID_HELP", "ID_Blackout", "ID_Strike" }.Select(id => "<string id='" + id + "' description=''><translation language='en'>" + id + "</translation></string>")) +
+                string.Concat(new[] { "ID_HELP", "ID_Blackout", "ID_Strike", "ID_Tank" }.Select(id => "<string id='" + id + "' description=''><translation language='en'>" + id + "</translation></string>")) +
                 "</sheet></localizations>"));
             var net = new GameObject("NetDialogController");
             game::UIMessageBox Box(string name) { var box = Child(net, name).AddComponent<game::UIMessageBox>(); return Set(box, "backShadow", box.gameObject.AddComponent<UnityEngine.UI.Image>()); }
@@ -83,11 +83,19 @@ namespace Tests.Game
                 new[] { "HCPlayerProfileCompain", "HCPlayerProfileStatistics", "HCPlayerProfileLocalProperties",
                     "HCPlayerProfileTimeEvents", "HCPlayerProfileCards", "HCPlayerProfileMoney", "HCPlayerprofileBooster" }.ToList();
             holder.SetActive(true);
-            // The quality profile and material aliases QualityController.Load reads from the package.
+            // The quality data QualityController.Load reads from the package: the shipped profiles and platforms, the
+            // "high" profile chosen and applied (it registers the battle's render textures), and material aliases of
+            // the kit's own preset.
             var quality = game::Utils.Quality.QualityController.Instance;
-            Set(quality, "savedProfile", new game::Utils.Quality.QualityProfile { material_preset = "kit", terrainQuality = game::Utils.Quality.QualityState.High, renderTextures = new game::Utils.Quality.RenderTextureData[0] });
-            Set(quality, "platforms", new game::Utils.Quality.PlatformData[0]);
-            Set(quality, "profiles", new game::Utils.Quality.QualityProfile[0]);
+            game::Utils.Quality.QualityProfile[] profiles = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "Quality", "Profiles"))
+                .Select(f => JsonUtility.FromJson<game::Utils.Quality.QualityProfile>(File.ReadAllText(f))).ToArray();
+            Set(quality, "profiles", profiles);
+            Set(quality, "platforms", Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "Quality", "Platforms"))
+                .Select(f => JsonUtility.FromJson<game::Utils.Quality.PlatformData>(File.ReadAllText(f))).ToArray());
+            var high = profiles.Single(p => p.id == "high");
+            high.material_preset = "kit";
+            Set(quality, "savedProfile", high);
+            high.Apply();
             Set(quality, "aliaces", new[] { new game::Utils.Quality.Aliaces { groups = new[] { new game::Utils.Quality.Aliaces.Group {
                 id = "materails", settingParams = new[] { "kit" },
                 settings = new[] { new game::Utils.Quality.Aliaces.Setting { id = "paint", values = new[] { "Materials/paint" } } } } } } });
@@ -292,6 +300,30 @@ namespace Tests.Game
             b.Player = (game::StaticGameObject.PlayerID)owner;
             go.SetActive(true);
             return b;
+        }
+
+        /// <summary>The heavy tank's prefab, as GameOptions names it: the unit of the preset's "tank" configurator
+        /// (100 health, speed 5) moved by its avoidance agent (radius 1).</summary>
+        public static void HeavyTank()
+        {
+            var preset = TurretConfig.transform.parent.gameObject;
+            var config = Child(preset, "tank").AddComponent<game::UnitConfigurator>();
+            Set(config, ("maxHealth", 100f), ("maxSpeed", 5f), ("viewRange", 20f));
+            config.ReachableBattleLayers = new[] { game::Attributes.BattleLayer.Land };
+            var go = new GameObject("HeavyTank");
+            Host.RegisterResource("Units/HeavyTank", go);
+            game::GameOptions.GetInstance().heavyTankPrefabName = "Units/HeavyTank";
+            var root = Child(go, "Root");
+            Child(root, "MainGfx").AddComponent<Animation>();
+            Child(Child(root, "WeaponBase"), "Weapon");
+            Child(root, "Selector");
+            Child(Child(root, "WeaponBase_Dummy"), "Weapon_Dummy");
+            Child(go, "WeaponCollider").AddComponent<game::WeaponCollider>();
+            go.AddComponent<Collider>();
+            go.layer = LayerMask.NameToLayer("Units");
+            Set(go.AddComponent<game::RVOAgent>(), ("radius", 1f), ("maxSpeed", 5f), ("surfaceId", "Default"));
+            var unit = go.AddComponent<game::HeavyTankUnit>();
+            Set(unit, ("configuratorName", "tank"), ("objectEffectsPrefabName", new game::HCString()));
         }
 
         /// <summary>Battle time through the frame loop, one fixed step a frame.</summary>

@@ -53,7 +53,7 @@ namespace Tests.Game
             Set(ads.AddComponent<game::AdsManager>(), "requestTimeout", 1f);
             ads.SetActive(true);
             Add<game::Utils.Rate.SimpleRateController>(new GameObject("RateMe"), "rules", new game::Utils.Rate.RateRuleBase[0]);
-            Add<game::TextUtils.LocalizationManager>(new GameObject("Localization"), "localizationFile", new TextAsset("<localizations><sheet name='ui' languages='en'/></localizations>"));
+            Add<game::TextUtils.LocalizationManager>(new GameObject("Localization"), "localizationFile", ShippedLocalization());
             // The HUD canvas: a battle panel and the result dialog with its serialized parts.
             var canvas = Ui(null, "HudCanvas", typeof(Canvas)).gameObject;
             var hudPanel = Ui(canvas, "Panel", typeof(Image));

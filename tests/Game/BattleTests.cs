@@ -409,9 +409,64 @@ namespace Tests.Game
             BattleKit.Level.StartMoney = 50;
         }
 
+        // Jobs 57, 58 and 63: a unit card played (mine) and a wave delivered (the enemy's) each make a delivery base
+        // bring a heavy tank, which its spawner sends to its point across the level's hole (40 to 60 on x and z):
+        // the tank's path, from the "pathfinder" replacement, goes round the hole and the tank reaches the point.
+        // A point inside the hole is not reachable.
+        [Fact]
+        public void DeliveredUnitsGoRoundTheHoleToTheirPoints()
+        {
+            game::LandingBaseSpawnerObject mine = null, theirs = null;
+            BattleKit.Start(waves: "<root><wave id='test_level'><timeline time='1' label='first'/>" +
+                "<desc player_id='player2' delivery_object='Dock2'><flow label='first' unit='HeavyTank' count='1'/></desc></wave>" +
+                "<limitations id='default_limitation'/></root>", scene: () =>
+            {
+                BattleKit.HeavyTank();
+                mine = Spawner(0, new Vector3(20, 0, 50), "Dock1", new Vector3(80, 0, 50));
+                theirs = Spawner(1, new Vector3(50, 0, 90), "Dock2", new Vector3(50, 0, 10));
+                var card = new GameObject("Tank");
+                Host.RegisterResource("CardDescriptions/Tank", card);
+                BattleKit.Card<game::FilterOwnerPlayer, game::ASCardAddTank>(card, 10);
+                game::CardDescriptionsController.Init();
+                BattleKit.Level.RedefineDeck = true;
+                BattleKit.Level.cards = new[] { new game::HCString { internalString = "Cards/Tank" } };
+                BattleKit.Level.StartMoney = 10;
+            });
+            Assert.True(BattleKit.Me.TryUseCard("Tank"));
+            var trail = new System.Collections.Generic.List<Vector3>();
+            game::Unit Tank(game::Player p) => p.GetUnitsOnMap().Count > 0 ? p.GetUnitsOnMap()[0] : null;
+            bool At(game::Player p, Vector3 point) { var t = Tank(p); if (t != null) trail.Add(t.GetObjectPosition()); return t != null && Vector3.Distance(t.GetObjectPosition(), point) < 2; }
+            RunUntil(() => At(BattleKit.Me, new Vector3(80, 0, 50)) & At(BattleKit.Enemy, new Vector3(50, 0, 10)), 30f);
+            Assert.DoesNotContain(trail, InHole);
+
+            // No path leads into the hole, and the granulation that places units moves a position asked there out of it.
+            var navigation = game::ZalranexNavigation.Instance.GetNavigationForLayer("Default");
+            Assert.Equal(0, navigation.GetPath(0, new Vector3(80, 0, 50), new Vector3(50, 0, 50), 1f, false).Length);
+            Assert.False(navigation.isInPoligon(0, new Vector3(50, 0, 50)));
+            Assert.True(navigation.isInPoligon(0, new Vector3(80, 0, 50)));
+            Assert.False(InHole(BC.GetWorldGranulationController().CalculatePosition(new Vector3(50, 0, 50), "Default", 1f, Tank(BattleKit.Me).gameObject)));
+        }
+
+        static bool InHole(Vector3 p) { return p.x > 40 && p.x < 60 && p.z > 40 && p.z < 60; }
+
+        // A delivery base of owner at position (named name, its mover bringing a heavy tank) and its spawner, whose
+        // point is at point.
+        static game::LandingBaseSpawnerObject Spawner(int owner, Vector3 position, string name, Vector3 point)
+        {
+            var dock = BattleKit.Building<game::DeliveryBaseObject>(owner, position, "turret");
+            dock.name = name;
+            dock.movers = new[] { SceneData.Child(dock.gameObject, "mover") };
+            dock.movers[0].transform.localPosition = Vector3.zero;
+            dock.movers[0].AddComponent<game::UnitMoverOnBase>().animationName = "Deliver";
+            dock.acessibleUnitTypes = new[] { game::UnitType.HeavyTank };
+            var spawner = BattleKit.Building<game::LandingBaseSpawnerObject>(owner, point);
+            spawner.transform.Find("Root").position = point; // its children are its points, the first one is taken first
+            spawner.DeliveryBase = dock;
+            return spawner;
+        }
+
         // Job 58: at its timeline time the match's wave orders its units at the enemy's delivery base, whose
-        // spawner then starts the delivery; a wave for a player at its unit limit is dropped. (The delivery
-        // itself creates units, which need the native "rvo" plugin: it stops there, with a logged error.)
+        // spawner then starts the delivery; a wave for a player at its unit limit is dropped.
         [Fact]
         public void WaveOrdersItsUnitsAtTheDeliveryBaseUnlessAtTheLimit()
         {
@@ -422,12 +477,8 @@ namespace Tests.Game
                     "<desc player_id='player2' delivery_object='Dock'><flow label='first' unit='HeavyTank' count='2'/></desc></wave>" +
                     "<limitations id='default_limitation'>" + limit + "</limitations></root>", scene: () =>
                 {
-                    var dock = BattleKit.Building<game::DeliveryBaseObject>(1, new Vector3(80, 0, 80), "turret");
-                    dock.name = "Dock";
-                    dock.movers = new GameObject[0];
-                    dock.acessibleUnitTypes = new[] { game::UnitType.HeavyTank };
-                    spawner = BattleKit.Building<game::LandingBaseSpawnerObject>(1, new Vector3(70, 0, 70));
-                    spawner.DeliveryBase = dock;
+                    BattleKit.HeavyTank();
+                    spawner = Spawner(1, new Vector3(80, 0, 80), "Dock", new Vector3(70, 0, 70));
                 });
                 var waves = BC.GetGameWaveController();
                 RunUntil(() => waves.IsWaveInProgress());

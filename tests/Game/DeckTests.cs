@@ -47,8 +47,7 @@ namespace Tests.Game
 
         public static void Localization()
         {
-            Live<game::TextUtils.LocalizationManager>(null, "Localization",
-                ("localizationFile", new TextAsset("<localizations><sheet name='ui' languages='en'/></localizations>")));
+            Live<game::TextUtils.LocalizationManager>(null, "Localization", ("localizationFile", SceneData.ShippedLocalization()));
         }
 
         /// <summary>The card widget prefab (HudCardController with its frames, phase icons and texts).</summary>

@@ -74,8 +74,7 @@ namespace Tests.Game
             NewMessageBox("UIMessageBox", ui);
             var wait = Child(ui, "UIWaitScreen");
             Add<game::UIWaitScreen>(wait, "m_labelObject", Label(wait).gameObject);
-            Add<game::TextUtils.LocalizationManager>(new GameObject("Localization"),
-                "localizationFile", new TextAsset("<localizations><sheet name='ui' languages='en'/></localizations>"));
+            Add<game::TextUtils.LocalizationManager>(new GameObject("Localization"), "localizationFile", ShippedLocalization());
             UnityEngine.Object.DontDestroyOnLoad(root);
             UnityEngine.Object.DontDestroyOnLoad(ui);
             new GameObject("Products").AddComponent<game::ProductsManager>();

@@ -1,6 +1,7 @@
 extern alias game;
 
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -186,7 +187,7 @@ namespace Tests.Game
         static string QualityProfile(string id, float lodBias) =>
             "{\"id\":\"" + id + "\",\"pixelLightCount\":2,\"textureQuality\":1,\"lodBias\":" + lodBias.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",\"maxLODLevel\":1,\"renderTextures\":[],\"finalRenderSize\":1}";
 
-        /// <summary>The packaged quality data: a low and a high profile and the Android requirements.</summary>
+        /// <summary>The packaged quality data: a low and a high profile, the Android requirements and the shipped aliases.</summary>
         static (string, string)[] QualityData(string ignoredDevice, int lowMemory)
         {
             string platform = "{\"platform\":" + (int)RuntimePlatform.Android + ",\"checkByName\":true,\"checkByHardware\":true," +
@@ -197,8 +198,8 @@ namespace Tests.Game
                 "\"ignoredDevices\":[\"" + ignoredDevice + "\"]}";
             return new[] {
                 ("assets/Quality/Profiles/low.json", QualityProfile("low", 0.5f)), ("assets/Quality/Profiles/low.json.meta", "not data"),
-                ("assets/Quality/Profiles/high.json", QualityProfile("high", 3f)), ("assets/Quality/Platforms/android.json", platform),
-                ("assets/Quality/Aliaces/aliases.json", "{\"groups\":[]}") };
+                ("assets/Quality/Profiles/high.json", QualityProfile("high", 3f)), ("assets/Quality/Platforms/android.json", platform)
+            }.Concat(Shipped("Quality/Aliaces")).ToArray();
         }
 
         /// <summary>Boot scene: services, quality controller, low-performance watcher and the loader that waits for them.</summary>

@@ -35,7 +35,7 @@ namespace Tests.Game
             ("Arty", game::CardDescription.Rarity.Veteran, 20, false),
             ("Secret", game::CardDescription.Rarity.Novice, 1, true),
         };
-        // HCPlayerProfileQualitySettings is left out: nothing in the game sets its profile, and Store throws with it.
+        // HCPlayerProfileQualitySettings is left out: its profile comes from the QualityController (not here), and Store throws without one.
         static readonly string[] Parts =
         {
             "HCPlayerProfileTimeEvents", "HCPlayerProfileMoney", "HCPlayerProfileCards", "HCPlayerprofileBooster",

@@ -76,6 +76,20 @@ namespace Tests.Game
                     using (var w = new StreamWriter(zip.CreateEntry(path).Open())) w.Write(text);
         }
 
+        /// <summary>The files that 010 ships under StreamingAssets/folder (copied beside the tests), as entries of the package.</summary>
+        public static (string path, string text)[] Shipped(string folder)
+        {
+            string root = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+            return Directory.GetFiles(Path.Combine(root, folder), "*", SearchOption.AllDirectories)
+                .Select(f => ("assets/" + Path.GetRelativePath(root, f).Replace('\\', '/'), File.ReadAllText(f))).ToArray();
+        }
+
+        /// <summary>The localization file that 010 ships, as a scene assigns it to LocalizationManager.</summary>
+        public static TextAsset ShippedLocalization()
+        {
+            return new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Localization", "Localization.xml")));
+        }
+
         /// <summary>What earlier tests leave in the game's process-wide statics, which a new process starts without.</summary>
         public static void ResetGameStatics()
         {
@@ -90,6 +104,10 @@ namespace Tests.Game
             SetStatic(typeof(game::Utils.PushNotification.PushNotificationController), "instancesCount", 0);
             // A text destroyed by Host.Reset asks for the strings again and so leaves a new manager outside the scene.
             SetStatic(typeof(game::Singleton<game::TextUtils.LocalizationManager, game::SingletoPolicyCreate>), "instance", null);
+            // A quit seen by the text manager keeps any later one from being made.
+            SetStatic(typeof(game::Singleton<game::TextUtils.LocalizationManager, game::SingletoPolicyCreate>), "<IsQuiting>k__BackingField", false);
+            // The tracking plugin starts once per process (and measures the session then).
+            SetStatic(typeof(game::Utils.CrossPromotion.MAT.MATAnalyticsWrapper), "<IsInit>k__BackingField", false);
             // The analytics event objects live for the whole process: what they hold pending is dropped.
             foreach (var pending in ((IDictionary)Field(typeof(game::AnalyticsManager), "events").GetValue(null)).Values)
                 Set(pending, "isDirty", false);

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: Application, Debug, PlayerPrefs (kept in a file), Resources (what the host
-// registered), WWW (file:// only; there is no network) and SceneManagement (runs the host's scene builders).
+// Stand-in for the Unity engine: Application, Debug (its messages also go to Application.logMessageReceived),
+// PlayerPrefs (kept in a file), Resources (what the host registered), WWW (file:// only; there is no network: a
+// failed request is logged) and SceneManagement (runs the host's scene builders).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +12,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
 	public enum SystemLanguage { Belarusian, English, Russian, Ukrainian, Unknown }
+	public enum LogType { Error, Assert, Warning, Log, Exception }
 
 	public static partial class Application
 	{
@@ -27,18 +29,27 @@ namespace UnityEngine
 		public static void LoadLevel(int index) { SceneManager.LoadScene(index); }
 		public static void Quit() { Host.QuitRequested = true; }
 		public static void OpenURL(string url) { }
+
+		// Each Debug message, as the engine hands it to its listeners.
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+		public static event LogCallback logMessageReceived;
+		internal static void Logged(object message, string stackTrace, LogType type) { logMessageReceived?.Invoke(message == null ? "Null" : message.ToString(), stackTrace ?? "", type); }
 	}
 
 	public static partial class Debug
 	{
 		public static bool isDebugBuild { get { return false; } }
-		public static void Log(object message) { Console.WriteLine(message); }
+		public static void Log(object message) { Console.WriteLine(message); Application.Logged(message, null, LogType.Log); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
+		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); Application.Logged(message, null, LogType.Warning); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
+		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); Application.Logged(message, null, LogType.Error); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
+		public static void LogException(Exception exception)
+		{
+			Console.Error.WriteLine("Exception: " + exception);
+			Application.Logged(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception);
+		}
 		public static void LogException(Exception exception, Object context) { LogException(exception); }
 		public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
 		public static void Assert(bool condition, object message) { if (!condition) LogError("Assertion failed: " + message); }
@@ -111,7 +122,7 @@ namespace UnityEngine
 				if (!url.StartsWith("file://")) throw new IOException("Cannot connect to destination host");
 				bytes = File.ReadAllBytes(new Uri(url).LocalPath);
 			}
-			catch (Exception e) { error = e.Message; bytes = new byte[0]; }
+			catch (Exception e) { error = e.Message; bytes = new byte[0]; Debug.Log("WWW " + url + ": " + error); }
 		}
 		public string url { get; private set; }
 		public bool isDone { get { return true; } }

@@ -587,8 +587,8 @@ namespace Utils.Quality
 
 
 		/// <summary>
-		/// Writes the whole current profile as JSON under one key and stores the player profile,
-		/// even if the local properties component is absent.
+		/// Writes the whole current profile as JSON under one key, hands it to the profile's quality
+		/// settings component, and stores the player profile, even if either component is absent.
 		/// </summary>
 		private void SaveProfile()
 		{
@@ -596,6 +596,11 @@ namespace Utils.Quality
 			if (properties != null)
 			{
 				properties.SetProperty(LocalPropertiesKey, JsonUtility.ToJson(this.savedProfile));
+			}
+			HCPlayerProfileQualitySettings qualitySettings = HCPlayerProfile.Instance.GetProfileComponent<HCPlayerProfileQualitySettings>();
+			if (qualitySettings != null)
+			{
+				qualitySettings.SetSavedQualityProfile(this.savedProfile);
 			}
 			HCPlayerProfile.Instance.Store();
 		}

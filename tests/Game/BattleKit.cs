@@ -159,8 +159,10 @@ namespace Tests.Game
             game::GlobalControllers.Instance.LevelLoadController.PlayerDescriptions = new[] { new game::PlayerDescription { Id = 0 }, new game::PlayerDescription { Id = 1 } };
             Match = game::CampaignsController.Instance.getActiveCampaign().getSelectedLevel().getCurrentMatch();
 
-            // What the battle scene holds, built as the scene loads: the level (LevelOptions and GameWorld, whose
-            // Awake starts the battle through BattleControllers.Init), the terrain, two spawn points, the camera.
+            // The services above live across scenes, as the savers of the scenes before keep them. What the battle
+            // scene holds, built as the scene loads: the level (LevelOptions and GameWorld, whose Awake starts the
+            // battle through BattleControllers.Init), the terrain, two spawn points, the camera, the avoidance
+            // simulator and the render target.
             foreach (var root in UnityEngine.Object.FindObjectsOfType<GameObject>()) UnityEngine.Object.DontDestroyOnLoad(root.transform.root.gameObject);
             Prefabs();
             Host.RegisterScene("Battle", 2, () =>

@@ -352,11 +352,6 @@ namespace Tests.Game
         public void BuyingBattleTimeChargesTheWalletAndResumesTheBattle()
         {
             BattleKit.Start(goals => SceneData.Set(goals.AddComponent<game::GCTimeLimitLose>(), ("timeLimit", 60f)));
-            // The boot scene's profile with its wallet, its analytics and achievements.
-            Kit.Live<game::HCPlayerProfile>(null, "Profile", ("ProfileNameOfComponents",
-                new List<string> { "HCPlayerProfileMoney", "HCPlayerProfileCompain", "HCPlayerProfileStatistics", "HCPlayerProfileLocalProperties" }));
-            new GameObject("Analytics").AddComponent<game::AnalyticsManager>();
-            new GameObject("Achievements").AddComponent<game::AchievementManager>();
             // The campaigns controller starts on the first frame, taking a fresh copy of the active
             // campaign; the battle's conditions are read again from it, as BattleControllers.Init does.
             Host.Frame();

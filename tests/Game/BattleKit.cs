@@ -39,17 +39,12 @@ namespace Tests.Game
             Directory.CreateDirectory(dir);
             string apk = Path.Combine(dir, "game.apk");
             Host.SetPaths(apk, Path.Combine(dir, "persistent"), Path.Combine(dir, "StreamingAssets"));
-            // The match's waves (WavesID "test_level") and unit limits, as the package holds them.
-            Package(apk, ("assets/Configs/waves.xml", waves ?? "<root><wave id='test_level'><timeline time='1000' label='later'/></wave><limitations id='default_limitation'/></root>"));
-            // The game's shipped data, and the level's navigation contours (ContoursController's layout): a hole
-            // from 40 to 60 on x and z, in a domain from 0 to 100.
+            // The game's shipped data with the match's waves (WavesID "test_level") and unit limits, and the level's navigation contours (ContoursController's
+            // layout): a hole from 40 to 60 on x and z, in a domain from 0 to 100.
+            Package(apk, Shipped("").Append(("assets/Configs/waves.xml", waves ?? "<root><wave id='test_level'><timeline time='1000' label='later'/></wave><limitations id='default_limitation'/></root>")).ToArray());
             using (var zip = System.IO.Compression.ZipFile.Open(apk, System.IO.Compression.ZipArchiveMode.Update))
             using (var w = new BinaryWriter(zip.CreateEntry("assets/Contours/Battle_Default.contours").Open()))
             {
-                string shipped = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-                foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
-                    if (zip.GetEntry("assets/" + Path.GetRelativePath(shipped, file)) == null)
-                        System.IO.Compression.ZipFileExtensions.CreateEntryFromFile(zip, file, "assets/" + Path.GetRelativePath(shipped, file));
                 w.Write(1); w.Write(4);
                 foreach (var (x, z) in new[] { (40f, 40f), (40f, 60f), (60f, 60f), (60f, 40f) }) { w.Write(x); w.Write(0f); w.Write(z); }
                 foreach (float f in new[] { 0f, 0f, 100f, 100f }) w.Write(f);
@@ -87,11 +82,9 @@ namespace Tests.Game
             // "high" profile chosen and applied (it registers the battle's render textures), and material aliases of
             // the kit's own preset.
             var quality = game::Utils.Quality.QualityController.Instance;
-            game::Utils.Quality.QualityProfile[] profiles = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "Quality", "Profiles"))
-                .Select(f => JsonUtility.FromJson<game::Utils.Quality.QualityProfile>(File.ReadAllText(f))).ToArray();
+            game::Utils.Quality.QualityProfile[] profiles = Shipped("Quality/Profiles").Select(f => JsonUtility.FromJson<game::Utils.Quality.QualityProfile>(f.text)).ToArray();
             Set(quality, "profiles", profiles);
-            Set(quality, "platforms", Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "Quality", "Platforms"))
-                .Select(f => JsonUtility.FromJson<game::Utils.Quality.PlatformData>(File.ReadAllText(f))).ToArray());
+            Set(quality, "platforms", Shipped("Quality/Platforms").Select(f => JsonUtility.FromJson<game::Utils.Quality.PlatformData>(f.text)).ToArray());
             var high = profiles.Single(p => p.id == "high");
             high.material_preset = "kit";
             Set(quality, "savedProfile", high);

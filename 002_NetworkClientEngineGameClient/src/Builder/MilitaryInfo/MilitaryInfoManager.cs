@@ -63,7 +63,7 @@ namespace Network.ClientEngine.GameClient.Builder.MilitaryInfo
                 case 1001:
                     {
                         ClientDataList<UserUnitsInfoData> userInfo = (ClientDataList<UserUnitsInfoData>)data;
-                        OnGetUserUnitsInfoCallback(resultCode, userInfo.Items.ToArray());
+                        OnGetUserUnitsInfoCallback(resultCode, userInfo != null ? userInfo.Items.ToArray() : null);
                         break;
                     }
 

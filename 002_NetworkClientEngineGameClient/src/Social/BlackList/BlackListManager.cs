@@ -97,7 +97,7 @@ namespace Network.ClientEngine.GameClient.Social.BlackList
                 case 1014:
                 {
                     ClientDataList<ShortUserInfoData> totalCount = (ClientDataList<ShortUserInfoData>)data;
-                    OnGetBlackListCallback(resultCode, totalCount.Items.ToArray());
+                    OnGetBlackListCallback(resultCode, totalCount != null ? totalCount.Items.ToArray() : null);
                     break;
                 }
                 // 1013 is 0x3f5.

@@ -216,10 +216,10 @@ namespace Network.ClientEngine.GameClient.Social.Clans
                     break;
 
                 case SubCodes.Clans.GetClansList:
-                    // List replies use a hard cast and dereference Items. A null or wrongly typed
-                    // payload throws here instead of reaching the callback.
+                    // List replies use a hard cast, so a wrongly typed payload throws here; a null
+                    // one (a refused send) reaches the callback as null.
                     var clansListData = (ClientDataList<ClanData>)data;
-                    OnGetClansListCallback(resultCode, clansListData.Items.ToArray());
+                    OnGetClansListCallback(resultCode, clansListData != null ? clansListData.Items.ToArray() : null);
                     break;
 
                 case SubCodes.Clans.InviteNewClanMember:
@@ -236,7 +236,7 @@ namespace Network.ClientEngine.GameClient.Social.Clans
 
                 case SubCodes.Clans.GetClansInvitations:
                     var invitationsListData = (ClientDataList<ClanInvitationData>)data;
-                    OnGetClanInvitationsCallback(resultCode, invitationsListData.Items.ToArray());
+                    OnGetClanInvitationsCallback(resultCode, invitationsListData != null ? invitationsListData.Items.ToArray() : null);
                     break;
 
                 case SubCodes.Clans.AcceptClanInvitation:
@@ -250,7 +250,7 @@ namespace Network.ClientEngine.GameClient.Social.Clans
                 // GetMemers is the constant's name as declared.
                 case SubCodes.Clans.GetMemers:
                     var membersListData = (ClientDataList<ShortUserInfoData>)data;
-                    OnGetMembersCallback(resultCode, membersListData.Items.ToArray());
+                    OnGetMembersCallback(resultCode, membersListData != null ? membersListData.Items.ToArray() : null);
                     break;
 
                 case SubCodes.Clans.GetStatistics:
@@ -283,7 +283,7 @@ namespace Network.ClientEngine.GameClient.Social.Clans
 
                 case SubCodes.Clans.GetDesiredClans:
                     var desiredClansListData = (ClientDataList<ClanInvitationData>)data;
-                    OnGetDesiredClansCallback(resultCode, desiredClansListData.Items.ToArray());
+                    OnGetDesiredClansCallback(resultCode, desiredClansListData != null ? desiredClansListData.Items.ToArray() : null);
                     break;
 
                 // Unknown sub codes are only logged at debug level. Enum.GetName returns null when

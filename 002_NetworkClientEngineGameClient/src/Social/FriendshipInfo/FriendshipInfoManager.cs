@@ -166,7 +166,7 @@ namespace Network.ClientEngine.GameClient.Social.FriendshipInfo
 			case (int)SocialMessageCode.GetFriendshipInvitements:
 				var invitements = (ClientDataList<FriendshipInvitementData>)data;
 				// ToArray makes a copy, so callbacks never receive the handler's own list.
-				OnGetInvitationsCallback(resultCode, invitements.Items.ToArray());
+				OnGetInvitationsCallback(resultCode, invitements != null ? invitements.Items.ToArray() : null);
 				break;
 			case (int)SocialMessageCode.AddToFriends:
 				var added = (CharacterData)data;
@@ -174,7 +174,7 @@ namespace Network.ClientEngine.GameClient.Social.FriendshipInfo
 				break;
 			case (int)SocialMessageCode.GetFriends:
 				var friends = (ClientDataList<ShortUserInfoData>)data;
-				OnGetFriendsCallback(resultCode, friends.Items.ToArray());
+				OnGetFriendsCallback(resultCode, friends != null ? friends.Items.ToArray() : null);
 				break;
 			case (int)SocialMessageCode.RemoveFriend:
 				var removed = (CharacterData)data;
@@ -186,7 +186,7 @@ namespace Network.ClientEngine.GameClient.Social.FriendshipInfo
 				break;
 			case (int)SocialMessageCode.GetFriendshipRejects:
 				var rejects = (ClientDataList<FriendshipInvitementData>)data;
-				OnGetRejectsCallback(resultCode, rejects.Items.ToArray());
+				OnGetRejectsCallback(resultCode, rejects != null ? rejects.Items.ToArray() : null);
 				break;
 			case (int)SocialMessageCode.GetTotalFriendshipInvitements:					
 				var totalInvitations = (QuantityData)data;

@@ -139,7 +139,7 @@ namespace Network.ClientEngine.GameClient.Social.Mates
 
                 case (int)SocialMessageCode.GetMatesInvitations:
                     var getInvitRequest = (ClientDataList<FriendshipInvitementData>)data;
-                    OnGetInvitationsCallback(resultCode, getInvitRequest.Items.ToArray());
+                    OnGetInvitationsCallback(resultCode, getInvitRequest != null ? getInvitRequest.Items.ToArray() : null);
                     break;
 
                 case (int)SocialMessageCode.AddToMates:
@@ -154,7 +154,7 @@ namespace Network.ClientEngine.GameClient.Social.Mates
 
                 case (int)SocialMessageCode.GetMates:
                     var getMatesRequest = (ClientDataList<ShortUserInfoData>)data;
-                    OnGetMatesCallback(resultCode, getMatesRequest.Items.ToArray());
+                    OnGetMatesCallback(resultCode, getMatesRequest != null ? getMatesRequest.Items.ToArray() : null);
                     break;
 
                 case (int)SocialMessageCode.RemoveMate:
@@ -174,7 +174,7 @@ namespace Network.ClientEngine.GameClient.Social.Mates
 
                 case (int)SocialMessageCode.GetMatesRejects:
                     var getRejectsResult = (ClientDataList<FriendshipInvitementData>)data;
-                    OnGetRejectsCallback(resultCode, getRejectsResult.Items.ToArray());
+                    OnGetRejectsCallback(resultCode, getRejectsResult != null ? getRejectsResult.Items.ToArray() : null);
                     break;
 
                 // A clear carries no payload, so only the result code is passed on.

@@ -88,7 +88,7 @@ namespace Network.ClientEngine.GameClient.Social.UsersInfo
 			case (int)SocialMessageCode.SearchUsers:
 				var users = (ClientDataList<ShortUserInfoData>)data;
 				// Search results are copied with ToArray before they are handed to the callback.
-				OnSearchUsersCallback(resultCode, users.Items.ToArray());
+				OnSearchUsersCallback(resultCode, users != null ? users.Items.ToArray() : null);
 				break;
 			default:
 				GameNetworkClient.Instance.GetGlobalLogger().LogFormatDebug("Invalid units info command {0}.",Enum.GetName(typeof(SocialMessageCode), subCode));

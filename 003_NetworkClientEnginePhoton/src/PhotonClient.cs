@@ -133,9 +133,7 @@ namespace Network.ClientEngine.Photon
                 case ExitGames.Client.Photon.StatusCode.Disconnect:
                 case ExitGames.Client.Photon.StatusCode.Exception:
                 case ExitGames.Client.Photon.StatusCode.ExceptionOnConnect:
-                // Any status not listed, including unexpected ones, ends the connection and
-                // reports a disconnect.
-                default:
+                case ExitGames.Client.Photon.StatusCode.EncryptionFailedToEstablish:
                     Disconnect();
                     mDisconnectedDelegate?.Invoke();
 
@@ -143,6 +141,10 @@ namespace Network.ClientEngine.Photon
                 case ExitGames.Client.Photon.StatusCode.EncryptionEstablished:
                     State = new States.Connected(this);
                     mConnectedDelegate?.Invoke();
+                    break;
+                // Any status not listed, including unexpected ones such as queue warnings, leaves
+                // the connection as it is.
+                default:
                     break;
             }
         }

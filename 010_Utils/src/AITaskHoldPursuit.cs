@@ -17,14 +17,15 @@ public class AITaskHoldPursuit : AITaskPursuitBase
     //=========================================================================
     public override void FixedUpdate()
     {
-        // The base call may already pop this task when the target is gone; the distance check then
-        // runs on the same frame.
-        base.FixedUpdate();
+        // The distance check runs first so that this task is popped at most once per frame.
         Unit owner = GetOwner();
 
         if (UnityEngine.Vector3.Distance(startPoint, owner.GetSimulationPosition()) > MAX_DISTANCE_FROM_START)
         {
             owner.PopMovementTask();
+            return;
         }
+
+        base.FixedUpdate();
     }
 }

@@ -151,7 +151,8 @@ public class AdsManager : SingletonMonoBehaviour<AdsManager>
     private void OnRequestBannerADCallback(bool result, string network)
     {
 
-        this.onBannerAdRequestCallback(result);
+        if (this.onBannerAdRequestCallback != null)
+            this.onBannerAdRequestCallback(result);
         this.onBannerAdRequestCallback = null;
     }
     private void OnShowBannerAdCallback(bool result, string network)
@@ -219,7 +220,8 @@ public class AdsManager : SingletonMonoBehaviour<AdsManager>
         else
         {
             Debug.Log("Request ad " + result + " in network " + network + " calling callback");
-            OnAdRequestEnd(result);
+            if (OnAdRequestEnd != null)
+                OnAdRequestEnd(result);
             OnAdRequestEnd = null;
         }
     }
@@ -274,7 +276,8 @@ public class AdsManager : SingletonMonoBehaviour<AdsManager>
         }
         else
         {
-            OnVideoRequestEnd(result);
+            if (OnVideoRequestEnd != null)
+                OnVideoRequestEnd(result);
             OnVideoRequestEnd = null;
         }
     }

@@ -95,12 +95,13 @@ public class ArmedObjectConfigurator : FogRevealingObjectConfigurator {
 	}
 
 	/// <summary>
-	/// Unlike the other getters, this returns the serialized field directly. A remote value stored
-	/// under delayBetweenShotsInRoundKey is never read back here.
+	/// Like the other getters, this reads a remote value stored under delayBetweenShotsInRoundKey
+	/// first and falls back to the serialized field.
 	/// </summary>
 	public float DelayBetweenShotsInRound {
 		get {
-			return delayBetweenShotsInRound;
+			return RemoteConfigurationCore.Instance.GetObjectsConfigurationValue(this,
+				delayBetweenShotsInRoundKey, delayBetweenShotsInRound);
 		}
 	}
 

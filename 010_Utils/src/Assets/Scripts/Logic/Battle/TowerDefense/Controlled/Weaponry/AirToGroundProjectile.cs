@@ -287,6 +287,12 @@ namespace Assets.Scripts.Logic.Battle.TowerDefense.Controlled.Weaponry
                 //Start waiting
                 animationDelayProcessor.Reset();
             }
+            else
+            {
+                //No live target to hit: finish without explosion
+                ProjectileState = ProjectileInternalState.Done;
+                GameObjectUtils.SetVisibleRecursively(components.own, false);
+            }
 
             //Detach from all targets activity
             SetTargetObject(null);

@@ -192,16 +192,19 @@ namespace Assets.Scripts.Logic.Battle.TowerDefense.Controlled.Weaponry
             //Play animations
             if (animation != null)
             {
+                GameObjectUtils.SetVisibleRecursively(animation.gameObject, true);
                 animation.Play();
             }
 
             if (atlasAnimation != null)
             {
+                GameObjectUtils.SetVisibleRecursively(atlasAnimation.gameObject, true);
                 atlasAnimation.Play();
             }
 
             foreach (ParticleSystem ps in particleSystems)
             {
+                GameObjectUtils.SetVisibleRecursively(ps.gameObject, true);
                 ps.Play();
             }
 

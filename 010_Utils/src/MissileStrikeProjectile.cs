@@ -222,11 +222,15 @@ public class MissileStrikeProjectile : Projectile
         List<ObvoNexGameObject> targets = victimsScanner.GetTargetsList();
         // Damage values are matched to targets by index, so the calculator must return one value
         // per target in the same order.
-        float[] damageValues = BattleControllers.GetDamageCalculator().CalculateDamageToObjects(GetLauncher(), targets );
-        
-        for ( int i = 0; i < damageValues.Length; i++)
+        ShooterController launcher = GetLauncher();
+        if (launcher != null)
         {
-            targets[i].TakeDamage(damageValues[i], GetLauncher().GetOwner().GetOwner(),ownCardId);
+            float[] damageValues = BattleControllers.GetDamageCalculator().CalculateDamageToObjects(launcher, targets );
+            
+            for ( int i = 0; i < damageValues.Length; i++)
+            {
+                targets[i].TakeDamage(damageValues[i], launcher.GetOwner().GetOwner(),ownCardId);
+            }
         }
 		// The card id is used for one strike only and cleared so a reused projectile does not
 		// carry it.

@@ -252,10 +252,12 @@ namespace Assets.Scripts.Logic.Battle.TowerDefense.Controlled.Weaponry
             if ((TargetObject != null) && (TargetObject.IsAlive()))
             {
                 //Shoot down target
-                float realDamage = BattleControllers.GetDamageCalculator().CalculateDamage(GetLauncher(), TargetObject);
-                // The damage source is the launcher's owner's owner, which is a null dereference
-                // if the launcher has been collected.
-                TargetObject.TakeDamage(realDamage, GetLauncher().GetOwner().GetOwner());
+                ShooterController launcher = GetLauncher();
+                if (launcher != null)
+                {
+                    float realDamage = BattleControllers.GetDamageCalculator().CalculateDamage(launcher, TargetObject);
+                    TargetObject.TakeDamage(realDamage, launcher.GetOwner().GetOwner());
+                }
 
                 //Launch explosion
                 ProjectileState = ProjectileInternalState.Exploding;

@@ -177,9 +177,13 @@ namespace Assets.Scripts.Logic.Battle.TowerDefense.Controlled.Weaponry
             var enemies = victimsScanner.GetTargetsList(); //take all targets
             // Damages are matched to enemies by index, so the list must not change between these
             // lines.
-            var readyDamages = BattleControllers.GetDamageCalculator().CalculateDamageToObjects(GetLauncher(), enemies);
-            for (int i = 0; i < readyDamages.Length; i++)
-                enemies[i].TakeDamage(readyDamages[i], GetLauncher().GetOwner().GetOwner());
+            var launcher = GetLauncher();
+            if (launcher != null)
+            {
+                var readyDamages = BattleControllers.GetDamageCalculator().CalculateDamageToObjects(launcher, enemies);
+                for (int i = 0; i < readyDamages.Length; i++)
+                    enemies[i].TakeDamage(readyDamages[i], launcher.GetOwner().GetOwner());
+            }
 
             IncludeInCheckSum = false;
             // Exploding is set after damage, so damage is dealt even if no effects exist.

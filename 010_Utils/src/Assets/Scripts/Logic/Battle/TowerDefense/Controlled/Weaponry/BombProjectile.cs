@@ -103,9 +103,13 @@ namespace Assets.Scripts.Logic.Battle.TowerDefense.Controlled.Weaponry
             GameObjectUtils.SetVisibleRecursively(components.own, false);
             //Explode !!! Cause flying ends with "target hit"
             var enemies = victimsScanner.GetTargetsList(); //take all targets
-            var readyDamages = BattleControllers.GetDamageCalculator().CalculateDamageToObjects(GetLauncher(), enemies);
-            for (int i = 0; i < readyDamages.Length; i++)
-				enemies [i].TakeDamage (readyDamages [i], GetLauncher ().GetOwner ().GetOwner(), ownCardId);
+            var launcher = GetLauncher();
+            if (launcher != null)
+            {
+                var readyDamages = BattleControllers.GetDamageCalculator().CalculateDamageToObjects(launcher, enemies);
+                for (int i = 0; i < readyDamages.Length; i++)
+                    enemies[i].TakeDamage(readyDamages[i], launcher.GetOwner().GetOwner(), ownCardId);
+            }
 
             // Cleared so a reused bomb does not carry the old card id.
             ownCardId = null;

@@ -27,6 +27,8 @@ public class AtlasAnimation : AtlasAnimationBase
 
     private DelayProcessor startDelayProcessor = null;
 
+    private bool playRequested = false;
+
     public int framesPerSecond = 30;
 
     /// <summary>
@@ -68,9 +70,10 @@ public class AtlasAnimation : AtlasAnimationBase
     protected override void Start()
     {
         base.Start();
-        // Disabled until Play, so Update does no work while idle.
-        enabled = false;
-        if (playAutomatically)
+        // Disabled until Play, so Update does no work while idle; a Play made before Start keeps
+        // running.
+        enabled = playRequested;
+        if (playAutomatically && !playRequested)
         {
             Play();
         }
@@ -121,6 +124,9 @@ public class AtlasAnimation : AtlasAnimationBase
 
     public void Play()
     {
+        // Play may come before Start, so the timeline must be ready here.
+        Init();
+        playRequested = true;
         enabled = true;
         // Each Play restarts the delay; a zero delay can start at once.
         startDelayProcessor = new DelayProcessor(startDelay);
@@ -158,6 +164,7 @@ public class AtlasAnimation : AtlasAnimationBase
             IterateByFrames(timeLineArray.Length - 1);
         }
         startDelayProcessor = null;
+        playRequested = false;
         enabled = false;
     }
 

@@ -38,7 +38,10 @@ public class BannerAdShowController : AdsShowControllerBase {
     {
         base.OnDestroy();
         if (timersPP != null)
+        {
             timersPP.UnsubscribeTimeEvent(timerShowedId, OnHideTimerTick);
+            timersPP.UnsubscribeTimeEvent(timerHiddenId, OnShowTimerTick);
+        }
         if (isRequested)
         {
             adNetwork.HideBannerAd(OnHideCallback);

@@ -568,7 +568,7 @@ public class BattleControllers
     /// </summary>
     public static void RecheckGameEnd()
     {
-        if (GetGameConditionsController().IsGameEnd())
+        if (GetGameConditionsController().IsGameEnd() && !_self.isGameEnd && !GetEndLevelScenarioController().IsScenarionInProgress())
         {
             _self.EndGame();
         }

@@ -68,12 +68,12 @@ public class BomberUnit : Unit
 
         ExternalActions.RemoveAll();
 
-        // The ability is registered as "fly"; SwitchToState finds it by its current name and
+        // The ability is registered as "bomb"; SwitchToState finds it by its current name and
         // renames it, so the name must match biState or GetAction returns the wrong entry or
         // nothing.
-        ExternalActions.AddAction(ACTION_FLY_NAME, "unit ability", OnBombIt);
+        ExternalActions.AddAction(ACTION_BOMB_NAME, "unit ability", OnBombIt);
 
-        // Starts in Bomb mode, which matches the action being registered under the fly name.
+        // Starts in Bomb mode, which matches the action being registered under the bomb name.
         biState = BomberInternalState.Bomb;
     }
 

@@ -52,7 +52,8 @@ public class BuildingAreaIndicator : MonoBehaviour
     private void TryToShow(){
         ControlPointObject parent = ParentPoint;
         int localPlayerId = BattleControllers.GetPlayersController().GetLocalPlayer().GetId();
-        if (parent.gameObject.activeSelf &&
+        if (parent != null &&
+            parent.gameObject.activeSelf &&
             parent.IsVisible() &&
             localPlayerId == parent.GetOwner().GetId() &&
             parent.IsGOSelected()){
@@ -62,7 +63,8 @@ public class BuildingAreaIndicator : MonoBehaviour
     private void TryToHide(){
         ControlPointObject parent = ParentPoint;
         int localPlayerId = BattleControllers.GetPlayersController().GetLocalPlayer().GetId();
-        if (!parent.gameObject.activeSelf ||
+        if (parent == null ||
+            !parent.gameObject.activeSelf ||
             !parent.IsVisible() ||
             localPlayerId != parent.GetOwner().GetId() ||
             !parent.IsGOSelected()){

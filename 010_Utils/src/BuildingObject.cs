@@ -161,14 +161,14 @@ public class BuildingObject : StaticGameObject
     {
         base.MyFixedUpdate();
         Player player = GetOwner();
-        FreedomMode = player.IsFreedomPlayer();
+        FreedomMode = player != null && player.IsFreedomPlayer();
     }
 
     public override void ApplyOwner()
     {
         base.ApplyOwner();
         Player player = GetOwner();
-        FreedomMode = player.IsFreedomPlayer();
+        FreedomMode = player != null && player.IsFreedomPlayer();
         if (player != null) {
             Material material = player.GetMaterialByBuildingId(buildType);
             Material aimSelectionMaterial = player.GetAimSelectionMaterialByBuildingId(buildType);

@@ -39,6 +39,10 @@ public class BuyMoneyDialog : UIDialogBase
 
 	public void AddProduct(Product product)
 	{
+		if(products == null)
+		{
+			products = new List<Product>();
+		}
 		products.Add(product);
 	}
 	

@@ -37,6 +37,8 @@ public class CardPakingController : MonoBehaviour
                 if (!savedCards.ContainsKey(cdID))
                 {
                     CardDescription cd = CardDescriptionsController.GetCardDescriptionById(cdID);
+                    if (cd == null)
+                        continue;
 
                     GameObject card = Instantiate(smallCardsPrefab.gameObject);
                     card.transform.SetParent(canvasCardPanel);
@@ -82,7 +84,7 @@ public class CardPakingController : MonoBehaviour
     {
         // Requests that arrive before the texture exists are queued and filled after the capture.
         // With no saved cards they are dropped.
-        if (savedCards.Count > 0)
+        if (savedCards != null && savedCards.Count > 0)
         {
             if (tmp != null)
             {

@@ -640,6 +640,8 @@ public class ControlPointObject : BuildingObject
 
     protected void UnlockCapturer(WeaponController wc)
     {
+        if (mainCapturer == null || mainCapturer.GetOwner() != wc)
+            return;
         mainCapturer = null;
         DeactivateCaptureMarker();
     }

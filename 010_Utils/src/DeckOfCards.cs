@@ -130,8 +130,11 @@ public class DeckOfCards
 	public void AddAvailableCard(string TempateName)
 	{
 		CardDescription desc = CardDescriptionsController.GetCardDescriptionById(TempateName);
-		// The description is added as returned; CreateCard later reads its id.
-		availableCards.Add(desc);
+		// Ids without a description are skipped; CreateCard later reads its id.
+		if (desc != null)
+		{
+			availableCards.Add(desc);
+		}
 	}
 	
 	private string TakeFromDeck(bool reusable)

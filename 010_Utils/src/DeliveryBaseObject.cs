@@ -155,7 +155,7 @@ public class DeliveryBaseObject : BuildingObject
             DeliveryBaseComponents.animation.Play(currentAddUnitAnimation);
         }
 
-        if (myState == DeliveryBaseState.Deactivation)
+        if (myState == DeliveryBaseState.Deactivation && !DeliveryBaseComponents.animation.IsPlaying(StrDeactivation))
         {
             myState = DeliveryBaseState.Idle;
             DeliveryBaseComponents.animation.Play(StrIdle);
@@ -173,11 +173,15 @@ public class DeliveryBaseObject : BuildingObject
             }
 
             // A base that went out of service during delivery finishes this unit first and becomes
-            // Destroyed only now. Unlike the direct path in OutOfOrder, spawner.DeathBase is not
+            // Destroyed only now. As in the direct path in OutOfOrder, spawner.DeathBase is
             // called here.
             if ( deathFlag )
             {
                 myState = DeliveryBaseState.Destroyed;
+                if (spawner != null)
+                {
+                    spawner.DeathBase();
+                }
             }
         }
         else if(myState == DeliveryBaseState.CreateUnit && !DeliveryBaseComponents.animation.IsPlaying(currentAddUnitAnimation))
@@ -274,7 +278,8 @@ public class DeliveryBaseObject : BuildingObject
     private void OutOfOrder(ObvoNexGameObject sgo)
     {
         if (myState == DeliveryBaseState.Activation ||
-            myState == DeliveryBaseState.CreateUnit)
+            myState == DeliveryBaseState.CreateUnit ||
+            myState == DeliveryBaseState.Deactivation)
         {
             deathFlag = true;
         }

@@ -214,7 +214,7 @@ public class DeveloperControler: MonoBehaviour
        
         // Steps back by a page of buttons minus the two arrow slots. It is clamped at 0.
         offset_assigner = offset_assigner - (uiButtons.Count - 2);
-        if(offset_assigner < 0)
+        if(offset_assigner <= 1)
         {
           offset_assigner = 0;
         }
@@ -233,7 +233,7 @@ public class DeveloperControler: MonoBehaviour
           right_uiButtonsCount--;
         }
         
-        if(((offset_assigner) + (right_uiButtonsCount)) < limitButtonsCount - 1)
+        if(((offset_assigner) + (right_uiButtonsCount)) < limitButtonsCount)
         {
           right_uiButtonsCount--;
         }
@@ -381,7 +381,7 @@ public class DeveloperControler: MonoBehaviour
       needLeft = true;
     }
     
-    if(toAssign < currentButtonsCount - 1)
+    if(toAssign < currentButtonsCount)
     {
       toAssign = localOffset + uiButtonsCount - 1;
       if(needLeft)

@@ -35,15 +35,15 @@ public abstract class DronesShooterController : ShooterController {
 	public override void SetComponents(GoComponentsContainer ownerComponents) {
 		base.SetComponents(ownerComponents);
 		// The animation is looked up on the weapon dummy first and then on the weapon base; if it
-		// is found on neither, the length lookups below throw.
+		// is found on neither, the delays are created with zero length.
 		shooterAnimation = ownerComponents.weaponsDummy[WeaponIndex].GetComponentInChildren<Animation>();
 		if (shooterAnimation == null) {
 			shooterAnimation = ownerComponents.weaponBasesDummy[WeaponIndex].GetComponentInChildren<Animation>();
 		}
 		// Each delay lasts exactly one play of its clip, so emitting and collecting finish when
 		// the clip does.
-		emitAnimationDelay = new FixedDelayProcessor (shooterAnimation [emitAnimationName].length);
-		collectAnimationDelay = new FixedDelayProcessor (shooterAnimation [collectAnimationName].length);
+		emitAnimationDelay = new FixedDelayProcessor (shooterAnimation != null ? shooterAnimation [emitAnimationName].length : 0f);
+		collectAnimationDelay = new FixedDelayProcessor (shooterAnimation != null ? shooterAnimation [collectAnimationName].length : 0f);
 	}
 
 	public override void Process() {
@@ -138,10 +138,10 @@ public abstract class DronesShooterController : ShooterController {
 	}
 
 	protected virtual void ProcessEmitting() {
-		// A null animation counts as finished at once, but the clip lookup below still
-		// dereferences it.
+		// A null animation counts as finished at once.
 		if (shooterAnimation == null || emitAnimationDelay.Check(false)) {
 			
+			if (shooterAnimation != null) {
 			AnimationState state = shooterAnimation [emitAnimationName];
 			
 			state.enabled = true;
@@ -150,6 +150,7 @@ public abstract class DronesShooterController : ShooterController {
 			state.normalizedTime = 1.0f; 
 			shooterAnimation.Sample ();
 			state.enabled = false;
+			}
 			// Drones are launched only after the emit clip has finished.
 			LaunchDrones ();
 			dsState = DroneShootState.Emitted;
@@ -176,6 +177,7 @@ public abstract class DronesShooterController : ShooterController {
 	protected virtual void ProcessCollecting() {
 		if (shooterAnimation == null || collectAnimationDelay.Check(false)) {
 			
+			if (shooterAnimation != null) {
 			AnimationState state = shooterAnimation [collectAnimationName];
 			
 			state.enabled = true;
@@ -183,6 +185,7 @@ public abstract class DronesShooterController : ShooterController {
 			shooterAnimation.Sample ();
 			state.enabled = false;
 			
+			}
 			dsState = DroneShootState.Ready;
 		}
 	}

@@ -68,8 +68,8 @@ public class FieldsManager
     public FieldDescription[] GetFieldsDescriptions()
     {
         List<FieldDescription> res = new List<FieldDescription>();
-        // With no Instance flag set this matches nothing, so the result is usually empty.
-        FieldInfo[] fields = boundType.GetFields(BindingFlags.Public | BindingFlags.GetField);
+        // Public instance fields of the bound type.
+        FieldInfo[] fields = boundType.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.GetField);
 
         foreach(FieldInfo field in fields)
         {
@@ -85,8 +85,8 @@ public class FieldsManager
     public void SetFieldValueForObject(FieldDescription description, object obj)
     {
         FieldInfo field = boundType.GetField(description.name);
-        // The type is resolved from the field name, not from description.type.
-        Type type = Type.GetType(description.name);
+        // The type is taken from the field itself.
+        Type type = field.FieldType;
         object dataObject = FieldsManager.CreateDataObjectOfType(type, description.value);
         field.SetValue(obj, dataObject);
     }

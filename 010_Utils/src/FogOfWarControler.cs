@@ -137,7 +137,7 @@ public class FogOfWarControler : MonoBehaviour
             for (int j = 0; j < _verticesZ; ++j)
             {
                 // Vertices lie on a flat plane at the bottom of the world bounds.
-                vertices[i * _verticesX + j] = new Vector3(_realMapX + i * _cellWidthX, horizontalPlaneY, _realMapZ + j * _cellWidthZ);
+                vertices[i * _verticesZ + j] = new Vector3(_realMapX + i * _cellWidthX, horizontalPlaneY, _realMapZ + j * _cellWidthZ);
             }
         }
 
@@ -153,7 +153,7 @@ public class FogOfWarControler : MonoBehaviour
             for (int j = 0; j < _verticesZ; ++j)
             {
                 float z = j % 2;
-                uvs[i * _verticesX + j] = new Vector2(x, z);
+                uvs[i * _verticesZ + j] = new Vector2(x, z);
             }
         }
         fowMesh.uv = uvs;
@@ -167,14 +167,14 @@ public class FogOfWarControler : MonoBehaviour
         {
             for (int j = 0; j < _verticesZ - 1; ++j)
             {
-                indices[3 * n] = i * _verticesX + j;
-                indices[3 * n + 1] = i * _verticesX + j + 1;
-                indices[3 * n + 2] = (i + 1) * _verticesX + j;
+                indices[3 * n] = i * _verticesZ + j;
+                indices[3 * n + 1] = i * _verticesZ + j + 1;
+                indices[3 * n + 2] = (i + 1) * _verticesZ + j;
                 ++n;
 
-                indices[3 * n] = (i + 1) * _verticesX + j;
-                indices[3 * n + 1] = i * _verticesX + j + 1;
-                indices[3 * n + 2] = (i + 1) * _verticesX + j + 1;
+                indices[3 * n] = (i + 1) * _verticesZ + j;
+                indices[3 * n + 1] = i * _verticesZ + j + 1;
+                indices[3 * n + 2] = (i + 1) * _verticesZ + j + 1;
                 ++n;
             }
         }
@@ -272,7 +272,7 @@ public class FogOfWarControler : MonoBehaviour
             ufcbc_xPt = _realMapX + i * _cellWidthX;
             for (int k = 0; k < _verticesZ; ++k)
             {
-                ufcbc_cellIndex = i * _verticesX + k; 
+                ufcbc_cellIndex = i * _verticesZ + k; 
 
                 // Vertices already cleared are skipped. This method only ever sets alpha to 0 and
                 // never restores fog.
@@ -331,7 +331,7 @@ public class FogOfWarControler : MonoBehaviour
             for (int j = iZFrom; j < iZTo; ++j)
             {
                 zPt = _realMapZ + j * _cellWidthZ;
-                l_cellIndex = i * _verticesX + j;
+                l_cellIndex = i * _verticesZ + j;
 
                 if (fowColors[l_cellIndex].a > 0)
                 {
@@ -501,7 +501,7 @@ public class FogOfWarControler : MonoBehaviour
 
         // Only vertices at full opacity count as fog. Any partly or fully cleared vertex counts as
         // visible. The nearest lower-index vertex is sampled, not interpolated.
-        return fowColors[pX * _verticesX + pZ].a == _maxOpacity;
+        return fowColors[pX * _verticesZ + pZ].a == _maxOpacity;
     }
 
     #region Colors array accessing
@@ -567,7 +567,7 @@ public class FogOfWarControler : MonoBehaviour
             {
                 // Every vertex is first copied, so border vertices keep their source value
                 // unblurred.
-                dstColors[i * _verticesX + j] = srcColors[i * _verticesX + j];
+                dstColors[i * _verticesZ + j] = srcColors[i * _verticesZ + j];
 
                 // Vertices too close to the edge for a full window are skipped, which keeps every
                 // neighbour index inside the array.
@@ -577,10 +577,10 @@ public class FogOfWarControler : MonoBehaviour
                 float alpha = 0;
                 for (int di = -apertureSize; di <= apertureSize; di++)
                     for (int dj = -apertureSize; dj <= apertureSize; dj++)
-                        alpha += srcColors[(i + di) * _verticesX + (j + dj)].a;
+                        alpha += srcColors[(i + di) * _verticesZ + (j + dj)].a;
 
                 alpha = alpha / (effApertureSize * effApertureSize);
-                dstColors[i * _verticesX + j].a = (byte)alpha;
+                dstColors[i * _verticesZ + j].a = (byte)alpha;
             }
     }
     

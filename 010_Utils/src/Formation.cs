@@ -87,9 +87,9 @@ public class Formation
     {
         foreach (UnitInFormation unitInFormation in this.units)
         {
-            // Compares the stored Unit with a GameObject through Equals. The loop breaks right
+            // Compares the stored Unit's game object with the given GameObject. The loop breaks right
             // after Remove, so the list is not enumerated after it changes.
-            if (unitInFormation.unit.Equals(unit))
+            if (unitInFormation.unit.gameObject == unit)
             {
                 this.units.Remove(unitInFormation);
                 break;

@@ -84,7 +84,7 @@ public class FormationBehaviorSquare : FormationBehaviorBase
                     // Advance by the previous row size after switching rows, then offset by half
                     // the new row below; rows of different sizes therefore do not line up on cell
                     // centres.
-                    topRow += rows[currentRow];
+                    topRow += rows[currentRow - 1];
                 }
                 grid[i].x = currentCol + 0.5f * cols[currentColInt];
                 grid[i].y = dest.y;

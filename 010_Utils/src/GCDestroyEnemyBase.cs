@@ -42,8 +42,8 @@ public class GCDestroyEnemyBase : GCWinBase
 		base.ConditionUpdate (timepassed);
 		if(!completed)
 		{
-			// The count is not reset per player, so it accumulates across all hostile players seen
-			// so far in one pass.
+			// The count is reset per hostile player, so each player's living bases are counted
+			// on their own.
 			int count = 0;
 			PlayersController playersController = BattleControllers.GetPlayersController();
 			if(playersController != null)
@@ -58,6 +58,7 @@ public class GCDestroyEnemyBase : GCWinBase
 					
 					if(!p.IsFreedomPlayer() && !playersController.AreAllies(playersController.GetLocalPlayer().GetId(), p.GetId()))
 					{						
+						count = 0;
 						IEnumerable buildings = p.GetBuildingsOnMap();
 						foreach (StaticGameObject building in buildings)
 						{

@@ -757,9 +757,8 @@ public class GameCardController
 	}
 
 	/// <summary>
-	/// Reads phaseCosts[currPhase], the entry after the current phase. The bounds check tests
-	/// currPhase - 1, so at the last phase the index reaches phaseCosts.Length. For example, with 3
-	/// costs and phase 3 it reads index 3.
+	/// Reads phaseCosts[currPhase], the entry after the current phase. When there is no such
+	/// entry, the cost is 0.
 	/// </summary>
 	public int GetChangePhaseCost(Player player)
 	{
@@ -767,7 +766,7 @@ public class GameCardController
 		if(decks.ContainsKey(player))
 		{
 			int currPhase = decks[player].currentPhase;
-			if(phaseCosts != null && currPhase >= 1 && currPhase - 1 < phaseCosts.Length)
+			if(phaseCosts != null && currPhase >= 1 && currPhase < phaseCosts.Length)
 			{
 				cost = phaseCosts[currPhase];
 			}

@@ -67,6 +67,9 @@ public class GameWaveController {
 				if (ld.player_id == pid.ToString()){
 					HCLimitationDescEx hcDescEx = new HCLimitationDescEx();
 					hcDescEx.player = BattleControllers.GetPlayersController().GetPlayerById(id);
+					if (hcDescEx.player == null){
+						continue;
+					}
 					hcDescEx.desc = ld;
 
 					List<StaticGameObject> buildings = hcDescEx.player.GetBuildingsOnMap();

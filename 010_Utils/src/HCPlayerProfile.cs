@@ -256,7 +256,16 @@ public class HCPlayerProfile : MonoBehaviour
 		NetXml = new XmlDocument();
 		NetXml.LoadXml("<xml></xml>");
 		NetRoot = NetXml.DocumentElement;
-		bool flag = LoadData(ref NetXml, ref NetRoot, "net", netStringBuffer);
+		bool flag;
+		try
+		{
+			flag = LoadData(ref NetXml, ref NetRoot, "net", netStringBuffer);
+		}
+		catch (Exception ex)
+		{
+			DebugExtension.LogError("HCPlayerProfile: net data load failed: " + ex.Message);
+			flag = false;
+		}
 		if (!flag || storedNetSaveVersion == 0)
 		{
 			if (ExtendedLog)
@@ -447,9 +456,16 @@ public class HCPlayerProfile : MonoBehaviour
 			HCXMLParser hCXMLParser = HCXMLParser.OpenXMLParser(doc, root);
 			if (hCXMLParser != null)
 			{
-				// Both local and net loads write the version into storedNetSaveVersion;
-				// storedLocalSaveVersion is only ever reset to 0.
-				hCXMLParser.GetValue(root, "version", ref storedNetSaveVersion);
+				// Net loads write the version into storedNetSaveVersion, local loads into
+				// storedLocalSaveVersion.
+				if (postfix == "net")
+				{
+					hCXMLParser.GetValue(root, "version", ref storedNetSaveVersion);
+				}
+				else
+				{
+					hCXMLParser.GetValue(root, "version", ref storedLocalSaveVersion);
+				}
 				if (ExtendedLog)
 				{
 					string s = string.Empty;

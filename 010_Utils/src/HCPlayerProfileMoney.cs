@@ -34,7 +34,7 @@ public class HCPlayerProfileMoney : HCPlayerProfileBase
 	public override void LoadNet(XmlDocument doc, XmlElement root, int baseVersion, int saveVersion)
 	{
 		// Reset refills the defaults and start money, but the maps are then cleared so only saved
-		// values remain; the default caps return only when the save has none at all.
+		// values remain; default caps are restored for any currency the save has no cap for.
 		Reset();
 		myMoney.Clear();
 		maxValues.Clear();
@@ -45,9 +45,12 @@ public class HCPlayerProfileMoney : HCPlayerProfileBase
             parser.EnumirateNodes("money", MoneyReader, null, null);
 		}
 
-		if (maxValues.Count == 0)
+		Dictionary<Money.InternalType, int> loadedMaxValues = maxValues;
+		maxValues = new Dictionary<Money.InternalType,int>();
+		InitDefaultMaxValues();
+		foreach (var kvp in loadedMaxValues)
 		{
-			InitDefaultMaxValues();
+			maxValues[kvp.Key] = kvp.Value;
 		}
 	}
 

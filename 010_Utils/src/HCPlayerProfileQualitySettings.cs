@@ -115,11 +115,13 @@ public class HCPlayerProfileQualitySettings : HCPlayerProfileBase
 	}
 	
 	/// <summary>
-	/// Requires a non-null profile with non-null renderTextures; after Reset, storing without
-	/// setting a profile first throws NullReferenceException.
+	/// Requires non-null renderTextures when a profile is set; a null profile, as after Reset,
+	/// writes nothing.
 	/// </summary>
 	private void Save(System.Xml.XmlDocument doc, System.Xml.XmlElement root)
 	{
+		if (profile == null)
+			return;
 		XmlElement rootEl = doc.CreateElement(xmlRootName);
 		XmlElement newEl = doc.CreateElement(keyProfileElement);
 		

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -142,9 +143,10 @@ public class HCPlayerProfileTimeEvents : HCPlayerProfileBase
         if (sender.GetValue (xml_node, "id", ref eventId) &&
             sender.GetValue (xml_node, "start", ref eventPlayerStartTime)) {
             DateTime startTime = new DateTime();
-            // Start times use the current culture both ways; a save made under another culture may
-            // fail to parse, and that event falls back to its default.
-            if (DateTime.TryParse (eventPlayerStartTime, out startTime) &&
+            // Start times are written in the current culture; a start that this culture cannot
+            // read is tried in the invariant one, and an unparsable start falls back to its default.
+            if ((DateTime.TryParse (eventPlayerStartTime, out startTime) ||
+                 DateTime.TryParse (eventPlayerStartTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out startTime)) &&
                 playerTimeEvents.ContainsKey (eventId)) {
                 playerTimeEvents [eventId].StartTime = startTime;
                 playerTimeEvents [eventId].checkedStatus = true;

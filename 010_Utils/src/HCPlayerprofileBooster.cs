@@ -269,10 +269,19 @@ public class HCPlayerprofileBooster : HCPlayerProfileBase
 					// Recomputed every pass; the exact float match with 100 means weights such as
 					// 33.3+33.3+33.4 can fail from rounding.
 					float sum = 0;
+					bool anyDrawable = false;
 					
 					for(int i = 0; i < booster_desc.cards.Count; i++)
 					{
 						sum += booster_desc.cards[i].chance;
+						if(booster_desc.cards[i].chance > 0 && cardsByRarity.ContainsKey(booster_desc.cards[i].rarity))
+							anyDrawable = true;
+					}
+					
+					if(!anyDrawable)
+					{
+						DebugExtension.LogError("UnpackNextBooster error 3: no cards for weighted rarities");
+						break;
 					}
 					
 					if(sum == 100)

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using HeroCraftSDK.API;
 using SocialNetworkProfiler = HeroCraftSDK.API.SocialNetwork.SocialNetworkProfiler;
@@ -361,7 +362,7 @@ public class HCSDKWrapper : MonoBehaviour
             string text = GetGlobalPropertyString(property);
             float value = 0.0f;
             // Same as the int version: unparsable text gives 0.0f.
-            float.TryParse(text, out value);
+            float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
             return value;
         }
         return 0.0f;
@@ -863,7 +864,10 @@ public class HCSDKWrapper : MonoBehaviour
             {
                 // Server progress is merged into the local set, so the next queued network
                 // receives the combined maximum.
-                achievementsToSync = MergeAchievements(achievementsToSync, achievements);
+                if (achievementsToSync == null)
+                    achievementsToSync = achievements;
+                else
+                    achievementsToSync = MergeAchievements(achievementsToSync, achievements);
             }
 
             AchievementsSynchronizedObserver.RaiseEvent(snType, achievementsToSync);

@@ -105,7 +105,7 @@ public class HCXMLParser
 				{
 					if(attrib.LocalName == AttribName) 
 					{
-						ret = float.TryParse(attrib.Value, out value);
+						ret = float.TryParse(attrib.Value, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out value);
 					}
 				}
 			}

@@ -68,9 +68,9 @@ public class HUDUnitModifiersList : MonoBehaviour
 	{
 		// DestroyImmediate during transform enumeration can skip children; removal only shifts
 		// later siblings.
-		foreach (object obj in this.iconsPanel.transform)
+		for (int i = this.iconsPanel.transform.childCount - 1; i >= 0; i--)
 		{
-			Transform transform = (Transform)obj;
+			Transform transform = this.iconsPanel.transform.GetChild(i);
 			UnityEngine.Object.DestroyImmediate(transform.gameObject);
 		}
 	}

@@ -84,9 +84,8 @@ public class HiddenObjectController  {
 			if (targetTransform != null) {
 				GameObject gfxObject = targetTransform.gameObject;
 				if (gfxObject != null) {
-					// The clone is made before checking for a free mirror, so with an empty pool
-					// it is created and never used.
-					GameObject newMirrorClone = UnityEngine.Object.Instantiate<GameObject> (gfxObject);
+					// The clone is made only when a free mirror remains in the pool.
+					GameObject newMirrorClone = freeMirrors.Count > 0 ? UnityEngine.Object.Instantiate<GameObject> (gfxObject) : null;
 					
 					if (newMirrorClone && freeMirrors.Count > 0) {
 						HCHiddenGameObject mirror = freeMirrors [0];
@@ -113,9 +112,11 @@ public class HiddenObjectController  {
 								Material newMaterialClone = UnityEngine.Object.Instantiate(buildMaterial) as Material;
 								mirror.SetMaterial (newMaterialClone);
 							}else{
+								UnityEngine.Object.Destroy (newMirrorClone);
 								DebugExtension.LogError ("Can't hide non StaticGameObject!");
 							}
 						} else {
+							UnityEngine.Object.Destroy (newMirrorClone);
 							DebugExtension.LogError ("Can't hide non-owned object!");
 						}
 						

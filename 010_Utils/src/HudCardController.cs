@@ -469,8 +469,9 @@ public class HudCardController : MonoBehaviour {
 		imagePhase2.color = color;
 		imagePhase3.color = color;
 		costText.GetComponent<Text>().color = color;
-		// nameText is used without a null check here, although SetCard checks it.
-		nameText.GetComponent<Text>().color = color;
+		// nameText is optional here, as in SetCard.
+		if( nameText != null )
+			nameText.GetComponent<Text>().color = color;
 		if( typeText != null )
 			typeText.GetComponent<Text>().color = color;
 	}

@@ -376,9 +376,12 @@ public class LeddersPanelController : MonoBehaviour, IPointerDownHandler
 			currentLedderID++;
 		}
 		ledder.name = "Ledder";
-		leftLedder.name = "LeftLedder";
-		rightLedder.name = "RightLedder";
-		tmpLedder.name = "tmpLedder";
+		if (leftLedder != null)
+			leftLedder.name = "LeftLedder";
+		if (rightLedder != null)
+			rightLedder.name = "RightLedder";
+		if (tmpLedder != null)
+			tmpLedder.name = "tmpLedder";
 		ledder.UpdateLedder();
 		scrolling = false;
 	}

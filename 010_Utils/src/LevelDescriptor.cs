@@ -278,12 +278,12 @@ public class LevelDescriptor : MonoBehaviour, IRemoteConfigurationSeriazable
 
     public void ReadFromRemoteConfiguration()
     {
-        // Each property already returns the remote value or falls back to the field, so writing it
+        // Each lookup returns the remote value or falls back to the field, so writing it
         // back keeps the field unchanged when no override exists.
-        canBuyTime = CanBuyTime;
-        moneyType = MoneyType;
-        costTime = CostTime;
-        timeInSeconds = TimeInSeconds;
+        canBuyTime = RemoteConfigurationCore.Instance.GetLevelConfigurationValue(this, canBuyTimeKey, canBuyTime ? 1 : 0) != 0;
+        moneyType = (Money.InternalType)RemoteConfigurationCore.Instance.GetLevelConfigurationValue(this, moneyTypeKey, (int)moneyType);
+        costTime = RemoteConfigurationCore.Instance.GetLevelConfigurationValue(this, costTimeKey, costTime);
+        timeInSeconds = RemoteConfigurationCore.Instance.GetLevelConfigurationValue(this, timeInSecondsKey, timeInSeconds);
         
         for (int i = 0; i < transform.childCount; ++i)
         {

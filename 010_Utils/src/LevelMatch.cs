@@ -122,8 +122,8 @@ public class LevelMatch : MonoBehaviour, System.IComparable<LevelMatch>, IRemote
         }
     }
     /// <summary>
-    /// Builds the copy with new on a MonoBehaviour and adds to lists this constructor never
-    /// creates, so the copy only works if those lists are filled elsewhere.
+    /// Builds the copy with new on a MonoBehaviour; the constructor creates the condition and
+    /// reward lists before copying into them.
     /// </summary>
     public LevelMatch Dublicate(int new_id) {
         LevelMatch copy   = new LevelMatch(this);
@@ -134,6 +134,8 @@ public class LevelMatch : MonoBehaviour, System.IComparable<LevelMatch>, IRemote
     public LevelMatch(LevelMatch source) {
         includePrevious = source.includePrevious;
         cost = source.cost;
+        locationConditions = new List<GCBase>();
+        rewards = new List<RewardBase>();
         foreach (GCBase con in source.locationConditions) {
             locationConditions.Add(con);
         }

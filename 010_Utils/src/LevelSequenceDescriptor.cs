@@ -586,13 +586,12 @@ public abstract class LevelSequenceDescriptor : MonoBehaviour, IRemoteConfigurat
 
     public void ReadFromRemoteConfiguration()
     {
-        // The getters already take remote values over the fields, so this copies them into the
-        // serialized fields; with a level selected that allows buying time, its values are copied
-        // instead.
-        canBuyTime = CanBuyTime;
-        moneyType = MoneyType;
-        costTime = CostTime;
-        timeInSeconds = TimeInSeconds;
+        // The campaign's remote values are copied into the serialized fields, with the fields as
+        // the fallback; a selected level's settings are not used here.
+        canBuyTime = RemoteConfigurationCore.Instance.GetCampaignConfigurationValue (this, canBuyTimeKey, canBuyTime ? 1 : 0) == 0 ? false : true;
+        moneyType = (Money.InternalType) RemoteConfigurationCore.Instance.GetCampaignConfigurationValue (this, moneyTypeKey, (int) moneyType);
+        costTime = RemoteConfigurationCore.Instance.GetCampaignConfigurationValue (this, costTimeKey, costTime);
+        timeInSeconds = RemoteConfigurationCore.Instance.GetCampaignConfigurationValue (this, timeInSecondsKey, timeInSeconds);
 
         for(int i = 0; i < transform.childCount; i++)
         {

@@ -331,10 +331,11 @@ public class LevelsUpdater : MonoBehaviour
         GameObject minimap = GameObject.Find("Minimap");
 
         // Only one minimap marker is created; an existing one stops a new one being added, and it
-        // is then never tracked for position updates.
+        // is tracked for position updates instead.
         MinimapMarker existingMarker = minimap.GetComponentInChildren<MinimapMarker>();
         if (existingMarker != null)
         {
+            minimapMarker = existingMarker.gameObject;
             return;
         }
 

@@ -13,11 +13,11 @@ public class MeshDataStorage {
     public MeshDataStorage() {
         vertices = new List<Vector3>();
         triangles = new List<int>();
-
+        uvs = new List<Vector2>();
     }
 
     public MeshDataStorage(IEnumerable<Vector3> vertices, IEnumerable<int> triangles) {
-
+        uvs = new List<Vector2>();
         SetVertices(vertices);
         SetTriangles(triangles);
     }
@@ -88,8 +88,8 @@ public class MeshDataStorage {
     public void InsertVertex(int index, int vertexIndex1, int vertexIndex2, int vertexIndex3) {
 
         triangles.Insert(index, vertexIndex1);
-        triangles.Insert(index, vertexIndex2);
-        triangles.Insert(index, vertexIndex3);
+        triangles.Insert(index + 1, vertexIndex2);
+        triangles.Insert(index + 2, vertexIndex3);
     }
 
     public void RemoveTriangleAt(int index) {

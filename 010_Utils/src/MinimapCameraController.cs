@@ -68,7 +68,7 @@ public class MinimapCameraController : MonoBehaviour
 			camera.cullingMask = cullingMask;
 			camera.orthographicSize = orthographicSize;
 			camera.aspect = aspect;
-			camera.enabled = cameraController.CheckIfRectVisible(rect);
+			camera.enabled = cameraController.cameraEnabled && cameraController.CheckIfRectVisible(rect);
 		}
 	}
 		
@@ -249,7 +249,7 @@ public class MinimapCameraController : MonoBehaviour
 		// switches.
 		UpdateCurrentRenderTarget();
 		
-		GetComponent<Camera>().enabled = CheckIfRectVisible(viewportRect);
+		GetComponent<Camera>().enabled = cameraEnabled && CheckIfRectVisible(viewportRect);
 	}
 	
 	private bool CheckIfRectVisible(Rect rect)

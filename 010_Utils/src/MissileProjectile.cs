@@ -43,13 +43,13 @@ public class MissileProjectile : Projectile
 
             if (fxSystems.Length == 0)
             {
-                isDone = animation.isPlaying;
+                isDone = animation != null && animation.isPlaying;
             }
             else
             {
                 foreach (ParticleSystem ps in fxSystems)
                 {
-                    isDone = isDone || (ps.particleCount == 0 && !ps.enableEmission);
+                    isDone = isDone || ps.particleCount > 0;
                 }
             }
 

@@ -83,21 +83,23 @@ public class MissionAnalyticsEvent : AnalyticsEventBase
 				break;
 		}
 
+		string progression01 = battleType == BattleType.Ladder ? ladderId : campaignId;
+		string progression02 = battleType == BattleType.Ladder ? matchId : levelId;
+
 		switch (eventType)
 		{
 			case Type.Start:
 				eventName += "start";
-				// For ladder battles campaignId and levelId hold whatever an earlier campaign
-				// battle left, or null if none came before.
-				GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, campaignId, levelId);
+				// For ladder battles the progression ids are the ladder and the match.
+				GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, progression01, progression02);
 				break;
 			case Type.FailOrRetreat:
 				eventName += "fail_or_retreat";
-				GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Fail, campaignId, levelId);
+				GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Fail, progression01, progression02);
 				break;
 			case Type.Complete:
 				eventName += "complete";
-				GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Complete, campaignId, levelId);
+				GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Complete, progression01, progression02);
 				break;
 		}
 

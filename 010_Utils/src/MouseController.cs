@@ -94,6 +94,12 @@ public class MouseController : BaseInputController {
                                   Input.GetMouseButton(MOUSE_LEFT_BUTTON_ID);
             if (!checkUnblocker) {
                 InputBlocker = false;
+                for (int i = 0; i < MOUSE_BUTTONS_MAX_CNTR; i++) {
+                    if (mouseButtons[i].pressed) {
+                        mouseButtons[i].button_state = MyMouseButtonState.Idle;
+                        mouseButtons[i].pressed = false;
+                    }
+                }
             }
             return;
         }
@@ -129,6 +135,10 @@ public class MouseController : BaseInputController {
                         // the press.
                         startPosition = currentPointerPosition;
                     }
+                } else {
+                    mouseButtons[i].button_state = mouseButtons[i].double_click_detect ? MyMouseButtonState.Release : MyMouseButtonState.Hold;
+                    mouseButtons[i].delta_time_released = 0.0f;
+                    mouseButtons[i].pressed = false;
                 }
                 break;
                 
@@ -165,6 +175,7 @@ public class MouseController : BaseInputController {
 
             case MyMouseButtonState.Move:
                 if (Input.GetMouseButtonUp(i)) {
+                    mouseButtons[i].double_click_detect = true;
                     mouseButtons[i].button_state = MyMouseButtonState.Release;
                 }
                 break;

@@ -26,7 +26,7 @@ public class MovementProviderBezier : MovementProviderBase {
         startPosition = position;
         startRotation = rotation;
 
-        if(bezierMode == 3) {
+        if(bezierMode == 3 || bezierMode == 4) {
             // Curve time in steps, e.g. length 10 at 2 per step gives 5, so t advances by 0.2 per
             // step.
             float pathTime = length / prefVelocity.magnitude;
@@ -35,7 +35,8 @@ public class MovementProviderBezier : MovementProviderBase {
 
             // Once t passes 1 the curve is done and the step falls through to straight movement.
             if(endT <= 1) {
-                Bezier3Params(endT, out endPosition, out endRotation);
+                if(bezierMode == 3) Bezier3Params(endT, out endPosition, out endRotation);
+                else Bezier4Params(endT, out endPosition, out endRotation);
                 // stepVel here is in curve parameter per second, not distance.
                 stepVel = (endT - startT) / Time.fixedDeltaTime;
             } else {
@@ -63,7 +64,7 @@ public class MovementProviderBezier : MovementProviderBase {
         if(!p2.HasValue || !p3.HasValue ) {
             return 0;
         }
-        endT = 0;
+        if(bezierMode == 0) endT = 0;
         // A new curve starts only when no curve is running; otherwise the current mode is returned
         // unchanged.
         if(p1.Value.isBezier == 3 && bezierMode == 0) {
@@ -92,6 +93,7 @@ public class MovementProviderBezier : MovementProviderBase {
         Vector3 mid = p3 - p2;
         mid.Normalize();
         mid *= Vector3.Distance(p3, p2) / 2;
+        mid += p2;
 
         return Bezier3Length(p1, p2, mid) + Bezier3Length(mid, p3, p4);
     }
@@ -108,14 +110,14 @@ public class MovementProviderBezier : MovementProviderBase {
     }
 
     private void Bezier4Params(float t, out Vector3 p, out Quaternion r) {
-        Vector3 p12 = (point2 - point1) * t;
-        Vector3 p23 = (point3 - point2) * t;
-        Vector3 p34 = (point4 - point3) * t;
-        Vector3 p123 = (p23 - p12) * t;
-        Vector3 p234 = (p34 - p23) * t;
+        Vector3 p12 = (point2 - point1) * t + point1;
+        Vector3 p23 = (point3 - point2) * t + point2;
+        Vector3 p34 = (point4 - point3) * t + point3;
+        Vector3 p123 = (p23 - p12) * t + p12;
+        Vector3 p234 = (p34 - p23) * t + p23;
 
         r = Quaternion.LookRotation(p234 - p123);
-        p = (p234 - p123) * t;
+        p = (p234 - p123) * t + p123;
     }
 
     public override void InterpolateMove(ref Vector3 position, ref Quaternion rotation, float AngularSpeed) {
@@ -125,6 +127,8 @@ public class MovementProviderBezier : MovementProviderBase {
 
         if (bezierMode == 3) {
             Bezier3Params(startT + stepVel * (endTime - startTime), out position, out rotation);
+        } else if (bezierMode == 4) {
+            Bezier4Params(startT + stepVel * (endTime - startTime), out position, out rotation);
         } else {
             if(endPosition != position) {
                 position = Vector3.MoveTowards(startPosition, endPosition, stepVel * (endTime - startTime));

@@ -308,7 +308,7 @@ public class RVOAgent : MonoBehaviour
 			if (path != null)
 			{
 				// The provider classifies the next four corners; type 3 means the next corner is
-				// skipped as well.
+				// skipped as well, type 4 the next two.
 				int typeOfPath = MovementProvider.PathPart(path.get(lastPassedCorner), path.get(lastPassedCorner + 1), path.get(lastPassedCorner + 2), path.get(lastPassedCorner + 3));
 
 				if (path.Length > 0 && lastPassedCorner < path.Length)
@@ -316,6 +316,10 @@ public class RVOAgent : MonoBehaviour
 					if (typeOfPath == 3)
 					{
 						lastPassedCorner += 2;
+					}
+					else if (typeOfPath == 4)
+					{
+						lastPassedCorner += 3;
 					}
 					else
 					{

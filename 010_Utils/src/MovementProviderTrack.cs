@@ -53,7 +53,7 @@ public class MovementProviderTrack : MovementProviderBase {
             // step minus 0.005 s turn moves 0.015 s worth.
             float time = angle / AngularSpeed;
 
-            Vector3 newVel = prefVelocity * (Time.fixedDeltaTime - time);
+            Vector3 newVel = prefVelocity * ((Time.fixedDeltaTime - time) / Time.fixedDeltaTime);
             endPosition = position + newVel;
             stepVel = newVel.magnitude / Time.fixedDeltaTime;
 

@@ -134,10 +134,10 @@ public class NapalmStrike : BuildingObject
         }
         else
         {
-            // Each step removes MaxHealth * dt / totalLifeTime; with 100 health, a 0.02 s step and
-            // 10 s of life that is 0.2 per step. totalLifeTime must be above zero or the ratio is
-            // not finite.
-            TakeDamage(MaxHealth * (Time.fixedDeltaTime / totalLifeTime), null, null);
+            // Each step removes MaxHealth * dt / (preheatTime + totalLifeTime); with 100 health, a
+            // 0.02 s step and 10 s of preheat plus life that is 0.2 per step. The sum must be above
+            // zero or the ratio is not finite.
+            TakeDamage(MaxHealth * (Time.fixedDeltaTime / (preheatTime + totalLifeTime)), null, null);
         }
     }
 
@@ -154,7 +154,7 @@ public class NapalmStrike : BuildingObject
         }
         else
         {
-            TakeDamage(MaxHealth * (Time.fixedDeltaTime / totalLifeTime), null, null);
+            TakeDamage(MaxHealth * (Time.fixedDeltaTime / (preheatTime + totalLifeTime)), null, null);
         }
     }
 

@@ -53,7 +53,7 @@ public class NetDebug {
         Init();
 
         if (_self != null) {
-            string val = param as String;
+            string val = Convert.ToString(param);
             _self.SendData("msg", "[error]: " + val);
         }
     }
@@ -62,7 +62,7 @@ public class NetDebug {
         Init();
 
         if (_self != null) {
-            string val = param as String;
+            string val = Convert.ToString(param);
             _self.SendData("msg", "[warning]: " + val);
         }
     }
@@ -71,7 +71,7 @@ public class NetDebug {
         Init();
 
         if (_self != null) {
-            string val = param as String;
+            string val = Convert.ToString(param);
             _self.SendData("msg", "[normal]: " + val);
         }
     }

@@ -48,6 +48,8 @@ public class NetDialogController : SingletonMonoBehaviour<NetDialogController>
     [DefaultValue(true)]
     public static bool IsReady { get; private set; }
 
+    private bool readyInitialized;
+
     // Public property.
     public static bool CheckConnection
     {
@@ -200,8 +202,8 @@ public class NetDialogController : SingletonMonoBehaviour<NetDialogController>
     {
         /// Loggins Display.
         messageBoxGC.ShowBox(noGameCenterMessage, UIMessageBox.BtnOk, (WeakDelegate<int>)new WeakDelegate<int>._Delegate(RecheckConnection));
-        // Cleared until RecheckConnection succeeds, but Update sets it back to true on the next
-        // frame whenever detection is enabled.
+        // Cleared until RecheckConnection succeeds.
+        readyInitialized = true;
         IsReady = false;
     }
 
@@ -234,8 +236,11 @@ public class NetDialogController : SingletonMonoBehaviour<NetDialogController>
 	void Update()
     {
 		// Change state.
-		if (enableNetworkDetect && !IsReady)
+		if (enableNetworkDetect && !IsReady && !readyInitialized)
+        {
             IsReady = true;
+            readyInitialized = true;
+        }
 
         // Do somthing with reachability
         if (enableNetworkDetect)

@@ -80,6 +80,9 @@ public class OguryAdNetwork : BaseAdNetwork, WPresage.IADHandler
 	{
 		this.adStatus = AdRequestStatus.Nothing;
 		Debug.Log( "ogury ad closed" );
-		OnAdShowEnd.Invoke(true, id);
+		if (OnAdShowEnd != null)
+		{
+			OnAdShowEnd.Invoke(true, id);
+		}
 	}
 }

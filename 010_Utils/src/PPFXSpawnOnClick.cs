@@ -14,7 +14,7 @@ public class PPFXSpawnOnClick : MonoBehaviour //SHARE
 
 	void Update () 
 	{
-		if (Input.GetMouseButtonDown(0) || Input.touchCount > 0) 
+		if (Input.GetMouseButtonDown(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)) 
 		{
 			Ray ray;
 			if(Application.platform == RuntimePlatform.Android)

@@ -58,8 +58,7 @@ public class PSModifierScale : PSModifierBase
         base.UpdateParticles(_particles, deltaTime);
         for (int i = 0; i < _particles.Count; i++)
         {
-            // Uses the modifier's own fromTime and toTime, not the per-particle values set in
-            // InitParticle.
+            // Uses the per-particle times and scale values set in InitParticle.
             float currTime = 0.0f;
             if (timeMode == PSEScaleTimeMode.NormalTime)
             {
@@ -73,15 +72,17 @@ public class PSModifierScale : PSModifierBase
             float currNormalizedTime = 0.0f;
             // Before the window the scale is fromScale, after it toScale. Example: window 0.2 to
             // 0.6 at time 0.4 gives 0.5 of the way.
-            if (currTime > fromTime && currTime < toTime)
+            float pFromTime = _particles[i].scaleFromTime;
+            float pToTime = _particles[i].scaleToTime;
+            if (currTime > pFromTime && currTime < pToTime)
             {
-                currNormalizedTime = (currTime - fromTime) / (toTime - fromTime);
+                currNormalizedTime = (currTime - pFromTime) / (pToTime - pFromTime);
             }
-            else if (currTime >= toTime)
+            else if (currTime >= pToTime)
             {
                 currNormalizedTime = 1.0f;
             }
-            float currScale = Mathf.Lerp(fromScale, toScale, currNormalizedTime);
+            float currScale = Mathf.Lerp(_particles[i].scaleFromValue, _particles[i].scaleToValue, currNormalizedTime);
             _particles[i].SetScale(currScale);
         }
     }

@@ -72,8 +72,14 @@ public class ParamModificator
 			desc.cardId = cardId;
 			desc.species = spec;
 
-			// Replacing an existing modifier for the same attribute takes a new descriptor, and
-			// the replaced one is not returned to the pool.
+			// Replacing an existing modifier for the same attribute takes a new descriptor; the
+			// replaced one is reported removed and returned to the pool.
+			HCModDesc replaced;
+			if (mods.TryGetValue(attribute, out replaced))
+			{
+				ChangeModificatorObserver.RaiseEvent(false, replaced);
+				reserve.Add(replaced);
+			}
 			mods[attribute] = desc;
 			ChangeModificatorObserver.RaiseEvent(true, desc);
 		}
@@ -175,7 +181,7 @@ public class ParamModificator
 	}
 
 	/// <summary>
-	/// Raises removal events and pools descriptors but leaves them in the dictionary.
+	/// Raises removal events, pools descriptors and removes them from the dictionary.
 	/// </summary>
 	public void Reset()
 	{
@@ -184,6 +190,7 @@ public class ParamModificator
 			ChangeModificatorObserver.RaiseEvent(false, pair.Value);
 			reserve.Add (pair.Value);
 		}
+		mods.Clear();
 	}
 	
 	public void FixedUpdate(float deltaTime)

@@ -2138,11 +2138,11 @@ public class Player
                 case CardDescription.Focus.Auto:
                     if (BattleControllers.GetGameCardController().UseCard(card_id, this, true))
                     {
-                        applyCardObserver.RaiseEvent(targetCard);
+                        applyCardObserver.RaiseEvent(card_id);
                     }
                     else
                     {
-                        rejectCardObserver.RaiseEvent(targetCard);
+                        rejectCardObserver.RaiseEvent(card_id);
                     }
                     break;
                 case CardDescription.Focus.OnUnit:

@@ -106,7 +106,7 @@ public class PlayersController
             int playersCount = 0;
 
             // One extra slot is reserved for the neutral player; if no "neutral_player" name
-            // exists, that slot stays null and later loops over players would fail on it.
+            // exists, that slot is removed again after the search.
             Player[] freedomedPlayers = new Player[_spawnPoints.Count + 1];
             for(playersCount = 0; playersCount < players.Length; ++playersCount)
             {
@@ -149,6 +149,11 @@ public class PlayersController
 
                 break;
             }
+
+            if (!serverSendFreedomPlayer)
+            {
+                Array.Resize(ref players, players.Length - 1);
+            }
         }
 
         // Allies share fog colors; alliances set later through SetAllies do not update fog here.
@@ -189,8 +194,8 @@ public class PlayersController
 
     public bool IsSpawnPointExist(int playerId)
     {
-        // This compares an id with a count, so it is only correct when ids run densely from 0.
-        bool result = playerId < _spawnPoints.Count;
+        // This checks whether a spawn point was stored for the given id.
+        bool result = _spawnPoints.ContainsKey(playerId);
         return result;
     }
 

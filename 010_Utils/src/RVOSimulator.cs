@@ -181,7 +181,9 @@ public class RVOSimulator : MonoBehaviour {
 			Vector3 simulatedPosition = agent.GetPrefVelocity() * GetSimulationDeltaTime();
 			simulatedPosition.y = 0;
 			agent.SimulatedPosition = currentPosition + simulatedPosition;
-			agent.FixedVelocity = simulatedPosition;
+			Vector3 prefVelocity = agent.GetPrefVelocity();
+			prefVelocity.y = 0;
+			agent.FixedVelocity = prefVelocity;
 			agent.CalculateEndParams(simulatedPosition);
 		}
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using UnityEngine;
 
@@ -97,7 +98,7 @@ public class RemoteAds
     {
         // If the document has no element named rootElementName, nothing is stored and every lookup
         // keeps returning null.
-        XmlElement rootElement = XmlUtils.GetChildByName(xml.FirstChild.ChildNodes, rootElementName) as XmlElement;
+        XmlElement rootElement = XmlUtils.GetChildByName(xml.DocumentElement.ChildNodes, rootElementName) as XmlElement;
 
         if (rootElement != null)
         {
@@ -108,7 +109,7 @@ public class RemoteAds
 
             // Each child of the root begins its own key path; the root's own name is never part of
             // a key.
-            foreach (XmlElement appElement in rootElement.ChildNodes)
+            foreach (XmlElement appElement in rootElement.ChildNodes.OfType<XmlElement>())
             {
                 FillDictionary(appElement, string.Empty);
             }
@@ -142,7 +143,7 @@ public class RemoteAds
             }
         }
 
-        foreach (XmlElement element in current.ChildNodes)
+        foreach (XmlElement element in current.ChildNodes.OfType<XmlElement>())
         {
             FillDictionary(element, keyPrefix);
         }

@@ -122,7 +122,7 @@ public class RemoteLevels
 	public void Append(XmlDocument xml)
 	{
 		// start at root context
-		var context = XmlUtils.GetChildByName(xml.FirstChild.ChildNodes, rootElementName) as XmlElement;
+		var context = XmlUtils.GetChildByName(xml.DocumentElement.ChildNodes, rootElementName) as XmlElement;
 		
 		if (context != null)
 		{

@@ -3,6 +3,7 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Xml;
 using UnityEngine;
@@ -647,10 +648,10 @@ public class RemoteConfigurationCore
 			// The raw text is fetched without caching, so the key ends up holding only the parsed
 			// float.
 			string value = GetObjectsConfigurationValue(configurator, parameterName, null, false);
-			// float.TryParse uses the current culture and returns false on null. A missing value
+			// float.TryParse here uses the invariant culture and returns false on null. A missing value
 			// or one that fails to parse gives the default, and nothing is cached, so the lookup
 			// repeats on every call.
-			if (float.TryParse(value, out result))
+			if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
 			{
 				SetCacheValueForObject(configurator.GetInstanceID(), parameterName, result);
 			}
@@ -737,7 +738,7 @@ public class RemoteConfigurationCore
 		else
 		{
 			string value = GetCampaignConfigurationValue(campaign, parameterName, null, false);
-			if (float.TryParse(value, out result))
+			if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
 			{
 				SetCacheValueForObject(campaign.GetInstanceID(), parameterName, result);
 			}
@@ -821,7 +822,7 @@ public class RemoteConfigurationCore
 		else
 		{
 			string value = GetLevelConfigurationValue(level, parameterName, null, false);
-			if (float.TryParse(value, out result))
+			if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
 			{
 				SetCacheValueForObject(level.GetInstanceID(), parameterName, result);
 			}
@@ -903,7 +904,7 @@ public class RemoteConfigurationCore
 		else
 		{
 			string value = GetMatchConfigurationValue(match, parameterName, null, false);
-			if (float.TryParse(value, out result))
+			if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
 			{
 				SetCacheValueForObject(match.GetInstanceID(), parameterName, result);
 			}
@@ -985,7 +986,7 @@ public class RemoteConfigurationCore
 		else
 		{
 			string value = GetMatchConditionConfigurationValue(condition, parameterName, null, false);
-			if (float.TryParse(value, out result))
+			if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
 			{
 				SetCacheValueForObject(condition.GetInstanceID(), parameterName, result);
 			}
@@ -1067,7 +1068,7 @@ public class RemoteConfigurationCore
 		else
 		{
 			string value = GetMatchRewardConfigurationValue(reward, parameterName, null, false);
-			if (float.TryParse(value, out result))
+			if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
 			{
 				SetCacheValueForObject(reward.GetInstanceID(), parameterName, result);
 			}
@@ -1181,7 +1182,7 @@ public class RemoteConfigurationCore
 		else
 		{
 			string value = GetProductConfigurationValue(product, parameterName, null, false);
-			if (float.TryParse(value, out result))
+			if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
 			{
 				SetCacheValueForObject(product.GetInstanceID(), parameterName, result);
 			}
@@ -1231,7 +1232,7 @@ public class RemoteConfigurationCore
 		else
 		{
 			string value = GetPriceDescriptorConfigurationValue(descriptor, parameterName, null, false);
-			if (float.TryParse(value, out result))
+			if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
 			{
 				SetCacheValueForObject(descriptor.GetInstanceID(), parameterName, result);
 			}
@@ -1312,7 +1313,7 @@ public class RemoteConfigurationCore
 		else
 		{
 			string value = GetPurchaseProcessorConfigurationValue(processor, parameterName, null, false);
-			if (float.TryParse(value, out result))
+			if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
 			{
 				SetCacheValueForObject(processor.GetInstanceID(), parameterName, result);
 			}
@@ -1393,7 +1394,7 @@ public class RemoteConfigurationCore
 		else
 		{
 			string value = GetOfferRulesConfigurationValue(rules, parameterName, null, false);
-			if (float.TryParse(value, out result))
+			if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
 			{
 				SetCacheValueForObject(rules.GetInstanceID(), parameterName, result);
 			}
@@ -1475,7 +1476,7 @@ public class RemoteConfigurationCore
 		else
 		{
 			string value = GetOfferGeneratorConfigurationValue(generator, parameterName, null, false);
-			if (float.TryParse(value, out result))
+			if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
 			{
 				SetCacheValueForObject(generator.GetInstanceID(), parameterName, result);
 			}

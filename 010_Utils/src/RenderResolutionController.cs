@@ -171,6 +171,7 @@ public class RenderResolutionController : SingletonMonoBehaviour<RenderResolutio
 		if(value != 1.0f)
 		{
 			fullResolution = false;
+			RenderTargetController.Instance.gameObject.SetActive(true);
 
 			Width = (int)(Screen.width * value);
 			Height = (int)(Screen.height * value);
@@ -181,6 +182,7 @@ public class RenderResolutionController : SingletonMonoBehaviour<RenderResolutio
 		else
 		{
 			fullResolution = true;
+			MainCamera.targetTexture = null;
 			RenderTargetController.Instance.gameObject.SetActive(false);
 		}
 	}

@@ -56,7 +56,6 @@ public class RestoredEnergyAnalyticsEvent : IntervalBasedAnalyticsEvent
 			value += "more";
 		}
 		AnalyticsManager.Instance.GetProvider<AnalyticsProviderHCSDK>().SendEvent("Restored_energy", value);
-		GameAnalytics.NewResourceEvent(GAResourceFlowType.Sink, currency, price, "EnergyAdded", "Full");
 	}
 	
 	private void LoadData()

@@ -63,9 +63,6 @@ public class RestoredLadderAttemptsAnalyticsEvent : IntervalBasedAnalyticsEvent
             parameter += "more";
         }
         AnalyticsManager.Instance.GetProvider<AnalyticsProviderHCSDK>().SendEvent("Restored_ladder_attempts", parameter);
-
-        //Game Analytics
-        GameAnalyticsSDK.GameAnalytics.NewResourceEvent(GameAnalyticsSDK.GAResourceFlowType.Sink, this.currency, this.price, "LedderAttemptsAdded", "Full");
     }
 
     /// <summary>
@@ -81,8 +78,7 @@ public class RestoredLadderAttemptsAnalyticsEvent : IntervalBasedAnalyticsEvent
     {
         HCPlayerProfileLocalProperties localProperties = HCPlayerProfile.Instance.GetProfileComponent<HCPlayerProfileLocalProperties>();
         localProperties.SetProperty(eventKey, count);
-        // This sink event also fires in Send, so each restore can report the same spend more than
-        // once.
+        // The sink is reported here once per restore.
         GameAnalyticsSDK.GameAnalytics.NewResourceEvent(GameAnalyticsSDK.GAResourceFlowType.Sink, this.currency, this.price, "LedderAttemptsAdded", "Full");
     }
 }

@@ -53,11 +53,11 @@ public class ScatteringFieldWithObjectsCollection
 	}
 
 	/// <summary>
-	/// index is a position in the sequence, not a child index; the child's world position is
-	/// rotated about the world origin, then translated.
+	/// index is a child index, as GetNextIndex returns; the child's world position is rotated
+	/// about the world origin, then translated.
 	/// </summary>
 	public Vector3 GetPointByIndex(int index, Vector3 translation, Vector3 eulerRotation)
 	{
-		return Quaternion.Euler(eulerRotation) * availablePoints[objectsIndicesList[index]].position + translation;
+		return Quaternion.Euler(eulerRotation) * availablePoints[index].position + translation;
 	}
 }

@@ -78,6 +78,7 @@ public class SelectionAreaUpdater : MonoBehaviour {
 	}
 
 	void OnDisable() {
-		TryToDetachSelectionArea();
+		if (ownedArea != null && BattleControllers.IsInited())
+			DetachSelectionArea();
 	}
 }

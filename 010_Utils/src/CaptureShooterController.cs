@@ -35,6 +35,10 @@ public class CaptureShooterController : ShooterController
 		if(state == ShooterState.Fire)
 		{
 			ObvoNexGameObject target = GetTarget();
+			if(target == null)
+			{
+				return result;
+			}
 			// The shot is the capture itself, applied to the current target every Fire tick.
 			target.ProcessCapture(this);
 			result = true;

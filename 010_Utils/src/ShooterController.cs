@@ -364,6 +364,9 @@ public class ShooterController
 		bool res = false;
 		if (state == ShooterState.Fire) {
 			ObvoNexGameObject target = GetTarget();
+			if (target == null) {
+				return res;
+			}
 			
 			// Damage scales with elapsed reload turns: 15 per turn over 2 turns gives 30. With 0
 			// turns damage is 0, TakeDamage still runs, and no visuals are queued.

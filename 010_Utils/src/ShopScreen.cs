@@ -401,7 +401,7 @@ public partial class ShopScreen : UIDialogBase
         if (lot_id == "open_booster")
         {
             HCPlayerprofileBooster booster = HCPlayerProfile.Instance.GetProfileComponent<HCPlayerprofileBooster>();
-            int count = booster.GetUnopenedBoostersCnt();
+            int count = booster != null ? booster.GetUnopenedBoostersCnt() : 0;
             // With no unopened boosters the press does nothing.
             if(count > 0)
             {

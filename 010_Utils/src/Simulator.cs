@@ -199,8 +199,15 @@ public class Simulator
         // The array is pinned so the garbage collector cannot move it while the native side reads
         // through the raw pointer.
         gcHandle = GCHandle.Alloc( vt_array, GCHandleType.Pinned );
-        // The returned id is what removeObstacle expects.
-        return RVOaddObstacle( gcHandle.AddrOfPinnedObject(), count, surfaceID );
+        try
+        {
+            // The returned id is what removeObstacle expects.
+            return RVOaddObstacle( gcHandle.AddrOfPinnedObject(), count, surfaceID );
+        }
+        finally
+        {
+            gcHandle.Free();
+        }
     }
 
     /// <summary>
@@ -223,9 +230,17 @@ public class Simulator
             i++;
         }
 
+        gcHandle.Free();
         gcHandle = GCHandle.Alloc( vt_array, GCHandleType.Pinned );
-        // The returned id is what removeDynamicObstacle expects.
-        return RVOaddDynamicObstacle( gcHandle.AddrOfPinnedObject(), count, surfaceID );
+        try
+        {
+            // The returned id is what removeDynamicObstacle expects.
+            return RVOaddDynamicObstacle( gcHandle.AddrOfPinnedObject(), count, surfaceID );
+        }
+        finally
+        {
+            gcHandle.Free();
+        }
     }
 
     /// <summary>

@@ -53,7 +53,7 @@ public static class TerrainLightingController
 		{
 			0, 1, 4, 1, 5, 4, 1, 3, 5, 3,
 			7, 5, 3, 2, 7, 2, 6, 7, 2, 0,
-			6, 0, 4, 6, 4, 5, 6, 5, 6, 7
+			6, 0, 4, 6, 4, 6, 5, 5, 6, 7
 		};
 		// Inner and outer corners share UVs, so each strip maps the texture the same way as the
 		// terrain rectangle.

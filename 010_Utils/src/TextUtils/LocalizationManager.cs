@@ -230,12 +230,12 @@ namespace TextUtils
         }
 
         /// <summary>
-        /// Callers hold _lockCurLang. With saveLanguage on, HCPlayerProfile.Instance is used
-        /// without the null check done in GetStartLanguage.
+        /// Callers hold _lockCurLang. Nothing is saved when saveLanguage is off or no
+        /// HCPlayerProfile instance exists.
         /// </summary>
         protected void SaveCurrentLanguageNoLock()
         {
-            if (!saveLanguage)
+            if (!saveLanguage || HCPlayerProfile.Instance == null)
                 return;
 
             HCPlayerProfileGameOptions gameOptions;

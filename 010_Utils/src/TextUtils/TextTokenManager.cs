@@ -561,6 +561,19 @@ namespace TextUtils {
 				}
 				
 				tokenList.Sort();
+				int k = 1;
+				while (k < tokenList.Count)
+				{
+					if (tokenList[k].StartIndex <= tokenList[k - 1].EndIndex)
+					{
+						if (tokenList[k].StartIndex == tokenList[k - 1].StartIndex && tokenList[k].EndIndex > tokenList[k - 1].EndIndex)
+							tokenList.RemoveAt(k - 1);
+						else
+							tokenList.RemoveAt(k);
+					}
+					else
+						++k;
+				}
 				// Find not processed regions
 				if (tokenList.Count == 0)
 				{
@@ -660,6 +673,7 @@ namespace TextUtils {
                         {
                             element.Provider = m_globalProvider;
                             element.Value = element.Provider.GetTokenValue(tokenId);
+                            element.Provider.SubcribeOnTokenChange(this, tokenId);
                             valuesChanged = true;
                         }
                         else

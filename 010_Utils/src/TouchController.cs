@@ -166,7 +166,7 @@ public class TouchController : BaseInputController {
             
             // Otherwise, update the finger with our finger.
             if (!bestart) {
-                if (Input.touches[i].phase == TouchPhase.Moved) {
+                if ((Input.touches[i].phase == TouchPhase.Moved) || (Input.touches[i].phase == TouchPhase.Stationary)) {
                     for (int j = 0; j < Fingers.Length; j++)  {
                         if (!bestart) {
                             if (Fingers[j].captured == true &&
@@ -451,6 +451,7 @@ public class TouchController : BaseInputController {
             Fingers[i].captured = false;
             Fingers[i].finger_state = MyFingerState.IdleFinger;
             Fingers[i].check_double_tap = false;
+            Fingers[i].long_move = false;
 
             Fingers[i].updated = false;
         }

@@ -469,8 +469,11 @@ public class TurretBuildingObject : BuildingObject, ITargetSeeker
 	private void OnStartShootAnimation(WeaponController wc)
 	{
 		// Restarts the fire clip on every shot, even when it is already playing.
-		this.turret_building_components.animation.Stop();
-		this.turret_building_components.animation.Play("Fire");
+		if (this.turret_building_components.animation != null)
+		{
+			this.turret_building_components.animation.Stop();
+			this.turret_building_components.animation.Play("Fire");
+		}
 		if (this.turret_building_components.shooterAtlasAnimation != null)
 		{
 			this.turret_building_components.shooterAtlasAnimation.Stop();

@@ -19,6 +19,8 @@ namespace UI.Banners
 
         [SerializeField]
         Text _labelTimeLeft;
+        [NonSerialized]
+        string _timeLeftFormat;
         [SerializeField]
         GameObject timeLeftGO;
         [SerializeField]
@@ -154,9 +156,12 @@ namespace UI.Banners
             // 5400 seconds shows 1 and 30.
             TimeSpan time = TimeSpan.FromSeconds(TimeUtils.GetTimeFromLocalZero() - offer.OfferStartTime);
             Debug.Log(time.ToString());
-            // The label's own text is the format string, so after the first call the placeholders
-            // are gone and later calls cannot refresh it.
-            _labelTimeLeft.text = string.Format(_labelTimeLeft.text, time.Hours, time.Minutes);
+            // The label's original text is the format string; it is kept so later calls can refresh it.
+            if (_timeLeftFormat == null)
+            {
+                _timeLeftFormat = _labelTimeLeft.text;
+            }
+            _labelTimeLeft.text = string.Format(_timeLeftFormat, time.Hours, time.Minutes);
             _priceText.text = offer.GetPriceDescriptor().GetPriceString();
             CardDescription description = CardDescriptionsController.GetCardDescriptionById(offer.OfferContents.cardId);
             LocalizationManager loc = LocalizationManager.Instance;

@@ -58,20 +58,20 @@ namespace UI
 			switch (animationAnchor)
 			{
 			case AnimationAnchor.Left:
-				// Uses pixelRect.x and .y, the rect's offsets, rather than its width and height.
-				result.x = (0f - pixelRect.x) / 2f - vector.x - sizeDelta.x;
+				// Uses pixelRect.width and .height, the canvas size in pixels.
+				result.x = (0f - pixelRect.width) / 2f - vector.x - sizeDelta.x;
 				result.y = vector.y;
 				break;
 			case AnimationAnchor.Right:
-				result.x = pixelRect.x / 2f + vector.x + sizeDelta.x;
+				result.x = pixelRect.width / 2f + vector.x + sizeDelta.x;
 				result.y = vector.y;
 				break;
 			case AnimationAnchor.Bottom:
-				result.y = (0f - pixelRect.y) / 2f - vector.y - sizeDelta.y;
+				result.y = (0f - pixelRect.height) / 2f - vector.y - sizeDelta.y;
 				result.x = vector.x;
 				break;
 			case AnimationAnchor.Top:
-				result.y = pixelRect.y / 2f + vector.y + sizeDelta.y;
+				result.y = pixelRect.height / 2f + vector.y + sizeDelta.y;
 				result.x = vector.x;
 				break;
 			}
@@ -79,11 +79,12 @@ namespace UI
 		}
 
 		/// <summary>
-		/// The show tween does not cancel a running hide tween, and the hide's completion callback
-		/// can deactivate the panel after Show.
+		/// The show tween cancels a running hide tween, so its completion callback does not
+		/// deactivate the panel after Show.
 		/// </summary>
 		public void Show()
 		{
+			LeanTween.cancel(((Component)rect).gameObject);
 			((Component)rect).gameObject.SetActive(true);
 			LeanTween.move(rect, startPosition, hideTime).setEase(showAnimationType);
 		}

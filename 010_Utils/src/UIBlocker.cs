@@ -71,7 +71,7 @@ public class UIBlocker : MonoBehaviour
 
 	public void Unblock(HCBlockChannel channel)
 	{
-		if (values.ContainsKey(channel))
+		if (values.ContainsKey(channel) && values[channel] > 0)
 		{
 			values[channel]--;
 		}
@@ -83,9 +83,8 @@ public class UIBlocker : MonoBehaviour
 		bool enabled = true;
 		foreach (KeyValuePair<HCBlockChannel, int> value in values)
 		{
-			// Checks for any nonzero count rather than a positive one, so an extra Unblock also
-			// keeps the control disabled.
-			if (value.Value != 0)
+			// Only a positive count keeps the control disabled.
+			if (value.Value > 0)
 			{
 				enabled = false;
 			}

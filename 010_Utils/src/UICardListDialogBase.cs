@@ -240,7 +240,7 @@ public abstract class UICardListDialogBase : UIDialogBase
 				HudCardController componentInChildren = GameObjectUtils.GetComponentInChildren<HudCardController>(item2.gameObject);
 				bool flag = true;
 				bool flag2 = true;
-				if (m_filterByPhase)
+				if (m_filterByPhase && componentInChildren.m_inUse)
 				{
 					flag = ((componentInChildren.Description.phase == m_filterPhaseNum) ? true : false);
 				}
@@ -248,7 +248,7 @@ public abstract class UICardListDialogBase : UIDialogBase
 				{
 					flag = true;
 				}
-				if (m_filterByType)
+				if (m_filterByType && componentInChildren.m_inUse)
 				{
 					flag2 = ((componentInChildren.Description.cardType == m_filterType) ? true : false);
 				}

@@ -62,6 +62,7 @@ public class UIDEInputInterceptor : MonoBehaviour, IDragHandler, IBeginDragHandl
 		// smoothly instead of jumping.
 		if(this.mode == DEICMode.ScrollStikingMode || this.mode == DEICMode.DragStikingMode)
 		{
+			bool scrollSticking = this.mode == DEICMode.ScrollStikingMode;
 			this.stickingTimer += Time.deltaTime;
 			if(this.stickingTimer >= this.timeSticking)
 			{
@@ -85,7 +86,7 @@ public class UIDEInputInterceptor : MonoBehaviour, IDragHandler, IBeginDragHandl
 
 			Vector2 mouseDelta = this.rawPosition - this.beginPosition;
 			Vector2 tmpMousePosition = new Vector2(this.beginPosition.x + mouseDelta.x * sinValue, this.beginPosition.y + mouseDelta.y * sinValue);
-			if(this.mode == DEICMode.ScrollStikingMode)
+			if(scrollSticking)
 			{
 				PointerEventData ped = new PointerEventData(EventSystem.current);
 				ped.position = tmpMousePosition;
@@ -153,6 +154,7 @@ public class UIDEInputInterceptor : MonoBehaviour, IDragHandler, IBeginDragHandl
 							this.mode = DEICMode.ScrollStikingMode;
 							// The scroll view is started from where the drag began, and Update
 							// eases it toward the current pointer.
+							this.rawPosition = eventData.position;
 							eventData.position = this.beginPosition;
 							ExecuteEvents.Execute(this.redirectScrollRect.gameObject, eventData, ExecuteEvents.beginDragHandler);
 							this.stickingTimer = 0.0f;

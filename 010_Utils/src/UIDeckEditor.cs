@@ -79,7 +79,7 @@ public class UIDeckEditor : UICardListDialogBase
 	protected override void OnHide()
 	{
 		// Only the deck panel is emptied here; the stub slots stay for the next OnShow.
-		base.OnStart();
+		base.OnHide();
 		this.ClearDeckPanel();
 	}
 
@@ -274,7 +274,10 @@ public class UIDeckEditor : UICardListDialogBase
 			// Values are the copies free for the deck, not the owned totals. A card listed twice
 			// in the library would make Add throw.
 			int cardsCountToShow = this.GetCardsCountToShow(item);
-			dictionary.Add(item, cardsCountToShow);
+			if (cardsCountToShow > 0)
+			{
+				dictionary.Add(item, cardsCountToShow);
+			}
 		}
 		return dictionary;
 	}
@@ -385,6 +388,7 @@ public class UIDeckEditor : UICardListDialogBase
 	private void OnAutoDeck(object param)
 	{
 		this.ClearDeckPanel();
+		this.OnCardCountChanged();
 		Dictionary<string, int> availableCards = this.MakeListOfAvailableLibCards();
 		// 4 cards per phase over 3 rounds gives at most 12 before the final fill-up to
 		// cardsInDeck.

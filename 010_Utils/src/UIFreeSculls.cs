@@ -120,6 +120,7 @@ public class UIFreeSculls : MonoBehaviour
 		} else {
 			// When no video is available the reward is still granted, with a different message.
 			ApplyRewards ("ID_NO_REWARDED_VIDEO");
+			timeEvents.ResetTimer (timerId);
 		}
 	}
 
@@ -131,8 +132,8 @@ public class UIFreeSculls : MonoBehaviour
 			GlobalControllers.Instance.PersistentGUIController.ShowMessageBox ("ID_REWARDED_VIDEO_ERROR_SCULLS", 1);
 		}
 
-		// Reset after every shown video, successful or not; a failed request path does not reset
-		// the timer.
+		// Reset after every shown video, successful or not; a failed request path resets
+		// the timer in onVideoRequestEnd.
 		timeEvents.ResetTimer (timerId);
 	}
 

@@ -657,7 +657,7 @@ public class UIHUDBattleResultDialog : MonoBehaviour
         if (boosterComponent != null && boosterComponent.GetUnopenedBoostersCnt() > 0)
         {
             if (ledderMode)
-                GlobalControllers.Instance.LevelLoadController.LoadLevel("BoosterScreen", string.Empty, "Ledder`");
+                GlobalControllers.Instance.LevelLoadController.LoadLevel("BoosterScreen", string.Empty, "LedderScene");
             else
                 GlobalControllers.Instance.LevelLoadController.LoadLevel("BoosterScreen", string.Empty, "WorldMap");
         }

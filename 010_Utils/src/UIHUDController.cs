@@ -600,7 +600,7 @@ public class UIHUDController : MonoBehaviour
     {
         if (pauseMenu.gameObject.activeSelf == false)
         {
-            HUDPauseMenu pm = pauseMenu.GetComponentInChildren<HUDPauseMenu>();
+            HUDPauseMenu pm = pauseMenu.GetComponentInChildren<HUDPauseMenu>(true);
             if (pm != null) { pm.Show(); }
         }
     }

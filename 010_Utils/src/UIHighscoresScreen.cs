@@ -66,7 +66,6 @@ public class UIHighscoresScreen : UIDialogBase
 		if (SocialNetworksManager.Instance.IsNetworkActive(SocialNetworksManager.Instance.MainNetwork))
 		{
 			RequestScores();
-			CloseWindow();
 		}
 		else
 		{

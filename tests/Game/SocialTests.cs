@@ -197,7 +197,7 @@ namespace Tests.Game
             Assert.Equal("42", scores.text);
             Assert.Equal("--", position.text);
 
-            screen.gameObject.SetActive(true); // shown: asks the networks, then closes
+            screen.gameObject.SetActive(true); // shown: asks the networks and stays open for the rows
             Services.Run(0.5f);
             var rows = table.GetComponentsInChildren<game::UIHighscoresTableEntry>();
             Assert.Equal("1", ((Text)SceneData.Get(Assert.Single(rows), "rankText")).text);

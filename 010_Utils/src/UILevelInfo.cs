@@ -469,7 +469,7 @@ public class UILevelInfo : UIDialogBase
         Selectlevel((lvls[newIdx]).name);
         RightArrowButton.GetComponent<Button>().interactable = true;
         
-        if(idx == 1)
+        if(newIdx == 0)
         {
             LeftArrowButton.GetComponent<Button>().interactable = false;
         }
@@ -590,9 +590,8 @@ public class UILevelInfo : UIDialogBase
         
         LeftArrowButton.GetComponent<Button>().interactable = true;
         
-        // When the current level is second to last, the step lands on the last index, so the right
-        // arrow must turn off.
-        if(idx == lvls.Length - 2)
+        // When the step lands on the last index, the right arrow must turn off.
+        if(newIdx == lvls.Length - 1)
         {
             RightArrowButton.GetComponent<Button>().interactable = false;
         }

@@ -44,13 +44,22 @@ public class UIPopupWindowGroup : MonoBehaviour, IAdsActivator
 		}
 		m_activeWindow = window;
 
-        // isShowAds is only ever raised here, not cleared, so a window outside the allowed groups
-        // keeps the previous value until hiding.
+        // isShowAds is recomputed for the newly shown window; a window outside the allowed groups
+        // disables adverts until hiding.
+        isShowAds = false;
         if (adsGroups.Contains(PopupGroup.DeckEditor) && m_activeWindow is UIDeckEditorEx)
         {
             isShowAds = true;
         }
         if (adsGroups.Contains(PopupGroup.Library) && m_activeWindow is UILibEditor)
+        {
+            isShowAds = true;
+        }
+        if (adsGroups.Contains(PopupGroup.Shop) && m_activeWindow is ShopScreen)
+        {
+            isShowAds = true;
+        }
+        if (adsGroups.Contains(PopupGroup.Achievements) && m_activeWindow is AchievementsWindow)
         {
             isShowAds = true;
         }

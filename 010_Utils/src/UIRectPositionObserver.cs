@@ -151,7 +151,7 @@ public class UIRectPositionObserver : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Per-frame updates copy the observed coordinate without the offset, and only on axes whose
+	/// Per-frame updates copy the observed coordinate plus the offset, and only on axes whose
 	/// position changed since the last frame.
 	/// </summary>
 	private void Update()
@@ -161,15 +161,15 @@ public class UIRectPositionObserver : MonoBehaviour
 			Vector3 position = base.gameObject.transform.position;
 			if (this.trackX && this.prevPosition.x != this.objectToObserv.transform.position.x)
 			{
-				position.x = this.objectToObserv.transform.position.x;
+				position.x = this.objectToObserv.transform.position.x + this.offset.x;
 			}
 			if (this.trackY && this.prevPosition.y != this.objectToObserv.transform.position.y)
 			{
-				position.y = this.objectToObserv.transform.position.y;
+				position.y = this.objectToObserv.transform.position.y + this.offset.y;
 			}
 			if (this.trackZ && this.prevPosition.z != this.objectToObserv.transform.position.z)
 			{
-				position.z = this.objectToObserv.transform.position.z;
+				position.z = this.objectToObserv.transform.position.z + this.offset.z;
 			}
 			if (position != base.gameObject.transform.position)
 			{

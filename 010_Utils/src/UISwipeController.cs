@@ -88,7 +88,10 @@ public class UISwipeController : MonoBehaviour, IDragHandler, IBeginDragHandler,
 			onPointerDown(eventData);
 		}
 
- 		originalPos = (transform as RectTransform).anchoredPosition3D;
+		if(!returning)
+		{
+			originalPos = (transform as RectTransform).anchoredPosition3D;
+		}
 		swipeDirection = 0;
 		ApplySwipe = false;
 	}

@@ -161,7 +161,7 @@ public class UnitAnimationController
 				Enable(false);
                 deathAnimationEnded = true;
 			}
-			else if (!ownerComponents.animation.IsPlaying(predefinedNames[(int)CommonUnitAnimations.Death]))
+			else if (!ownerComponents.animation.IsPlaying(AnimationName(CommonUnitAnimations.Death)))
 			{
                 Enable(false);
                 deathAnimationEnded = true;
@@ -286,7 +286,7 @@ public class UnitAnimationController
         var angle = wc.GetRotation(MathUtils.CartesianAxis.Y);
         var anim = GetRecoilAnimationNameByWeaponAngle(angle, recoilAnimationNames);
         // Blended over the current clip so recoil does not interrupt movement.
-        if (ownerComponents.animation[anim] != null)
+        if (ownerComponents.animation != null && ownerComponents.animation[anim] != null)
             ownerComponents.animation.Blend(anim);
     }
 }

@@ -102,6 +102,7 @@ public class UseCardEffectsController : MonoBehaviour
 		((Component)card).gameObject.SetActive(true);
 		card.SetCard(descr);
 		curentEffectType = descr.hudEffect;
+		extraEffect = CardDescription.HudEffect.noEffect;
 		Debug.Log((object)("StartEffect: position: " + position + ", cs: " + canvasSize));
 		if ((bool)UICamera)
 		{
@@ -163,8 +164,8 @@ public class UseCardEffectsController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Plays the extra effect stored by StartEffect. extraEffect is not reset here, so a later card
-	/// without one replays the last.
+	/// Plays the extra effect stored by StartEffect. extraEffect is not reset here; StartEffect
+	/// clears it for each new card.
 	/// </summary>
 	public void onExtraEffect()
 	{

@@ -32,8 +32,8 @@ namespace Utils.CrossPromotion.ChartBoostPlugin.Core
 		}
 		
 		/// <summary>
-		/// Only one pending display callback is held. A second DisplayInterstitial before a result
-		/// overwrites the first, and the handlers are subscribed a second time.
+		/// Pending display callbacks are combined. A second DisplayInterstitial before a result
+		/// adds its callback to the first, and the handlers stay subscribed once.
 		/// </summary>
 		private Action<bool, string> onDisplayInterstitialCallback;
 		
@@ -41,10 +41,12 @@ namespace Utils.CrossPromotion.ChartBoostPlugin.Core
 		{
 			// The handlers are subscribed before the show call, so a result raised during
 			// showInterstitial is still caught.
+			ChartboostSDK.Chartboost.didDisplayInterstitial -= OnDisplayInterstitial;
+			ChartboostSDK.Chartboost.didFailToLoadInterstitial -= OnFailToLoadInterstitial;
 			ChartboostSDK.Chartboost.didDisplayInterstitial += OnDisplayInterstitial;
 			ChartboostSDK.Chartboost.didFailToLoadInterstitial += OnFailToLoadInterstitial;
 
-			onDisplayInterstitialCallback = onDisplayCallback;
+			onDisplayInterstitialCallback += onDisplayCallback;
 			ChartboostSDK.Chartboost.showInterstitial(location);
 		}
 
@@ -55,7 +57,7 @@ namespace Utils.CrossPromotion.ChartBoostPlugin.Core
 		private void OnFailToLoadInterstitial(ChartboostSDK.CBLocation location, ChartboostSDK.CBImpressionError error) {
 			ChartboostSDK.Chartboost.didFailToLoadInterstitial -= OnFailToLoadInterstitial;
 			ChartboostSDK.Chartboost.didDisplayInterstitial -= OnDisplayInterstitial;
-			// If this fires without a pending request, for example after a second subscription,
+			// If this fires without a pending request,
 			// the callback is null and the call throws.
 			onDisplayInterstitialCallback(false, error.ToString());
 			onDisplayInterstitialCallback = null;
@@ -76,9 +78,11 @@ namespace Utils.CrossPromotion.ChartBoostPlugin.Core
 		/// </summary>
 		public virtual void DisplayMoreApps (ChartboostSDK.CBLocation location, Action<bool, string> onDisplayCallback)
 		{
+			ChartboostSDK.Chartboost.didDisplayMoreApps -= OnDisplayMoreApps;
+			ChartboostSDK.Chartboost.didFailToLoadMoreApps -= OnFailToLoadMoreApps;
 			ChartboostSDK.Chartboost.didDisplayMoreApps += OnDisplayMoreApps;
 			ChartboostSDK.Chartboost.didFailToLoadMoreApps += OnFailToLoadMoreApps;
-			onDisplayMoreAppsCallback = onDisplayCallback;
+			onDisplayMoreAppsCallback += onDisplayCallback;
 			ChartboostSDK.Chartboost.showMoreApps(location);
 		}
 
@@ -104,9 +108,11 @@ namespace Utils.CrossPromotion.ChartBoostPlugin.Core
 		/// </summary>
 		public void DisplayRewardedVideo (ChartboostSDK.CBLocation location, Action<bool, string> onDisplayCallback)
 		{
+			ChartboostSDK.Chartboost.didFailToLoadRewardedVideo -= OnFailToLoadRewardedVideo;
+			ChartboostSDK.Chartboost.didDisplayRewardedVideo -= OnDisplayRewardedVideo;
 			ChartboostSDK.Chartboost.didFailToLoadRewardedVideo += OnFailToLoadRewardedVideo;
 			ChartboostSDK.Chartboost.didDisplayRewardedVideo += OnDisplayRewardedVideo;
-			onDisplayRewardedVideoCallback = onDisplayCallback;
+			onDisplayRewardedVideoCallback += onDisplayCallback;
 			ChartboostSDK.Chartboost.showRewardedVideo(location);
 		}
 

@@ -9,8 +9,10 @@ namespace Utils
 
 		protected override AbstractPluginCore<PingPluginData> GetCoreByPlatform()
 		{
-			// Always constructs the Android core here, whatever platform the game runs on.
+			// Constructs the Android core only when running on an Android device.
+#if UNITY_ANDROID && !UNITY_EDITOR
 			core = new AndroidPingPluginCore();
+#endif
 
 			if (core == null)
 			{

@@ -14,9 +14,10 @@ namespace Utils.CrossPromotion.ChartBoostPlugin
 
 		protected override AbstractPluginCore<ChartBoostPluginData> GetCoreByPlatform() {
 			AbstractPluginCore<ChartBoostPluginData> core = null;
-			// A new expression never gives null, so the dummy fallback below is not reached from
-			// this line.
+			// Constructs the Android core only when running on an Android device.
+#if UNITY_ANDROID && !UNITY_EDITOR
 			core = new AndroidChartBoostPluginCore();
+#endif
 			if(core == null) {
 				DebugExtension.LogWarning("Target Platform Plugin ChartBoost Not Found !!! Continue using Dummy Plugin.");
 				core = new DummyChartBoostPluginCore();

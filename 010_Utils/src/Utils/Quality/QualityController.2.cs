@@ -111,14 +111,15 @@ namespace Utils.Quality
 					// The requirement-based profile must be applied first, because ApplyProfile
 					// fills savedProfile, which the GPU tuning then edits.
 					this.ApplyProfileByRequirements();
-					this.ApplyIndividualProfileProperties();
+					if (this.savedProfile != null)
+						this.ApplyIndividualProfileProperties();
 				}
 
 				// Set last so Update stops running this block; the profile is chosen once per
 				// session.
 				IsProfileApplied = true;
 
-				DebugExtension.Log("<--- Quality Profile Was Applied : " + this.savedProfile.id + "--->");
+				DebugExtension.Log("<--- Quality Profile Was Applied : " + (this.savedProfile != null ? this.savedProfile.id : "none") + "--->");
 			}
 		}
 
@@ -179,6 +180,12 @@ namespace Utils.Quality
 			DebugExtension.Log("Start Checking Requirements");
 
 			PlatformData platformData = Array.FindLast(platforms ,p => p.platform == PlatformFeatures.Platform);
+
+			if (platformData == null)
+			{
+				DebugExtension.Log("Error!!! Platform data for current platform not found !!!");
+				return true;
+			}
 
 			bool checkByNameRes = false;
 			bool result = true;

@@ -27,10 +27,10 @@ namespace Utils.Quality
             public const string Platform = "platform";
             public const string CheckByName = "checkByName";
             public const string CheckByHardware = "checkByHardware";
-            public const string LowRequirementId = "lowRequirementId";
+            public const string LowRequirementId = "lowRequrementId";
             public const string MedRequirementId = "medRequirementId";
             public const string HighRequirementId = "highRequirementId";
-            public const string IgnoredDevice = "ignoreDevice";
+            public const string IgnoredDevice = "ignoredDevices";
             public const string RequirementId = "id";
             public const string CPUFrequency = "cpuFrequency";
             public const string SystemMemory = "systemMemory";

@@ -16,7 +16,7 @@ namespace Utils.Quality
 			public const string RenderTextureHeight = "height";
 			public const string RenderTextureDepth = "depth";
 			public const string RenderTextureAntiAliasing = "antiAliasing";
-			public const string RenderTextureFilteringMode = "filteringMode";
+			public const string RenderTextureFilteringMode = "filterMode";
 			public const string RenderTextureWrapMode = "wrapMode";
 			public const string RenderTextureAnisotropicLevel = "anisotropicLevel";
 		}

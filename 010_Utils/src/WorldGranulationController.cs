@@ -487,8 +487,8 @@ public class WorldGranulationController
         }
       }
       
-      // Predicate-accepted candidates in resPosX/resPosY can persist across passes. They are only
-      // reported once some candidate returns CURRENT_IS_BEST.
+      // Predicate-accepted candidates in resPosX/resPosY can persist across passes. They are
+      // reported once some candidate returns CURRENT_IS_BEST, or when the rings reach the grid edges.
       int minY = h1pos+1;
       int maxY = h2pos-1;
       
@@ -537,6 +537,13 @@ public class WorldGranulationController
         break;
       }
     } // while
+    
+    if (!result && resPosX >= 0 && resPosY >= 0)
+    {
+      xPos = resPosX;
+      yPos = resPosY;
+      result = true;
+    }
     
     return result;
   }

@@ -166,7 +166,7 @@ namespace Tests.Game
 
         // Job 39: the free-skulls widget is live only once its timer is up; a press asks for a rewarded
         // video and, as none is available, grants the timer's reward when the player confirms the
-        // "no video" message.
+        // "no video" message, and the timer starts again.
         [Fact]
         public void FreeSkullsAreGrantedWhenNoVideoIsAvailable()
         {
@@ -199,6 +199,8 @@ namespace Tests.Game
             Assert.Equal(0, Skulls());
             box.OnClick(game::UIMessageBox.BtnOk);
             Assert.Equal(10, Skulls());
+            Host.Frame();
+            Assert.False(live.activeSelf); // the timer starts again, so the next press grants nothing
         }
 
         // Job 40: confirming the exit prompt disables its button and asks for an interstitial; the game

@@ -208,6 +208,7 @@ namespace Tests.Game
             BC.GameEndObserver.Subscribe(onEnd);
 
             RunUntil(() => BC.IsGameOver());
+            BC.RecheckGameEnd(); // a buy-time dialog closing after the end does not end it again
             BattleKit.Run(0.5f);
             Assert.Equal(new[] { true }, ended);
             Assert.True(BattleKit.Match.completed);
@@ -253,7 +254,7 @@ namespace Tests.Game
         }
 
         // Job 64: each step a player's fog clears within the view range of its objects; the local player's
-        // fog hides the enemy objects outside it and shows those inside.
+        // fog (here on a grid that is not square) hides the enemy objects outside it and shows those inside.
         [Fact]
         public void FogHidesEnemiesOutsideTheViewRange()
         {
@@ -263,6 +264,7 @@ namespace Tests.Game
                 turret = BattleKit.Building<Turret>(0, new Vector3(10, 0, 10));
                 seen = BattleKit.Building<Wall>(1, new Vector3(10, 0, 35));
                 hidden = BattleKit.Building<Wall>(1, new Vector3(60, 0, 60));
+                Resources.Load<GameObject>("FogOfWar").GetComponent<game::FogOfWarControler>().fowDimensions = new Vector2(21, 11);
             });
             BattleKit.Run(0.1f);
             Assert.False(BattleKit.Me.IsPointUnderFog(seen.GetObjectPosition()));
@@ -271,9 +273,10 @@ namespace Tests.Game
             Assert.False(hidden.IsVisible());
         }
 
-        // Job 57: a card in hand is played when its player can pay: its filter picks the objects its script
-        // acts on (here the enemy turrets cease fire for 2 s), the cost is paid, the card leaves the hand and
-        // enters the battle's history; short of money it is refused with that reason.
+        // Job 57: a card in hand (a deck's card with no description is left out) is played when its player
+        // can pay: its filter picks the objects its script acts on (here the enemy turrets cease fire for 2 s),
+        // the cost is paid, the card leaves the hand and enters the battle's history; short of money it is
+        // refused with that reason.
         [Fact]
         public void PlayedCardPaysAndActsOnWhatItsFilterPicks()
         {
@@ -284,7 +287,7 @@ namespace Tests.Game
                 BattleKit.Card<game::FilterEnemyPlayer, game::ASCardStopEnemyTowers>(card, 30).time = 2f;
                 game::CardDescriptionsController.Init();
                 BattleKit.Level.RedefineDeck = true;
-                BattleKit.Level.cards = new[] { new game::HCString { internalString = "Cards/Blackout" } };
+                BattleKit.Level.cards = new[] { new game::HCString { internalString = "Cards/Gone" }, new game::HCString { internalString = "Cards/Blackout" } };
                 BattleKit.Level.StartMoney = 40;
                 wall = BattleKit.Building<Wall>(0, new Vector3(10, 0, 10));
                 turret = BattleKit.Building<Turret>(1, new Vector3(20, 0, 10));

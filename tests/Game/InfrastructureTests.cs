@@ -259,6 +259,8 @@ namespace Tests.Game
             Add<game::UIBlocker>(go, "blockers", new[] { game::UIBlocker.HCBlockChannel.tutorial });
             var blockers = game::UIBlockerManager.Instance;
 
+            blockers.Unblock(game::UIBlocker.HCBlockChannel.tutorial); // a lift with no block, as a tutorial link makes
+            Assert.True(button.interactable);
             blockers.Block(game::UIBlocker.HCBlockChannel.tutorial);
             blockers.Block(game::UIBlocker.HCBlockChannel.tutorial);
             blockers.Unblock(game::UIBlocker.HCBlockChannel.tutorial);

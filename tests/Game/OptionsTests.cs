@@ -244,6 +244,16 @@ namespace Tests.Game
             Assert.Equal(6f, QualitySettings.lodBias); // the saved profile, not detected again
         }
 
+        // A platform with no packaged platform data still ends the quality step instead of throwing every frame.
+        [Fact]
+        public void APlatformWithoutQualityDataStillFinishesTheQualityStep()
+        {
+            Fresh(QualityData("Nexus 7", 512).Where(f => !f.Item1.Contains("/Platforms/")).ToArray());
+            Boot();
+            Assert.True(Quality.IsReady);
+            Assert.True(Quality.IsProfileApplied);
+        }
+
         [Fact]
         public void ListedDeviceOrTooLittleMemoryHoldsTheLoaderAndShowsTheLowPerformanceDialog()
         {

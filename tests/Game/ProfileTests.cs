@@ -26,7 +26,8 @@ namespace Tests.Game
             "<boosters id='standart_booster'><guaranteed_card card='Tank'/><guaranteed_card rarity='Veteran'/>" +
             "<card rarity='Novice' chance='100'/></boosters>" +
             "<boosters id='first_booster'><card rarity='Novice' chance='60'/><card rarity='Veteran' chance='40'/></boosters>" +
-            "<boosters id='broken'><card rarity='Novice' chance='70'/><card rarity='Veteran' chance='20'/></boosters></root>";
+            "<boosters id='broken'><card rarity='Novice' chance='70'/><card rarity='Veteran' chance='20'/></boosters>" +
+            "<boosters id='elite_only'><card rarity='Elite' chance='100'/></boosters></root>";
         // id → rarity, sale price in credits, hidden in the library.
         public static readonly (string id, game::CardDescription.Rarity rarity, int sale, bool hidden)[] CardSet =
         {
@@ -35,14 +36,14 @@ namespace Tests.Game
             ("Arty", game::CardDescription.Rarity.Veteran, 20, false),
             ("Secret", game::CardDescription.Rarity.Novice, 1, true),
         };
-        // HCPlayerProfileQualitySettings is left out: its profile comes from the QualityController (not here), and Store throws without one.
+        // HCPlayerProfileQualitySettings gets its profile from the QualityController (not here), so it stores none.
         static readonly string[] Parts =
         {
             "HCPlayerProfileTimeEvents", "HCPlayerProfileMoney", "HCPlayerProfileCards", "HCPlayerprofileBooster",
             "HCPlayerProfileCompain", "HCPlayerProfileLocalProperties", "HCPlayerProfileTutorialProgress",
             "HCPlayerProfileGameOptions", "HCPlayerProfileStatistics", "HCPlayerProfileShopStatus",
             "HCPlayerProfileRateStatus", "HCPlayerProfileAds", "HCPlayerProfileAchievements",
-            "HCPlayerProfileTransactionsQueues",
+            "HCPlayerProfileTransactionsQueues", "HCPlayerProfileQualitySettings",
         };
 
         /// <summary>A fresh process on the data in dir (a new folder when null); returns the folder.</summary>
@@ -126,8 +127,8 @@ namespace Tests.Game
             Assert.Equal(200, Energy);
         }
 
-        // Job 13: safe changes refuse an overdraft, the energy cap clamps, credits have no cap, and a
-        // bill with any negative entry is not paid out.
+        // Job 13: safe changes refuse an overdraft, the energy cap clamps, credits have no cap, a bill
+        // with any negative entry is not paid out, and a cloud copy keeps the default caps it lacks.
         [Fact]
         public void WalletRefusesOverdraftsAndClampsToTheCap()
         {
@@ -150,6 +151,15 @@ namespace Tests.Game
             bill.Add(Money.InternalType.Credits, 1);
             W.ChangeMoney(bill);
             Assert.Equal(7, W.GetMoney(Money.InternalType.Skulls));
+
+            // A cloud copy that holds a cap for energy alone keeps the default caps of the others.
+            var save = new System.Xml.XmlDocument();
+            save.LoadXml("<xml><money currency='Energy' value='5' maxValue='200'/></xml>");
+            W.LoadNet(save, save.DocumentElement, 0, 0);
+            Assert.Equal(10, W.GetMaxValue(Money.InternalType.LedderAttempt));
+            W.ChangeMoney(Money.InternalType.LedderAttempt, 1);
+            var stored = new System.Xml.XmlDocument();
+            W.StoreNet(stored, stored.AppendChild(stored.CreateElement("xml")) as System.Xml.XmlElement, 0);
         }
 
         // Job 14: a reached energy interval adds one energy and is consumed; the free daily booster is
@@ -277,8 +287,8 @@ namespace Tests.Game
         }
 
         // Job 17: opening takes the oldest booster: its guaranteed card, one card of the guaranteed
-        // rarity, then weighted picks, never a hidden card; a recipe whose weights do not make 100
-        // gives no weighted cards, and the booster is used up either way.
+        // rarity, then weighted picks, never a hidden card; a recipe whose weights do not make 100, or
+        // fall on a rarity with no cards, gives no weighted cards, and the booster is used up either way.
         [Fact]
         public void BoosterOpensIntoThreeCardsOfItsRecipe()
         {
@@ -297,6 +307,10 @@ namespace Tests.Game
             Assert.Equal(1, cards.GetCardCount("Arty"));
             Assert.Empty(boosters.UnpackNextBooster());
             Assert.Equal(0, boosters.GetUnopenedBoostersCnt());
+
+            // Weights on a rarity with no cards give no weighted cards instead of drawing forever.
+            boosters.TakeBooster("elite_only", 1);
+            Assert.True(System.Threading.Tasks.Task.Run(() => boosters.UnpackNextBooster()).Wait(5000));
         }
 
         // Job 18: selling pays the card's sale price per copy and removes the copies; selling more

@@ -8,6 +8,7 @@ using Network.ClientEngine.Common;
 using Network.ClientEngine.Common.Handlers;
 using Network.ClientEngine.GameClient;
 using Network.ClientEngine.GameClient.Builder.EconomicsInfo;
+using Network.ClientEngine.GameClient.Social.BlackList;
 using Network.ClientEngine.Photon;
 using Network.Common;
 using Logger = Network.ClientEngine.GameClient.Logger;
@@ -212,6 +213,9 @@ namespace Tests.Network
             var refused = Call(ref economics.OnGetResourcesCallback, () => economics.GetResources());
             Assert.Equal((short)ErrorCode.CannotSendRequest, refused.Item1);
             Assert.Null(refused.Item2);
+            var refusedList = Call(ref BlackListManager.Instance.OnGetBlackListCallback, () => BlackListManager.Instance.GetBlackList(0, 10));
+            Assert.Equal((short)ErrorCode.CannotSendRequest, refusedList.Item1);
+            Assert.Null(refusedList.Item2);
             Pump(() => mNet.Connects > connects);
             Assert.Equal(16, Call(ref economics.OnGetResourcesCallback, () => economics.GetResources()).Item1);
         }

@@ -69,7 +69,7 @@ namespace Tests.Game
 
         static T Network<T>(Ads ads) where T : Net => ads.GetComponent<T>();
 
-        // Job 37: a request goes to the networks in priority order, falling back while each reports no
+        // A request goes to the networks in priority order, falling back while each reports no
         // ad, one request at a time; the caller hears false once all have failed, and nothing is shown.
         // Rewarded videos go through their own list the same way.
         [Fact]
@@ -95,7 +95,7 @@ namespace Tests.Game
             Assert.Equal(new[] { false, false }, results);
         }
 
-        // Job 37: a paying player or switched-off ads get false at once with no network asked (rewarded
+        // A paying player or switched-off ads get false at once with no network asked (rewarded
         // videos stay available); a network that never answers times out.
         [Fact]
         public void AdsAreRefusedToPayersAndWhenOffAndTimeOut()
@@ -121,7 +121,7 @@ namespace Tests.Game
             Assert.Equal(new[] { false }, results);
         }
 
-        // Job 38: the interstitial counter fires every third tick, its count kept in the profile; a timer
+        // The interstitial counter fires every third tick, its count kept in the profile; a timer
         // is ready until used and again once its time event is reached; the banner is requested on its
         // hidden-time timer only while ads are on; the remove-ads button hides once ads are off.
         [Fact]
@@ -164,7 +164,7 @@ namespace Tests.Game
             Assert.False(button.gameObject.activeSelf);
         }
 
-        // Job 39: the free-skulls widget is live only once its timer is up; a press asks for a rewarded
+        // The free-skulls widget is live only once its timer is up; a press asks for a rewarded
         // video and, as none is available, grants the timer's reward when the player confirms the
         // "no video" message, and the timer starts again.
         [Fact]
@@ -203,7 +203,7 @@ namespace Tests.Game
             Assert.False(live.activeSelf); // the timer starts again, so the next press grants nothing
         }
 
-        // Job 40: confirming the exit prompt disables its button and asks for an interstitial; the game
+        // Confirming the exit prompt disables its button and asks for an interstitial; the game
         // quits once that request fails (no ad), or at once when ads are off.
         [Fact]
         public void ExitPromptQuitsAfterTheAdAttempt()

@@ -27,7 +27,7 @@ namespace Tests.Game
             return panel;
         }
 
-        // Job 26: the result dialog of the battle HUD hides itself at its start and waits for the battle's end;
+        // The result dialog of the battle HUD hides itself at its start and waits for the battle's end;
         // a won battle shows it with the match's win money, hides the rest of the HUD, offers no x2 video (the
         // ad stand-ins have none) nor a next level (the campaign has one), and its Ok goes to the world map.
         [Fact]

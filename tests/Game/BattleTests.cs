@@ -32,7 +32,7 @@ namespace Tests.Game
             Assert.True(done());
         }
 
-        // Job 62 and issue 6: the turret finds the enemy in range and its shots go through DamageCalculator:
+        // The turret finds the enemy in range and its shots go through DamageCalculator:
         // Damage 15 x its owner's damage modifier (1 + 0.5) x the armour's share (1 - 0.2), divided by the
         // target's armour modifier.
         [Fact]
@@ -50,7 +50,7 @@ namespace Tests.Game
             Assert.Equal(100 - 18 - 9, wall.Health, 3);
         }
 
-        // Job 62: the scanner takes the enemy of the highest target priority within fire range; a cheaper
+        // The scanner takes the enemy of the highest target priority within fire range; a cheaper
         // nearer enemy, a dearer one just out of range and a neutral one are passed over.
         [Fact]
         public void ScannerPicksTheHighestPriorityEnemyInRange()
@@ -67,7 +67,7 @@ namespace Tests.Game
             Assert.Same(bunker, turret.GetTarget(0));
         }
 
-        // Job 61: the level's buildings go to their owners at the start; one shot down to zero health dies at
+        // The level's buildings go to their owners at the start; one shot down to zero health dies at
         // the players' death check, the enemies of its owner get its bounty and kill score, the turret lets go.
         [Fact]
         public void DestroyedBuildingPaysItsKillersAndIsDropped()
@@ -85,7 +85,7 @@ namespace Tests.Game
             Assert.Null(turret.GetTarget(0));
         }
 
-        // Job 61: a damage block absorbs hits up to its strength and passes only each hit's own excess, also
+        // A damage block absorbs hits up to its strength and passes only each hit's own excess, also
         // after an earlier hit spent it; once it expires, healing (negative damage) stops at full health.
         [Fact]
         public void DamageBlockPassesOnlyEachHitsExcess()
@@ -105,7 +105,7 @@ namespace Tests.Game
             Assert.Equal(100f, wall.Health);
         }
 
-        // Job 55: offline, a command sent through LockStepController applies at once; a command read back from
+        // Offline, a command sent through LockStepController applies at once; a command read back from
         // its binary data (as moves arrive from the server) applies the same way; an unknown one is refused.
         [Fact]
         public void CaptureCommandsApplyDirectlyAndFromTheirData()
@@ -127,7 +127,7 @@ namespace Tests.Game
             Assert.Throws<Exception>(() => { game::BattleCommandFactory.CommandFromData(unknown); });
         }
 
-        // Job 55: the move checksum lists every simulated object by type, id, position, health and build
+        // The move checksum lists every simulated object by type, id, position, health and build
         // progress, so a hit changes it; destroyable decorations are left out.
         [Fact]
         public void ChecksumFollowsTheSimulatedState()
@@ -147,7 +147,7 @@ namespace Tests.Game
             Assert.Matches(wallState + @"60;bp:1\); ", BC.CalculateCheckSum());
         }
 
-        // Job 56: the money goal needs more than its limit, the time limit loses once reached; while the
+        // The money goal needs more than its limit, the time limit loses once reached; while the
         // conditions are locked time does not count.
         [Fact]
         public void ConditionsTellWinAndLoss()
@@ -172,7 +172,7 @@ namespace Tests.Game
             Assert.True(conditions.IsLoseStatus());
         }
 
-        // Job 56: a win needs every ordinary win condition, or any one marked force_win.
+        // A win needs every ordinary win condition, or any one marked force_win.
         [Fact]
         public void WinNeedsAllGoalsOrAForcedOne()
         {
@@ -191,7 +191,7 @@ namespace Tests.Game
             Assert.True(conditions.IsWinStatus());
         }
 
-        // Job 54: a battle whose goal comes true ends through the frame loop: the match is won in the campaign,
+        // A battle whose goal comes true ends through the frame loop: the match is won in the campaign,
         // the kill and win scores go to the profile and the game-end event fires once; destroying the world
         // (leaving the scene) tears the battle down.
         [Fact]
@@ -223,7 +223,7 @@ namespace Tests.Game
             GC.KeepAlive(onEnd);
         }
 
-        // Job 54: pauses nest, and while paused the battle clock and the simulation stand still; a listener of
+        // Pauses nest, and while paused the battle clock and the simulation stand still; a listener of
         // the lose alert may hold the end by pausing (the offer of more time), and once it lets go the next
         // step raises the alert again and ends the battle lost.
         [Fact]
@@ -253,7 +253,7 @@ namespace Tests.Game
             GC.KeepAlive(hold);
         }
 
-        // Job 64: each step a player's fog clears within the view range of its objects; the local player's
+        // Each step a player's fog clears within the view range of its objects; the local player's
         // fog (here on a grid that is not square) hides the enemy objects outside it and shows those inside.
         [Fact]
         public void FogHidesEnemiesOutsideTheViewRange()
@@ -273,7 +273,7 @@ namespace Tests.Game
             Assert.False(hidden.IsVisible());
         }
 
-        // Job 57: a card in hand (a deck's card with no description is left out) is played when its player
+        // A card in hand (a deck's card with no description is left out) is played when its player
         // can pay: its filter picks the objects its script acts on (here the enemy turrets cease fire for 2 s),
         // the cost is paid, the card leaves the hand and enters the battle's history; short of money it is
         // refused with that reason.
@@ -309,7 +309,7 @@ namespace Tests.Game
             Assert.Equal(new[] { game::CardUnavaliableReson.NotEnoughMoney }, reasons);
         }
 
-        // Job 59: the AI prefab the match names plays its cards for the enemy, free of cost, once their
+        // The AI prefab the match names plays its cards for the enemy, free of cost, once their
         // activators are ready (here 1 s into the battle) at the target their selector picks.
         [Fact]
         public void AiPlaysItsCardWhenItsActivatorIsReady()
@@ -338,7 +338,7 @@ namespace Tests.Game
             Assert.False(turret.IsFireGranted());
         }
 
-        // Jobs 62 and 63: a missile strike card (played at a point, as a player's aim or the AI gives it)
+        // A missile strike card (played at a point, as a player's aim or the AI gives it)
         // places a strike from its player's reserve, which launches its missiles one by one; each flies
         // straight to its point (LinerMotionMover) and the strike is used up after its last missile. The
         // engine stand-in's physics queries find nothing, so the blast hits nothing here.
@@ -412,7 +412,7 @@ namespace Tests.Game
             BattleKit.Level.StartMoney = 50;
         }
 
-        // Jobs 57, 58 and 63: a unit card played (mine) and a wave delivered (the enemy's) each make a delivery base
+        // A unit card played (mine) and a wave delivered (the enemy's) each make a delivery base
         // bring a heavy tank, which its spawner sends to its point across the level's hole (40 to 60 on x and z):
         // the tank's path, from the "pathfinder" replacement, goes round the hole and the tank reaches the point.
         // A point inside the hole is not reachable.
@@ -468,7 +468,7 @@ namespace Tests.Game
             return spawner;
         }
 
-        // Job 58: at its timeline time the match's wave orders its units at the enemy's delivery base, whose
+        // At its timeline time the match's wave orders its units at the enemy's delivery base, whose
         // spawner then starts the delivery; a wave for a player at its unit limit is dropped.
         [Fact]
         public void WaveOrdersItsUnitsAtTheDeliveryBaseUnlessAtTheLimit()

@@ -16,7 +16,7 @@ using Reason = game::CardUnavaliableReson;
 
 namespace Tests.Game
 {
-    // Jobs 65-67 of area K: battle HUD, input and selection, RTS camera and minimap. The stand-in has no
+    // Battle HUD, input and selection, RTS camera and minimap. The stand-in has no
     // input devices and no physics, so the logic the input drives is fed with screen points directly.
     public class BattleUiTests : IDisposable
     {
@@ -43,7 +43,7 @@ namespace Tests.Game
             foreach (var e in events) { Action<object> h = p => seen.Add(e); watched.Add((e, h)); EventManager.Subsribe(e, h); }
         }
 
-        // BattleControllers.Init needs a whole level; these jobs only read the few controllers given here.
+        // BattleControllers.Init needs a whole level; these tests only read the few controllers given here.
         internal static void Battle(params (string field, object value)[] parts)
         {
             SetStatic(typeof(BattleControllers), "_self", Set(RuntimeHelpers.GetUninitializedObject(typeof(BattleControllers)), parts));
@@ -57,7 +57,7 @@ namespace Tests.Game
             return go;
         }
 
-        // ---- job 65: battle HUD ----
+        // ---- battle HUD ----
 
         [Fact]
         public void BlinkingMasterLightsTheMoneyErrorOnlyWhileMoneyIsAReason()
@@ -119,7 +119,7 @@ namespace Tests.Game
             game::NotityController.ShowMessageSafe("ID_DROPPED");
         }
 
-        // ---- job 66: input and selection ----
+        // ---- input and selection ----
 
         static game::HCDestroyableDecoration Decoration(string name, bool tracked)
         {
@@ -189,7 +189,7 @@ namespace Tests.Game
             Assert.False(go.GetComponent<Renderer>().enabled);
         }
 
-        // ---- job 67: RTS camera and minimap ----
+        // ---- RTS camera and minimap ----
 
         [Fact]
         public void DraggingMovesByTheGroundDistanceUnderTheFingerAndTheMinimapFrameCoversTheView()

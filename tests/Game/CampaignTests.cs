@@ -71,7 +71,7 @@ namespace Tests.Game
         static Wallet W => ProfileWorld.Part<Wallet>();
         static Compain Progress => ProfileWorld.Part<Compain>();
 
-        // Job 21: the active campaign is a copy of the prefab under its name; its progress comes from
+        // The active campaign is a copy of the prefab under its name; its progress comes from
         // the profile (defaults are stored when there is none) and the last open level is selected;
         // moving on skips ladders.
         [Fact]
@@ -102,7 +102,7 @@ namespace Tests.Game
             Assert.True(controller.IsActiveCampaignLast());
         }
 
-        // Job 21: a level button shows the level's state; passed and locked levels cannot be pressed.
+        // A level button shows the level's state; passed and locked levels cannot be pressed.
         [Fact]
         public void LevelButtonsShowTheLevelState()
         {
@@ -126,7 +126,7 @@ namespace Tests.Game
             Assert.Equal(new[] { true, false }, buttons.Select(b => b.buttonObject.GetComponent<UnityEngine.UI.Button>().enabled));
         }
 
-        // Job 22: starting charges the current match's energy cost and loads its scene through the
+        // Starting charges the current match's energy cost and loads its scene through the
         // loading screen; without the energy nothing starts, a free start costs nothing.
         [Fact]
         public void StartingALevelChargesItsMatchCostAndLoadsItsScene()
@@ -147,7 +147,7 @@ namespace Tests.Game
             Assert.Equal(5, W.GetMoney(Money.InternalType.Energy));
         }
 
-        // Job 22: each win completes the current match and pays its rewards; the last one passes the
+        // Each win completes the current match and pays its rewards; the last one passes the
         // level, whose reward opens the next; winning the configured level switches ads on.
         [Fact]
         public void WinningTheLastMatchPassesTheLevel()
@@ -179,7 +179,7 @@ namespace Tests.Game
             Assert.Equal("Level2", campaign.getNextLevel().name);
         }
 
-        // Job 22: a replayable level starts over after its last match and stays open; a loss pays
+        // A replayable level starts over after its last match and stays open; a loss pays
         // the lose rewards and completes nothing.
         [Fact]
         public void ReplayableLevelStartsOverAndALossPaysTheLoseRewards()
@@ -204,7 +204,7 @@ namespace Tests.Game
             Assert.False(campaign.getLevel("Level1").avaliableMatches[0].completed);
         }
 
-        // Job 23: the level dialog's start button charges and starts the selected level when the
+        // The level dialog's start button charges and starts the selected level when the
         // energy is there, otherwise it hands over to the energy dialog; a ladder with no attempts
         // left hands over to the attempts dialog.
         [Fact]
@@ -261,7 +261,7 @@ namespace Tests.Game
             }
         }
 
-        // Job 24: match rewards go into the profile: credits, skulls, each listed card, standard
+        // Match rewards go into the profile: credits, skulls, each listed card, standard
         // boosters, a locked campaign opened once with its notice flag; a passed level is not reopened.
         [Fact]
         public void MatchRewardsGoIntoTheProfile()
@@ -294,7 +294,7 @@ namespace Tests.Game
             Assert.Equal(Location.Passed, Progress.getLevels("Campaign_A")["Level2"].state);
         }
 
-        // Job 25: a ladder match costs one attempt (none left: no start); a loss starts the level
+        // A ladder match costs one attempt (none left: no start); a loss starts the level
         // over; the last win passes it and starts it over, and replays of a passed level pay no boosters.
         [Fact]
         public void LadderMatchesCostAnAttemptAndALossStartsOver()

@@ -189,7 +189,7 @@ namespace Tests.Game
             ExecuteEvents.Execute(input, new PointerEventData(null) { position = to }, ExecuteEvents.endDragHandler);
         }
 
-        // Job 27: the editor loads the stored deck, double clicks move cards (copies and phase order kept,
+        // The editor loads the stored deck, double clicks move cards (copies and phase order kept,
         // no more copies than owned), the profile is untouched until OK, which stores it and closes.
         [Fact]
         public void EditorEditsTheDeckInMemoryAndStoresItOnOk()
@@ -223,7 +223,7 @@ namespace Tests.Game
             Assert.Equal(3, C.GetPlayerDeck().Count);
         }
 
-        // Job 27: a drag decides by the nearest card: a library card dropped by the library stays out,
+        // A drag decides by the nearest card: a library card dropped by the library stays out,
         // dropped by the deck joins it; a deck card dropped by the library leaves. One drag at a time;
         // the dragged copy counts as used. Closing without OK drops the edits.
         [Fact]
@@ -256,7 +256,7 @@ namespace Tests.Game
             Assert.Equal(new[] { "Tank" }, editor.GetCardsInDeck());
         }
 
-        // Job 27: the deck holds at most ApplicationSettings.cardsInDeck (12) cards; one more is refused
+        // The deck holds at most ApplicationSettings.cardsInDeck (12) cards; one more is refused
         // with the "deck is full" message.
         [Fact]
         public void TheThirteenthCardIsRefusedWithAMessage()
@@ -272,7 +272,7 @@ namespace Tests.Game
             Assert.Equal("ID_DECK_IS_FULL", box.Label);
         }
 
-        // Job 27: the filter dialog shows the editor's filters as toggles and sets them; toggle index i is
+        // The filter dialog shows the editor's filters as toggles and sets them; toggle index i is
         // phase i, or card type i - 1; the library shows only the cards the filters grant.
         [Fact]
         public void FilterDialogSetsPhaseAndTypeFilters()
@@ -302,7 +302,7 @@ namespace Tests.Game
             Assert.True(type[2].isOn && !type[0].isOn);
         }
 
-        // Job 27: the tutorial's conditions read the open editor (card count, count per rarity index,
+        // The tutorial's conditions read the open editor (card count, count per rarity index,
         // all owned copies in the deck) and its actions save, close, replace or clear the deck.
         [Fact]
         public void TutorialStepsReadAndWriteTheOpenEditor()
@@ -332,7 +332,7 @@ namespace Tests.Game
             Assert.False(editor.gameObject.activeSelf);
         }
 
-        // Job 28: one cell per card shown in the library, framed by ownership (not owned: closed and grey;
+        // One cell per card shown in the library, framed by ownership (not owned: closed and grey;
         // owned but none left: reached; else the count); type filters; a second tap opens the big card;
         // selling is offered only for owned copies.
         [Fact]
@@ -385,7 +385,7 @@ namespace Tests.Game
             Assert.Equal("Buggy", big.GetComponentInChildren<HudCard>(true).cardId);
         }
 
-        // Job 29: the main-screen strip shows the stored (filtered) deck with count/max, follows
+        // The main-screen strip shows the stored (filtered) deck with count/max, follows
         // DeckCardsChanged, and a double tap on a card opens it big; the list variant holds one entry per copy.
         [Fact]
         public void MainScreenStripFollowsTheStoredDeck()

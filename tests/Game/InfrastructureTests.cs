@@ -21,7 +21,7 @@ using SocialNetwork = game::SocialNetwork;
 
 namespace Tests.Game
 {
-    // Jobs 2-11 of area A (boot, navigation and infrastructure) and the issue-6 rules that live there.
+    // Boot, navigation and infrastructure, and the rules that live there.
     public class InfrastructureTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "tests-a", Guid.NewGuid().ToString("N"));
@@ -150,7 +150,7 @@ namespace Tests.Game
 
         public class StartProbe : game::BaseScene { public int loads; public override void MyLoadScene() { loads++; } }
 
-        // Job 2: a tutorial action loads a scene through the loading screen, which starts the scene's start
+        // A tutorial action loads a scene through the loading screen, which starts the scene's start
         // object, and the main menu opens the window its parameter names.
         [Fact]
         public void SceneLoadGoesThroughTheLoadingScreen()
@@ -182,7 +182,7 @@ namespace Tests.Game
             Assert.Equal(new[] { "OpenDeckEditor", "Tank01" }, (string[])param);
         }
 
-        // Job 2: a screen-loading listener adds the event's value to its scene parameter, but not a sender object.
+        // A screen-loading listener adds the event's value to its scene parameter, but not a sender object.
         [Fact]
         public void ScreenEventAddsItsValueToTheSceneParameters()
         {
@@ -198,7 +198,7 @@ namespace Tests.Game
             Assert.Equal("OpenDeckEditor", loader.Parameters);
         }
 
-        // Issue 6: a listener of the first commit reacts to an EventManager event, and no longer once it has unsubscribed.
+        // A listener of the game reacts to an EventManager event, and no longer once it has unsubscribed.
         [Fact]
         public void ListenerStopsReactingAfterItUnsubscribes()
         {
@@ -215,7 +215,7 @@ namespace Tests.Game
             Assert.False(window.activeSelf);
         }
 
-        // Job 3: the persistent message box shows the buttons asked for and reports the pressed one once.
+        // The persistent message box shows the buttons asked for and reports the pressed one once.
         [Fact]
         public void MessageBoxShowsTheAskedButtonsAndReportsThePressedOne()
         {
@@ -235,7 +235,7 @@ namespace Tests.Game
         }
         readonly List<int> pressed = new List<int>();
 
-        // Job 3: the wait screen shows its text until a starting scene hides it.
+        // The wait screen shows its text until a starting scene hides it.
         [Fact]
         public void WaitScreenShowsItsTextUntilTheNextSceneStarts()
         {
@@ -250,7 +250,7 @@ namespace Tests.Game
             Assert.False(wait.activeSelf);
         }
 
-        // Job 3: blocks are counted per channel; a control comes back only when each block is lifted.
+        // Blocks are counted per channel; a control comes back only when each block is lifted.
         [Fact]
         public void BlockedControlReturnsOnlyWhenEveryBlockIsLifted()
         {
@@ -271,7 +271,7 @@ namespace Tests.Game
             Assert.True(button.interactable);
         }
 
-        // Job 4: a button click goes out as its global event, with the button as the sender.
+        // A button click goes out as its global event, with the button as the sender.
         [Fact]
         public void ButtonClickIsSentAsItsGlobalEvent()
         {
@@ -286,7 +286,7 @@ namespace Tests.Game
             Assert.Equal(new[] { (GlobalEvents.UIShowShop, (object)go) }, seen);
         }
 
-        // Job 4: the connection filter holds a click back while the main network is not signed in, and asks for sign-in.
+        // The connection filter holds a click back while the main network is not signed in, and asks for sign-in.
         [Fact]
         public void ConnectionFilterHoldsClicksUntilSignedIn()
         {
@@ -308,7 +308,7 @@ namespace Tests.Game
             Assert.Equal("ID_NO_GAMECENTER", signIn.Label);
         }
 
-        // Job 5: back in the foreground the watchdog pings and reports the connection once it answers.
+        // Back in the foreground the watchdog pings and reports the connection once it answers.
         [Fact]
         public void WatchdogReportsTheConnectionWhenThePingAnswers()
         {
@@ -326,7 +326,7 @@ namespace Tests.Game
         }
         readonly List<bool> online = new List<bool>();
 
-        // Job 5: a ping delay at or over the limit counts as lost and shows the no-internet box.
+        // A ping delay at or over the limit counts as lost and shows the no-internet box.
         [Fact]
         public void SlowPingCountsAsLostConnection()
         {
@@ -343,7 +343,7 @@ namespace Tests.Game
             Assert.Equal("ID_NO_INTERNET", box.Label);
         }
 
-        // Job 6 (issue 6): a malformed e-mail fails with -5 at once, without any request to the server.
+        // A malformed e-mail fails with -5 at once, without any request to the server.
         [Fact]
         public void MalformedEmailFailsLoginWithoutAskingTheServer()
         {
@@ -361,7 +361,7 @@ namespace Tests.Game
         readonly List<short> loginFailures = new List<short>();
         readonly List<bool> logins = new List<bool>();
 
-        // Job 6 (issue 6): the game's own connection path reaches the server stand-in on this machine and logs in.
+        // The game's own connection path reaches the server stand-in on this machine and logs in.
         [Fact]
         public void LogsInThroughTheServerStandIn()
         {
@@ -397,7 +397,7 @@ namespace Tests.Game
             }
         }
 
-        // Job 7: the SDK wrapper gets ready after its start-up frames and serves a queued cloud-save request.
+        // The SDK wrapper gets ready after its start-up frames and serves a queued cloud-save request.
         [Fact]
         public void SdkWrapperGetsReadyAndServesQueuedSaveRequests()
         {
@@ -418,7 +418,7 @@ namespace Tests.Game
         }
         readonly List<(SocialNetwork.Type, byte[])> saves = new List<(SocialNetwork.Type, byte[])>();
 
-        // Job 7: billing answers unpaid, so a purchase fails; only a store success grants, and a pending one says nothing.
+        // Billing answers unpaid, so a purchase fails; only a store success grants, and a pending one says nothing.
         [Fact]
         public void PurchaseSucceedsOnlyWhenTheStoreSaysPaid()
         {
@@ -438,7 +438,7 @@ namespace Tests.Game
         }
         readonly List<(int, bool)> purchases = new List<(int, bool)>();
 
-        // Job 8: a configuration file that cannot be decoded (the cipher refuses) counts as a failed load: the last
+        // A configuration file that cannot be decoded (the cipher refuses) counts as a failed load: the last
         // settings stay, the download is tried instead, and after the allowed failures the manager stops asking.
         [Fact]
         public void RemoteConfigurationKeepsTheLastSettingsWhenTheFileCannotBeRead()
@@ -460,7 +460,7 @@ namespace Tests.Game
             Assert.Equal(250f, tank.MaxHealth);
         }
 
-        // Job 9: the battle's preset gives each alias its configurator, with remote overrides over the preset's values.
+        // The battle's preset gives each alias its configurator, with remote overrides over the preset's values.
         [Fact]
         public void ConfiguratorPresetGivesEachAliasItsSettings()
         {
@@ -480,7 +480,7 @@ namespace Tests.Game
             Assert.Null(configurators.GetConfigurator("tank"));
         }
 
-        // Job 10: the scene's game options name the unit types the wave files use and the default players.
+        // The scene's game options name the unit types the wave files use and the default players.
         [Fact]
         public void GameOptionsMapWaveUnitNamesToUnitTypes()
         {
@@ -497,7 +497,7 @@ namespace Tests.Game
             Assert.Null(game::GameOptions.GetInstance());
         }
 
-        // Job 11: outside a debug build the developer console removes itself on start.
+        // Outside a debug build the developer console removes itself on start.
         [Fact]
         public void DeveloperConsoleRemovesItselfOutsideDebugBuilds()
         {

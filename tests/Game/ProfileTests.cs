@@ -103,7 +103,7 @@ namespace Tests.Game
         static Wallet W => ProfileWorld.Part<Wallet>();
         static int Energy => W.GetMoney(Money.InternalType.Energy);
 
-        // Job 12: the local copy goes to PlayerPrefs and comes back in the next run; the cloud copy
+        // The local copy goes to PlayerPrefs and comes back in the next run; the cloud copy
         // is skipped because the cipher refuses, so nothing goes to the networks and no "net" key appears.
         [Fact]
         public void ProfileStoresLocallyAndSkipsTheRefusedCloudCopy()
@@ -127,7 +127,7 @@ namespace Tests.Game
             Assert.Equal(200, Energy);
         }
 
-        // Job 13: safe changes refuse an overdraft, the energy cap clamps, credits have no cap, a bill
+        // Safe changes refuse an overdraft, the energy cap clamps, credits have no cap, a bill
         // with any negative entry is not paid out, and a cloud copy keeps the default caps it lacks.
         [Fact]
         public void WalletRefusesOverdraftsAndClampsToTheCap()
@@ -162,7 +162,7 @@ namespace Tests.Game
             W.StoreNet(stored, stored.AppendChild(stored.CreateElement("xml")) as System.Xml.XmlElement, 0);
         }
 
-        // Job 14: a reached energy interval adds one energy and is consumed; the free daily booster is
+        // A reached energy interval adds one energy and is consumed; the free daily booster is
         // due right after a reset; events without loop are never counted.
         [Fact]
         public void ReachedIntervalsRefillEnergyOnce()
@@ -184,7 +184,7 @@ namespace Tests.Game
             Assert.False(events.IsOver("ledder_attempt"));
         }
 
-        // Job 14: missed intervals are counted in one step and the part of an interval already
+        // Missed intervals are counted in one step and the part of an interval already
         // waited is kept for the next one.
         [Fact]
         public void MissedIntervalsCountTogetherAndKeepTheRemainder()
@@ -201,7 +201,7 @@ namespace Tests.Game
             Assert.InRange(events.GetTimeLeft("ledder_attempt").TotalMilliseconds, 1, 200);
         }
 
-        // Job 15: without the refill price the dialog sends the player to the currency shop and opens
+        // Without the refill price the dialog sends the player to the currency shop and opens
         // again afterwards; with it, the price is paid, energy is filled to the cap and saved.
         [Fact]
         public void RechargeDialogFillsEnergyForItsPriceOrOpensTheShop()
@@ -240,7 +240,7 @@ namespace Tests.Game
             }
         }
 
-        // Job 16: the deck is clamped to the owned copies and loses unowned cards; the library lists
+        // The deck is clamped to the owned copies and loses unowned cards; the library lists
         // only visible cards with copies left over after the deck.
         [Fact]
         public void DeckAndLibraryFollowTheOwnedCopies()
@@ -264,7 +264,7 @@ namespace Tests.Game
             Assert.False(cards.RemoveCard("Arty", 1));
         }
 
-        // Job 17: the daily free booster is the first_booster the first time, is taken once per
+        // The daily free booster is the first_booster the first time, is taken once per
         // timer and leads to the booster screen.
         [Fact]
         public void DailyFreeBoosterIsTakenOncePerTimer()
@@ -286,7 +286,7 @@ namespace Tests.Game
             Assert.True(boosters.IsUnopenedBoosterExist("standart_booster"));
         }
 
-        // Job 17: opening takes the oldest booster: its guaranteed card, one card of the guaranteed
+        // Opening takes the oldest booster: its guaranteed card, one card of the guaranteed
         // rarity, then weighted picks, never a hidden card; a recipe whose weights do not make 100, or
         // fall on a rarity with no cards, gives no weighted cards, and the booster is used up either way.
         [Fact]
@@ -313,7 +313,7 @@ namespace Tests.Game
             Assert.True(System.Threading.Tasks.Task.Run(() => boosters.UnpackNextBooster()).Wait(5000));
         }
 
-        // Job 18: selling pays the card's sale price per copy and removes the copies; selling more
+        // Selling pays the card's sale price per copy and removes the copies; selling more
         // copies than owned changes nothing.
         [Fact]
         public void SellingCardsPaysTheirSalePrice()
@@ -331,7 +331,7 @@ namespace Tests.Game
             Assert.Equal(0, cards.GetSellSumm("Arty", 2).GetCurrencyCount());
         }
 
-        // Job 19: scores are kept in the local copy; a score entry that cannot be read sets both to 0.
+        // Scores are kept in the local copy; a score entry that cannot be read sets both to 0.
         [Fact]
         public void ScoresSurviveARestartAndABrokenEntryClearsBoth()
         {
@@ -354,7 +354,7 @@ namespace Tests.Game
             Assert.Equal((0, 0), (stats.ScoresForKills, stats.ScoresForWins));
         }
 
-        // Job 20: typed reads fall back to the default for missing or unreadable values, bools are
+        // Typed reads fall back to the default for missing or unreadable values, bools are
         // "1"/"0", options go through the local properties, and tutorial progress is only in the
         // cloud copy, so it does not come back locally.
         [Fact]

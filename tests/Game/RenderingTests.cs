@@ -13,8 +13,8 @@ using GlobalEvents = game::GlobalEvents;
 
 namespace Tests.Game
 {
-    // Jobs 68-73 of area L (rendering and effects): only the state these jobs compute is checked.
-    // Job 68 (trails) is not covered: its pools live behind the quality profile's effects level and a trail
+    // Rendering and effects: only the state they compute is checked.
+    // Trails are not covered: its pools live behind the quality profile's effects level and a trail
     // camera fitted to renderer bounds, which the stand-in reports as points, so nothing it does is observable here.
     public class RenderingTests : IDisposable
     {
@@ -85,7 +85,7 @@ namespace Tests.Game
         static List<game::HCParticle> Live(GameObject emitter) =>
             emitter.GetComponentsInChildren<game::HCParticle>().Where(p => p.gameObject.activeSelf).ToList();
 
-        // ---- job 69: particles ----
+        // ---- particles ----
 
         [Fact]
         public void EmitterGrowsEachParticleWithAgeReleasesItAfterItsLifetimeAndReusesIt()
@@ -125,7 +125,7 @@ namespace Tests.Game
             Assert.Equal(spawned, Live(emitter).Count);
         }
 
-        // ---- job 70: terrain queries ----
+        // ---- terrain queries ----
 
         [Fact]
         public void TerrainGivesGroundOrAirHeightPerLayerAndWidensItsBoundsByTheWorldMargins()
@@ -157,7 +157,7 @@ namespace Tests.Game
             Assert.Null(terrain.GetTarrainCollider());
         }
 
-        // ---- job 71: unit tilt ----
+        // ---- unit tilt ----
 
         [Fact]
         public void BankRotatorTurnsAtItsAngularVelocityTheShortWayAndSnapsWhenClose()
@@ -184,7 +184,7 @@ namespace Tests.Game
             Assert.True(bank.IsRotationDone());
         }
 
-        // ---- job 72: card-use effects ----
+        // ---- card-use effects ----
 
         [Fact]
         public void CardUseEffectWaitsFadesAnnouncesItsEndOnceThenRestoresAndReturnsToThePool()
@@ -234,7 +234,7 @@ namespace Tests.Game
             Assert.False(shown.Find("coins").gameObject.activeSelf);
         }
 
-        // ---- job 73: mesh tooling ----
+        // ---- mesh tooling ----
 
         [Fact]
         public void NavMeshOptimizerKeepsOneLayerWeldsAndFlattensItAndContoursNestByDepth()

@@ -120,7 +120,7 @@ namespace Tests.Game
         static int Skulls => ShopWorld.Balance(Money.InternalType.Skulls);
         static int Credits => ShopWorld.Balance(Money.InternalType.Credits);
 
-        // Job 30: the manager keys its child products by id and external index, reads the flags and
+        // The manager keys its child products by id and external index, reads the flags and
         // prices each one holds; store prices (keyed by SKU) are cleaned up for display.
         [Fact]
         public void CatalogueKeysProductsAndTakesStorePrices()
@@ -148,7 +148,7 @@ namespace Tests.Game
             Assert.Equal("USD", store.GetCurrency());
         }
 
-        // Job 31: the shop's buttons (the screen itself, its cell prefabs and banners are not built): a lot
+        // The shop's buttons (the screen itself, its cell prefabs and banners are not built): a lot
         // opens the buy dialog with its price and currency; buying checks the wallet first, and when short
         // shows the not-enough-money dialog, whose buy button opens the premium currency window; the
         // booster lot opens the booster screen only when there is a booster to open.
@@ -199,7 +199,7 @@ namespace Tests.Game
             Assert.Equal("BoosterScreen", loader.SceneName);
         }
 
-        // Job 32: an in-game currency purchase goes through the wallet: refused when the balance is
+        // An in-game currency purchase goes through the wallet: refused when the balance is
         // short (nothing granted), else paid, granted, stored, and the player counted as a payer.
         [Fact]
         public void WalletPurchaseGrantsOnlyWhatIsPaidFor()
@@ -227,7 +227,7 @@ namespace Tests.Game
             Assert.True(PlayerPrefs.HasKey("LocalPlayer_v1_01local"));
         }
 
-        // Job 32: a store purchase grants nothing while the store does not report it paid (the
+        // A store purchase grants nothing while the store does not report it paid (the
         // stand-in's default, a cancel, or a pending state); once paid it is fulfilled once and the
         // rate prompt follows. Without a ready SDK it fails at once.
         [Fact]
@@ -259,7 +259,7 @@ namespace Tests.Game
             Assert.False(ShopWorld.FirstPurchase);
         }
 
-        // Job 33: what each processor grants: cards and skulls (a one-time pack, marked bought in the
+        // What each processor grants: cards and skulls (a one-time pack, marked bought in the
         // shop status), a raised energy cap, a booster (then the booster screen is loaded).
         [Fact]
         public void ProcessorsGrantCardsCapsAndBoosters()
@@ -288,7 +288,7 @@ namespace Tests.Game
             Assert.Equal(0, Credits);
         }
 
-        // Job 34: a daily offer is available in its active phase with contents picked by activation
+        // A daily offer is available in its active phase with contents picked by activation
         // index; bought, it grants its card and skulls, is saved as bought for this activation and
         // stays unavailable for the rest of it.
         [Fact]
@@ -315,7 +315,7 @@ namespace Tests.Game
             Assert.Empty(offer.GetRemainingTime());
         }
 
-        // Job 35: once per run the promo banner picks, when its rules pass, the starter pack not yet
+        // Once per run the promo banner picks, when its rules pass, the starter pack not yet
         // bought, else the newest visible offer, else the fallback product, and announces it once.
         [Fact]
         public void BannerPicksStarterPackThenOfferThenFallback()
@@ -345,7 +345,7 @@ namespace Tests.Game
             Assert.Equal("Credits100", Banner().InternalProductId);
         }
 
-        // Job 36: when the battle's time limit is hit, the buy-time dialog locks the battle and offers
+        // When the battle's time limit is hit, the buy-time dialog locks the battle and offers
         // extra seconds for the campaign's price; short of currency it sends the player to the currency
         // shop and comes back; paid, it winds the limit's counter back and resumes the battle.
         [Fact]

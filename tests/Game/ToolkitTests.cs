@@ -19,7 +19,7 @@ using Visibility = game::UI.UIVisibilityElementType;
 
 namespace Tests.Game
 {
-    // Jobs 74-76 of area M: dialog and scroll widgets, events/weak references/pools, parsing and serialization helpers.
+    // Dialog and scroll widgets, events/weak references/pools, parsing and serialization helpers.
     public class ToolkitTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "tests-klm", Guid.NewGuid().ToString("N"));
@@ -46,7 +46,7 @@ namespace Tests.Game
 
         void Apk(params (string name, string text)[] entries) { Package(Path.Combine(dir, "game.apk"), entries); }
 
-        // ---- job 74: dialog and scroll widgets ----
+        // ---- dialog and scroll widgets ----
 
         [Fact]
         public void DialogShownByItsEventBeforeStartStaysOpenAndHidesBackElementsUntilClosed()
@@ -134,7 +134,7 @@ namespace Tests.Game
             Assert.Equal(1f, scroll.verticalNormalizedPosition, 3);
         }
 
-        // ---- job 75: events, weak references and pools ----
+        // ---- events, weak references and pools ----
 
         sealed class Listener
         {
@@ -249,7 +249,7 @@ namespace Tests.Game
             Assert.False(t.Check());
         }
 
-        // ---- job 76: parsing and serialization helpers ----
+        // ---- parsing and serialization helpers ----
 
         [Fact]
         public void XmlParserReadsTypedAttributesOfAConfigInsideTheApk()

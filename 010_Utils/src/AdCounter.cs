@@ -19,7 +19,7 @@ public class AdCounter : MonoBehaviour, IRemoteConfigurationSeriazable
 	{
 		get
 		{
-			return	profile.GetTimerTicks(id);
+			return	profile.GetCounterTicks(id);
 		}
 		set
 		{

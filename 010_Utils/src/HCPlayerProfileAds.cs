@@ -173,9 +173,9 @@ public class HCPlayerProfileAds : HCPlayerProfileBase
     }
 
     /// <summary>
-    /// Reads the counters dictionary, not the timers; an unknown ID is added with 0 ticks.
+    /// An unknown ID is added with 0 ticks.
     /// </summary>
-    public int GetTimerTicks(string id)
+    public int GetCounterTicks(string id)
     {
         if (counters.ContainsKey(id)) return counters[id];
         counters.Add(id, 0);

@@ -132,7 +132,7 @@ namespace Tests.Game
             var admob = Network<game::AdMobAdNetwork>(ads);
 
             Assert.Equal(new[] { false, false, true, false }, new[] { 1, 2, 3, 4 }.Select(_ => timers.CounterTick("interstitial")));
-            Assert.Equal(1, ProfileWorld.Part<game::HCPlayerProfileAds>().GetTimerTicks("interstitial"));
+            Assert.Equal(1, ProfileWorld.Part<game::HCPlayerProfileAds>().GetCounterTicks("interstitial"));
             Assert.False(timers.CounterTick("unknown"));
 
             Assert.True(timers.isTimerReady("free_skulls"));

@@ -9,7 +9,7 @@ namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Handlers
     internal class GetFiendshipRejectsResponseHandler : FriendshipInfoResponseHandler
     {
         public GetFiendshipRejectsResponseHandler()
-            : base((int)SocialServerMessageCode.GetTotalFriendshipRejects, (short)ResultCode.GetTotalFriendRejectsSucceed)
+            : base((int)SocialServerMessageCode.GetFriendshipRejects, (short)ResultCode.GetFriendRejectsSucceed)
         {}
 
         protected override ClientData DefaultData

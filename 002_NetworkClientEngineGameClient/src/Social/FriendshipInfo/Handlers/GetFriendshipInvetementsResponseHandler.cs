@@ -9,7 +9,7 @@ namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Handlers
     internal class GetFriendshipInvetementsResponseHandler : FriendshipInfoResponseHandler
     {
         public GetFriendshipInvetementsResponseHandler()
-            : base((int)SocialServerMessageCode.GetTotalFriendInvitements, (short)ResultCode.GetTotalFriendInvitementsSucceed)
+            : base((int)SocialServerMessageCode.GetFriendshipInvitements, (short)ResultCode.GetFriendInvitementsSucceed)
         {}
 
         protected override ClientData DefaultData

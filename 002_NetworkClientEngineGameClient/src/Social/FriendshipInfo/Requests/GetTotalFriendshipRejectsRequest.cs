@@ -9,7 +9,7 @@ namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Requests
     {
         public override int SubCode
         {
-            get { return (int)SocialServerMessageCode.GetFriendshipRejects; }
+            get { return (int)SocialServerMessageCode.GetTotalFriendshipRejects; }
         }
     }
 }

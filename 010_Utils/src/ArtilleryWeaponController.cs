@@ -87,13 +87,13 @@ public class ArtilleryWeaponController : WeaponController
 	{
 		Vector2 zero = Vector2.zero;
 		ObvoNexGameObject target = GetTarget();
-		Vector3 vector = target.GetSimulationPosition() - GetOwner().GetSimulationPosition();
+		Vector3 toTarget = target.GetSimulationPosition() - GetOwner().GetSimulationPosition();
 		// Direction is taken in the owner's local space so yaw is relative to the hull.
-		Vector3 vector2 = ownerComponents.ownTf.InverseTransformDirection(vector);
-		vector2.Normalize();
-		Quaternion quaternion = Quaternion.FromToRotation(Vector3.forward, vector2);
+		Vector3 localDirection = ownerComponents.ownTf.InverseTransformDirection(toTarget);
+		localDirection.Normalize();
+		Quaternion quaternion = Quaternion.FromToRotation(Vector3.forward, localDirection);
 		zero.y = quaternion.eulerAngles.y;
-		float magnitude = vector.magnitude;
+		float magnitude = toTarget.magnitude;
 		float num = (!(magnitude > FireRange)) ? (magnitude / FireRange * MAX_WEAPON_ANGLE) : MAX_WEAPON_ANGLE;
 		zero.x = 0f - num;
 		return zero;

@@ -40,13 +40,13 @@ public class FieldsManager
 
         public static bool operator == (FieldDescription descr1, FieldDescription descr2)
         {
-            object obj1 = descr1 as object;
-            object obj2 = descr2 as object;
+            object descr1AsObject = descr1 as object;
+            object descr2AsObject = descr2 as object;
 
             // Two nulls are equal; one null against a non-null is not.
-            if ((obj1 == null) || (obj2 == null))
+            if ((descr1AsObject == null) || (descr2AsObject == null))
             {
-                return (obj1 == obj2);
+                return (descr1AsObject == descr2AsObject);
             }
 
             return (descr1.name.Equals(descr2.name)) && (descr1.type.Equals(descr2.type)) && (descr1.value.Equals(descr2.value));

@@ -314,40 +314,40 @@ public class HCPlayerProfile : MonoBehaviour
 		XmlTextWriter w = new XmlTextWriter(stringWriter);
 		doc.WriteTo(w);
 		w.Flush();
-		string text = stringWriter.ToString();
+		string xmlText = stringWriter.ToString();
 		if (ExtendedLog)
 		{
 			DebugExtension.Log("Save data: " + postfix);
 			int num = 0;
-			if (text.Length > 1000)
+			if (xmlText.Length > 1000)
 			{
-				while (num < text.Length)
+				while (num < xmlText.Length)
 				{
-					string text2 = string.Empty;
-					text2 = ((text.Length - num < 1000) ? text.Substring(num) : text.Substring(num, 1000));
-					DebugExtension.Log(text2);
+					string logChunk = string.Empty;
+					logChunk = ((xmlText.Length - num < 1000) ? xmlText.Substring(num) : xmlText.Substring(num, 1000));
+					DebugExtension.Log(logChunk);
 					num += 1000;
 				}
 			}
 			else
 			{
-				DebugExtension.Log(text);
+				DebugExtension.Log(xmlText);
 			}
 		}
 		w.Close();
 		stringWriter.Close();
 		// Copies the raw UTF-16 chars, two bytes each: a 500-char XML gives 1000 bytes before
 		// Base64.
-		byte[] array = new byte[text.Length * 2];
-		Buffer.BlockCopy(text.ToCharArray(), 0, array, 0, array.Length);
-		byte[] array2 = null;
+		byte[] rawBytes = new byte[xmlText.Length * 2];
+		Buffer.BlockCopy(xmlText.ToCharArray(), 0, rawBytes, 0, rawBytes.Length);
+		byte[] savedBytes = null;
 		if (postfix == "net")
 		{
 			Encryptor encryptor = EncryptionFactory.GetEncryptor(true, true);
-			encryptor.AddInputData(array);
+			encryptor.AddInputData(rawBytes);
 			try
 			{
-				array2 = encryptor.Process();
+				savedBytes = encryptor.Process();
 			}
 			catch (NotSupportedException)
 			{
@@ -357,18 +357,18 @@ public class HCPlayerProfile : MonoBehaviour
 		}
 		else
 		{
-			array2 = array;
+			savedBytes = rawBytes;
 		}
-		string text3 = Convert.ToBase64String(array2);
+		string base64Data = Convert.ToBase64String(savedBytes);
 		bool flag = false;
 		if (postfix == "net" && SaveToNet)
 		{
-			SocialNetworksManager.Instance.SaveDataToAllNetworks(text3);
+			SocialNetworksManager.Instance.SaveDataToAllNetworks(base64Data);
 			flag = true;
 		}
 		if (!flag)
 		{
-			PlayerPrefs.SetString(actualProfileName + postfix, text3);
+			PlayerPrefs.SetString(actualProfileName + postfix, base64Data);
 		}
 	}
 
@@ -953,8 +953,8 @@ public class HCPlayerProfile : MonoBehaviour
 				profileComponent.TakeBooster("standart_booster", count);
 				for (int i = 0; i < count; i++)
 				{
-					List<string> list = profileComponent.UnpackNextBooster();
-					foreach (string item2 in list)
+					List<string> boosterCards = profileComponent.UnpackNextBooster();
+					foreach (string item2 in boosterCards)
 					{
 						if (dictionary.ContainsKey(item2))
 						{
@@ -966,7 +966,7 @@ public class HCPlayerProfile : MonoBehaviour
 						}
 					}
 					bool flag = false;
-					foreach (string item3 in list)
+					foreach (string item3 in boosterCards)
 					{
 						CardDescription cardDescriptionById = CardDescriptionsController.GetCardDescriptionById(item3);
 						if ((flag && cardDescriptionById.rarity == CardDescription.Rarity.Veteran) || cardDescriptionById.rarity != CardDescription.Rarity.Veteran)
@@ -986,64 +986,64 @@ public class HCPlayerProfile : MonoBehaviour
 						}
 					}
 				}
-				int num = 0;
-				int num2 = 0;
+				int totalCards = 0;
+				int totalFilteredCards = 0;
 				streamWriter.WriteLine("-----------------------------------------------------");
 				streamWriter.WriteLine("by rarity (absolute): ");
 				streamWriter.WriteLine("-----------------------------------------------------");
-				List<int> list2 = new List<int>();
-				List<int> list3 = new List<int>();
+				List<int> rarityCounts = new List<int>();
+				List<int> filteredRarityCounts = new List<int>();
 				// Rarity values 0 to 3 are counted; cards with unknown descriptions are left out
 				// of these totals.
 				for (int j = 0; j <= 3; j++)
 				{
-					int num3 = 0;
+					int rarityCount = 0;
 					foreach (KeyValuePair<string, int> item4 in dictionary)
 					{
 						CardDescription cardDescriptionById2 = CardDescriptionsController.GetCardDescriptionById(item4.Key);
 						if (cardDescriptionById2 != null && (int)cardDescriptionById2.rarity == j)
 						{
-							num3 += item4.Value;
+							rarityCount += item4.Value;
 						}
 					}
-					list2.Add(num3);
-					num += num3;
+					rarityCounts.Add(rarityCount);
+					totalCards += rarityCount;
 				}
 				for (int k = 0; k <= 3; k++)
 				{
-					int num4 = 0;
+					int filteredRarityCount = 0;
 					foreach (KeyValuePair<string, int> item5 in dictionary2)
 					{
 						CardDescription cardDescriptionById3 = CardDescriptionsController.GetCardDescriptionById(item5.Key);
 						if (cardDescriptionById3 != null && (int)cardDescriptionById3.rarity == k)
 						{
-							num4 += item5.Value;
+							filteredRarityCount += item5.Value;
 						}
 					}
-					list3.Add(num4);
-					num2 += num4;
+					filteredRarityCounts.Add(filteredRarityCount);
+					totalFilteredCards += filteredRarityCount;
 				}
-				streamWriter.WriteLine("total cards: " + num);
-				streamWriter.WriteLine("total filtered cards: " + num2);
-				int num5 = 0;
-				foreach (int item6 in list2)
+				streamWriter.WriteLine("total cards: " + totalCards);
+				streamWriter.WriteLine("total filtered cards: " + totalFilteredCards);
+				int rarityIndex = 0;
+				foreach (int item6 in rarityCounts)
 				{
-					CardDescription.Rarity rarity3 = (CardDescription.Rarity)num5;
-					// With num at 0 this gives NaN; otherwise e.g. 25 of 200 cards gives 12.5.
-					float num6 = (float)list2[num5] / (float)num * 100f;
-					streamWriter.WriteLine(string.Concat("Rarity: ", rarity3, " count:  ", list2[num5], " percent: ", num6));
-					num5++;
+					CardDescription.Rarity rarity3 = (CardDescription.Rarity)rarityIndex;
+					// With totalCards at 0 this gives NaN; otherwise e.g. 25 of 200 cards gives 12.5.
+					float percent = (float)rarityCounts[rarityIndex] / (float)totalCards * 100f;
+					streamWriter.WriteLine(string.Concat("Rarity: ", rarity3, " count:  ", rarityCounts[rarityIndex], " percent: ", percent));
+					rarityIndex++;
 				}
 				streamWriter.WriteLine(string.Empty);
 				streamWriter.WriteLine("filtered values:");
 				streamWriter.WriteLine(string.Empty);
-				num5 = 0;
-				foreach (int item7 in list3)
+				rarityIndex = 0;
+				foreach (int item7 in filteredRarityCounts)
 				{
-					CardDescription.Rarity rarity4 = (CardDescription.Rarity)num5;
-					float num7 = (float)list3[num5] / (float)num2 * 100f;
-					streamWriter.WriteLine(string.Concat("Rarity: ", rarity4, " count:  ", list3[num5], " percent: ", num7));
-					num5++;
+					CardDescription.Rarity rarity4 = (CardDescription.Rarity)rarityIndex;
+					float filteredPercent = (float)filteredRarityCounts[rarityIndex] / (float)totalFilteredCards * 100f;
+					streamWriter.WriteLine(string.Concat("Rarity: ", rarity4, " count:  ", filteredRarityCounts[rarityIndex], " percent: ", filteredPercent));
+					rarityIndex++;
 				}
 				streamWriter.WriteLine("-----------------------------------------------------");
 				streamWriter.WriteLine("by cards:");

@@ -25,17 +25,17 @@ public class HelpMenu : UIDialogBase
 	/// </summary>
 	private void Awake()
 	{
-        GameObject obj = GameObject.Instantiate(helpDescriptorPrefab.gameObject) as GameObject;
-        helpDescriptor = obj.GetComponent<HelpDescriptor>();
+        GameObject descriptorObject = GameObject.Instantiate(helpDescriptorPrefab.gameObject) as GameObject;
+        helpDescriptor = descriptorObject.GetComponent<HelpDescriptor>();
         int ID = 0;
         foreach(HelpChapterDescriptor chapter in helpDescriptor.chapters)
         {
-            GameObject obj1 = GameObject.Instantiate(chapterButtonPrefab.gameObject) as GameObject;
-            obj1.transform.SetParent(chapterButtonsPanel);
-            obj1.transform.localScale = Vector3.one;
-            obj1.transform.localPosition = Vector3.zero;
-            (obj1.transform as RectTransform).sizeDelta = Vector2.zero;
-            obj1.GetComponent<HelpChapterButton>().SetButton(this, chapter, ID);
+            GameObject chapterButton = GameObject.Instantiate(chapterButtonPrefab.gameObject) as GameObject;
+            chapterButton.transform.SetParent(chapterButtonsPanel);
+            chapterButton.transform.localScale = Vector3.one;
+            chapterButton.transform.localPosition = Vector3.zero;
+            (chapterButton.transform as RectTransform).sizeDelta = Vector2.zero;
+            chapterButton.GetComponent<HelpChapterButton>().SetButton(this, chapter, ID);
             ID++;
         }
 

@@ -56,10 +56,10 @@ public class NumberSequenceParser {
 
     static int[] ParseOneElemChunk(string[] parts) {
         int[] result;
-        int num1 = int.Parse(parts[0]);
+        int number = int.Parse(parts[0]);
 
-        if (CheckNumber(num1)) {
-            result = new int[] { num1 };
+        if (CheckNumber(number)) {
+            result = new int[] { number };
         } else {
             throw new Exception("Wrong number in chunk: " + parts[0]);
         }
@@ -69,30 +69,30 @@ public class NumberSequenceParser {
 
     static int[] ParseTwoElemChunk(string[] parts) {
         int[] result;
-        int num1 = int.Parse(parts[0]);
-        int num2 = int.Parse(parts[1]);
+        int rangeStart = int.Parse(parts[0]);
+        int rangeEnd = int.Parse(parts[1]);
 
-        if (CheckNumber(num1) && CheckNumber(num2)) {
-            // A descending range counts down from num1. "5-3" has length 5 - 3 + 1 = 3 and gives
+        if (CheckNumber(rangeStart) && CheckNumber(rangeEnd)) {
+            // A descending range counts down from rangeStart. "5-3" has length 5 - 3 + 1 = 3 and gives
             // [5, 4, 3].
-            bool reverse = num1 > num2;
+            bool reverse = rangeStart > rangeEnd;
             int length;
 
             if (reverse) {
-                length = num1 - num2 + 1;
+                length = rangeStart - rangeEnd + 1;
             } else {
-                length = num2 - num1 + 1;
+                length = rangeEnd - rangeStart + 1;
             }
 
             result = new int[length];
 
             if (reverse) {
                 for (int i = 0; i < result.Length; ++i) {
-                    result[i] = num1 - i;
+                    result[i] = rangeStart - i;
                 }
             } else {
                 for (int i = 0; i < result.Length; ++i) {
-                    result[i] = num1 + i;
+                    result[i] = rangeStart + i;
                 }
             }
         } else {

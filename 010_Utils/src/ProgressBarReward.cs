@@ -21,15 +21,15 @@ public class ProgressBarReward : MonoBehaviour
 	{
 		// Matches full type names, so renaming a reward class or moving it into a namespace stops
 		// the match.
-		string text = ((object)reward).GetType().ToString();
-		string text2 = text;
-		if (text2 != null)
+		string typeName = ((object)reward).GetType().ToString();
+		string rewardTypeName = typeName;
+		if (rewardTypeName != null)
 		{
-			if (!(text2 == "RewardCard"))
+			if (!(rewardTypeName == "RewardCard"))
 			{
-				if (!(text2 == "RewardBooster"))
+				if (!(rewardTypeName == "RewardBooster"))
 				{
-					if (!(text2 == "RewardGoldenMoney"))
+					if (!(rewardTypeName == "RewardGoldenMoney"))
 					{
 						return;
 					}

@@ -56,33 +56,33 @@ public class QualityMenu : UIDialogBase
 		Utils.Quality.QualityState maxTexturesQuality = qc.GetMaxTexturesQuality();
 		// The device's texture ceiling limits the slider: 0 locks it, 3 leaves it full, and 1 or 2
 		// shrink its range.
-		int num = (int)QualityToFloat(maxTexturesQuality);
-		if (num == 0)
+		int texturesCeiling = (int)QualityToFloat(maxTexturesQuality);
+		if (texturesCeiling == 0)
 		{
 			texturesSlider.interactable = false;
 		}
-		else if (num != 3)
+		else if (texturesCeiling != 3)
 		{
-			texturesSlider.maxValue = num;
+			texturesSlider.maxValue = texturesCeiling;
 			Rect rect = texSliderBackground.rect;
 			// The track is split into three equal parts; e.g. with a ceiling of 2 on a 300 wide
 			// track the enabled back is 200 and the disabled back is 100.
-			float num2 = rect.width / 3f;
+			float partWidth = rect.width / 3f;
 			texSliderEnableBack.gameObject.SetActive(true);
 			texSliderDisableBack.gameObject.SetActive(true);
 			texSliderBackground.GetComponent<Image>().enabled = false;
 			Vector2 sizeDelta = texSliderEnableBack.sizeDelta;
-			sizeDelta.x = num2 * (float)num;
+			sizeDelta.x = partWidth * (float)texturesCeiling;
 			texSliderEnableBack.sizeDelta = sizeDelta;
 			sizeDelta = texSliderDisableBack.sizeDelta;
-			sizeDelta.x = num2 * (float)(3 - num);
+			sizeDelta.x = partWidth * (float)(3 - texturesCeiling);
 			texSliderDisableBack.sizeDelta = sizeDelta;
 			rect = texSliderSlideArea.rect;
 			// The slide area is narrowed by the same ratio so the handle's travel matches the
 			// enabled part.
-			num2 = rect.width / 3f;
+			partWidth = rect.width / 3f;
 			sizeDelta = texSliderSlideArea.sizeDelta;
-			sizeDelta.x = num2 * (float)num;
+			sizeDelta.x = partWidth * (float)texturesCeiling;
 			texSliderSlideArea.sizeDelta = sizeDelta;
 		}
 	}

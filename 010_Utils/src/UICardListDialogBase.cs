@@ -82,27 +82,27 @@ public abstract class UICardListDialogBase : UIDialogBase
 	protected HudCardController CloneCardController(HudCardController src, bool isInDeck, bool enableDrag)
 	{
 		GameObject gameObject = Object.Instantiate(src.gameObject);
-		HudCardController component = gameObject.GetComponent<HudCardController>();
-		component.SetCard(src.Description);
+		HudCardController clonedCard = gameObject.GetComponent<HudCardController>();
+		clonedCard.SetCard(src.Description);
 		UIDeckCardInfo uIDeckCardInfo = gameObject.GetComponent<UIDeckCardInfo>();
 		if (uIDeckCardInfo == null)
 		{
 			uIDeckCardInfo = gameObject.AddComponent<UIDeckCardInfo>();
 		}
 		uIDeckCardInfo.IsInDeck = isInDeck;
-		DragMe component2 = gameObject.GetComponent<DragMe>();
+		DragMe dragMe = gameObject.GetComponent<DragMe>();
 		if (enableDrag)
 		{
-			component2.onBeginDragEvent = GlobalEvents.NoEvent;
-			component2.onEndDragEvent = GlobalEvents.NoEvent;
-			component2.onAfterDragEvent = m_eventAfterCardDrag;
-			component2.onBeforeDragEvent = m_eventBeforeCardDrag;
+			dragMe.onBeginDragEvent = GlobalEvents.NoEvent;
+			dragMe.onEndDragEvent = GlobalEvents.NoEvent;
+			dragMe.onAfterDragEvent = m_eventAfterCardDrag;
+			dragMe.onBeforeDragEvent = m_eventBeforeCardDrag;
 		}
 		else
 		{
-			Object.Destroy(component2);
+			Object.Destroy(dragMe);
 		}
-		return component;
+		return clonedCard;
 	}
 
 	/// <summary>
@@ -113,17 +113,17 @@ public abstract class UICardListDialogBase : UIDialogBase
 	{
 		GameObject gameObject = Object.Instantiate(m_cardPrefab.gameObject);
 		gameObject.transform.SetParent(parent.transform);
-		RectTransform component = gameObject.GetComponent<RectTransform>();
+		RectTransform cardRect = gameObject.GetComponent<RectTransform>();
 		if (center)
 		{
 			Vector2 vector = new Vector2(0.5f, 0.5f);
-			component.pivot = vector;
-			component.anchorMax = vector;
-			component.anchorMin = vector;
+			cardRect.pivot = vector;
+			cardRect.anchorMax = vector;
+			cardRect.anchorMin = vector;
 		}
 		// Set after anchors so the card sits at the anchor, which is the slot center when center
 		// is true.
-		component.anchoredPosition = Vector2.zero;
+		cardRect.anchoredPosition = Vector2.zero;
 		gameObject.transform.localScale = Vector3.one;
 		UIDeckCardInfo uIDeckCardInfo = gameObject.GetComponent<UIDeckCardInfo>();
 		if (uIDeckCardInfo == null)
@@ -145,38 +145,38 @@ public abstract class UICardListDialogBase : UIDialogBase
 		}
 		UIEventSender uIEventSender = gameObject.AddComponent<UIEventSender>();
 		uIEventSender.m_eventToSend = m_eventCardTap;
-		HudCardController component2 = gameObject.GetComponent<HudCardController>();
+		HudCardController cardController = gameObject.GetComponent<HudCardController>();
 		if (cardId != null)
 		{
 			CardDescription cardDescriptionById = CardDescriptionsController.GetCardDescriptionById(cardId);
-			component2.SetCard(cardDescriptionById);
+			cardController.SetCard(cardDescriptionById);
 		}
-		return component2;
+		return cardController;
 	}
 
 	protected void FillCardsLib()
 	{
-		int num = CountLibCardWidgets();
+		int libWidgetCount = CountLibCardWidgets();
 		IEnumerable<string> cardLibIdsEnumerable = GetCardLibIdsEnumerable();
 		// The array size must match the number of ids enumerated, or the fill overruns or leaves
 		// null entries for the sort.
 		CardDescription[] array = new CardDescription[GetCardLibIdsCount()];
-		int num2 = 0;
+		int fillIndex = 0;
 		foreach (string item in cardLibIdsEnumerable)
 		{
-			array[num2++] = CardDescriptionsController.GetCardDescriptionById(item);
+			array[fillIndex++] = CardDescriptionsController.GetCardDescriptionById(item);
 		}
 		Array.Sort(array, s_compareCardPhaseByDescr);
-		int num3 = array.Length;
+		int paddedCardCount = array.Length;
 		// Cards per panel is rounded up; e.g. 10 cards over 3 panels gives 4 per panel, so panels
 		// fill 4, 4 and 2.
-		int num4 = array.Length % CardPanelsCount;
-		if (num4 != 0)
+		int remainder = array.Length % CardPanelsCount;
+		if (remainder != 0)
 		{
-			num3 += CardPanelsCount - num4;
+			paddedCardCount += CardPanelsCount - remainder;
 		}
-		int num5 = num3 / CardPanelsCount;
-		int num6 = 0;
+		int cardsPerPanel = paddedCardCount / CardPanelsCount;
+		int cardIndex = 0;
 		for (int i = 0; i < CardPanelsCount; i++)
 		{
 			Transform transform = GetCardPanel(i).transform;
@@ -186,7 +186,7 @@ public abstract class UICardListDialogBase : UIDialogBase
 				HudCardController componentInChildren = child.GetComponentInChildren<HudCardController>();
 				// Slots past the card count or past the per-panel quota are hidden and marked
 				// unused so filtering and count updates skip them.
-				if (num6 >= array.Length || j >= num5)
+				if (cardIndex >= array.Length || j >= cardsPerPanel)
 				{
 					componentInChildren.m_inUse = false;
 					child.gameObject.SetActive(false);
@@ -194,7 +194,7 @@ public abstract class UICardListDialogBase : UIDialogBase
 				}
 				componentInChildren.m_inUse = true;
 				child.gameObject.SetActive(true);
-				componentInChildren.SetCard(array[num6++]);
+				componentInChildren.SetCard(array[cardIndex++]);
 			}
 		}
 	}
@@ -238,30 +238,30 @@ public abstract class UICardListDialogBase : UIDialogBase
 			foreach (Transform item2 in item)
 			{
 				HudCardController componentInChildren = GameObjectUtils.GetComponentInChildren<HudCardController>(item2.gameObject);
-				bool flag = true;
-				bool flag2 = true;
+				bool matchesPhase = true;
+				bool matchesType = true;
 				if (m_filterByPhase && componentInChildren.m_inUse)
 				{
-					flag = ((componentInChildren.Description.phase == m_filterPhaseNum) ? true : false);
+					matchesPhase = ((componentInChildren.Description.phase == m_filterPhaseNum) ? true : false);
 				}
 				else
 				{
-					flag = true;
+					matchesPhase = true;
 				}
 				if (m_filterByType && componentInChildren.m_inUse)
 				{
-					flag2 = ((componentInChildren.Description.cardType == m_filterType) ? true : false);
+					matchesType = ((componentInChildren.Description.cardType == m_filterType) ? true : false);
 				}
 				else
 				{
-					flag2 = true;
+					matchesType = true;
 				}
 				// Unused slots stay hidden whatever the filter; the active state is changed only
 				// when it differs.
-				bool flag3 = flag && flag2 && componentInChildren.m_inUse;
-				if (flag3 != item2.gameObject.active)
+				bool visible = matchesPhase && matchesType && componentInChildren.m_inUse;
+				if (visible != item2.gameObject.active)
 				{
-					item2.gameObject.SetActive(flag3);
+					item2.gameObject.SetActive(visible);
 				}
 			}
 		}
@@ -320,39 +320,39 @@ public abstract class UICardListDialogBase : UIDialogBase
 	/// </summary>
 	protected void PrepareLibCardStubs()
 	{
-		int num = GetCardLibIdsMaxCount();
-		int num2 = GetCardLibIdsMaxCount() % CardPanelsCount;
-		if (num2 != 0)
+		int paddedSlotCount = GetCardLibIdsMaxCount();
+		int remainder = GetCardLibIdsMaxCount() % CardPanelsCount;
+		if (remainder != 0)
 		{
-			num += CardPanelsCount - num2;
+			paddedSlotCount += CardPanelsCount - remainder;
 		}
-		int num3 = num / CardPanelsCount;
-		int num4 = CountLibCardWidgets();
+		int slotsPerPanel = paddedSlotCount / CardPanelsCount;
+		int existingSlotCount = CountLibCardWidgets();
 		// Nothing is built when the existing slots already cover the rounded-up total.
-		if (num4 >= num)
+		if (existingSlotCount >= paddedSlotCount)
 		{
 			return;
 		}
-		int num5 = 0;
-		int num6 = 0;
+		int nameSuffix = 0;
+		int slotIndex = 0;
 		for (int i = 0; i < CardPanelsCount; i++)
 		{
 			Transform transform = GetCardPanel(i).transform;
-			for (int j = 0; j < num3 && num6 < GetCardLibIdsMaxCount(); j++)
+			for (int j = 0; j < slotsPerPanel && slotIndex < GetCardLibIdsMaxCount(); j++)
 			{
 				// Existing slots are counted in the same panel order and only the missing ones are
 				// created; the suffix keeps the new names distinct.
-				if (num6 >= num4)
+				if (slotIndex >= existingSlotCount)
 				{
 					GameObject gameObject = Object.Instantiate(m_cardBackController.gameObject);
 					gameObject.transform.SetParent(transform);
 					gameObject.transform.localScale = Vector3.one;
-					gameObject.name += num5;
-					num5++;
+					gameObject.name += nameSuffix;
+					nameSuffix++;
 					HudCardController hudCardController = AddCardToPanel(gameObject.GetComponent<RectTransform>(), null, false, false, m_cardCanBeDragged);
 					hudCardController.m_inUse = false;
 				}
-				num6++;
+				slotIndex++;
 			}
 		}
 	}

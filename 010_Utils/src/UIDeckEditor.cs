@@ -108,18 +108,18 @@ public class UIDeckEditor : UICardListDialogBase
 	{
 		DropInformation dropInformation = param as DropInformation;
 		GameObject pointerDrag = dropInformation.pointerEventData.pointerDrag;
-		HudCardController component = pointerDrag.GetComponent<HudCardController>();
-		UIDeckCardInfo component2 = pointerDrag.GetComponent<UIDeckCardInfo>();
-		if (component2 == null)
+		HudCardController draggedCard = pointerDrag.GetComponent<HudCardController>();
+		UIDeckCardInfo cardInfo = pointerDrag.GetComponent<UIDeckCardInfo>();
+		if (cardInfo == null)
 		{
 			return;
 		}
-		DragMe component3;
+		DragMe dragMe;
 		// A card dragged from the deck and dropped back on the deck just returns to its slot.
-		if (component2.IsInDeck)
+		if (cardInfo.IsInDeck)
 		{
-			component3 = pointerDrag.GetComponent<DragMe>();
-			component3.restoreParent = true;
+			dragMe = pointerDrag.GetComponent<DragMe>();
+			dragMe.restoreParent = true;
 		}
 		else if (this.CalcCardsInDeck() >= ApplicationSettings.cardsInDeck)
 		{
@@ -129,13 +129,13 @@ public class UIDeckEditor : UICardListDialogBase
 		{
 			// A library card is cloned into the deck and the dragged original snaps back to the
 			// library slot.
-			HudCardController hudCardController = this.CloneCardController(component, true, true);
+			HudCardController hudCardController = this.CloneCardController(draggedCard, true, true);
 			this.InsertCardInSortedDeck(hudCardController);
 			hudCardController.transform.localScale = Vector3.one;
 			hudCardController.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 0.5f);
 			hudCardController.transform.localPosition = Vector3.zero;
-			component3 = pointerDrag.GetComponent<DragMe>();
-			component3.restoreParent = true;
+			dragMe = pointerDrag.GetComponent<DragMe>();
+			dragMe.restoreParent = true;
 		}
 	}
 
@@ -143,20 +143,20 @@ public class UIDeckEditor : UICardListDialogBase
 	{
 		DropInformation dropInformation = param as DropInformation;
 		GameObject pointerDrag = dropInformation.pointerEventData.pointerDrag;
-		HudCardController component = pointerDrag.GetComponent<HudCardController>();
-		UIDeckCardInfo component2 = pointerDrag.GetComponent<UIDeckCardInfo>();
-		if (component2 == null || !component2.IsInDeck)
+		HudCardController draggedCard = pointerDrag.GetComponent<HudCardController>();
+		UIDeckCardInfo cardInfo = pointerDrag.GetComponent<UIDeckCardInfo>();
+		if (cardInfo == null || !cardInfo.IsInDeck)
 		{
 			return;
 		}
-		DragMe component3 = pointerDrag.GetComponent<DragMe>();
-		if (component3.InitialParent != null)
+		DragMe dragMe = pointerDrag.GetComponent<DragMe>();
+		if (dragMe.InitialParent != null)
 		{
-			component3.InitialParent.SetAsLastSibling();
+			dragMe.InitialParent.SetAsLastSibling();
 		}
 		// DestroyImmediate is used so the slot's childCount is already zero when
 		// OnCardCountChanged recounts below.
-		UnityEngine.Object.DestroyImmediate(component.gameObject);
+		UnityEngine.Object.DestroyImmediate(draggedCard.gameObject);
 		AudioController.Play("select_card_deck");
 		this.OnCardCountChanged();
 		this.UpdateSellButtonState();
@@ -208,18 +208,18 @@ public class UIDeckEditor : UICardListDialogBase
 			}
 			dictionary.Add(item2, 1);
 		}
-		string[] array = new string[dictionary.Keys.Count];
-		dictionary.Keys.CopyTo(array, 0);
-		Array.Sort(array, new CompareCardPhaseByIds());
-		int num = 0;
-		string[] array2 = array;
-		foreach (string cardId in array2)
+		string[] cardIds = new string[dictionary.Keys.Count];
+		dictionary.Keys.CopyTo(cardIds, 0);
+		Array.Sort(cardIds, new CompareCardPhaseByIds());
+		int slotIndex = 0;
+		string[] sortedCardIds = cardIds;
+		foreach (string cardId in sortedCardIds)
 		{
-			int num2 = dictionary[cardId];
-			for (int j = 0; j < num2; j++)
+			int copyCount = dictionary[cardId];
+			for (int j = 0; j < copyCount; j++)
 			{
-				// num walks the stub slots in order, so copies take consecutive slots.
-				this.AddCardToPanel(this.m_deckCardsPanel.transform.GetChild(num++).GetComponent<RectTransform>(), cardId, true, true, true);
+				// slotIndex walks the stub slots in order, so copies take consecutive slots.
+				this.AddCardToPanel(this.m_deckCardsPanel.transform.GetChild(slotIndex++).GetComponent<RectTransform>(), cardId, true, true, true);
 			}
 		}
 		this.OnCardCountChanged();
@@ -344,45 +344,45 @@ public class UIDeckEditor : UICardListDialogBase
 	/// </summary>
 	private static List<string> MakeAutoCardList(Dictionary<string, int> availableCards, int cardsPerPhase, int maxCards)
 	{
-		List<string> list = new List<string>();
-		List<CardDescription> list2 = new List<CardDescription>();
+		List<string> pickedIds = new List<string>();
+		List<CardDescription> remainingCards = new List<CardDescription>();
 		foreach (string key in availableCards.Keys)
 		{
-			list2.Add(CardDescriptionsController.GetCardDescriptionById(key));
+			remainingCards.Add(CardDescriptionsController.GetCardDescriptionById(key));
 		}
-		list2.Sort(CompareByPhaseAndRarity);
-		for (int i = 1; i <= 3 && list2.Count > 0; i++)
+		remainingCards.Sort(CompareByPhaseAndRarity);
+		for (int i = 1; i <= 3 && remainingCards.Count > 0; i++)
 		{
-			int num = cardsPerPhase;
-			for (int j = i; j <= 3 && num > 0 && list2.Count > 0; j++)
+			int phaseQuota = cardsPerPhase;
+			for (int j = i; j <= 3 && phaseQuota > 0 && remainingCards.Count > 0; j++)
 			{
-				List<CardDescription> list3 = MakePhaseFromSorterSublist(list2, j);
-				if (list3.Count == 0)
+				List<CardDescription> phaseCards = MakePhaseFromSorterSublist(remainingCards, j);
+				if (phaseCards.Count == 0)
 				{
 					continue;
 				}
-				while (num-- > 0 && list3.Count > 0)
+				while (phaseQuota-- > 0 && phaseCards.Count > 0)
 				{
-					AddCardForPhase(list, availableCards, list2, list3);
+					AddCardForPhase(pickedIds, availableCards, remainingCards, phaseCards);
 				}
 			}
-			if (num > 0 && i == 3 && list2.Count > 0)
+			if (phaseQuota > 0 && i == 3 && remainingCards.Count > 0)
 			{
-				for (int num2 = 3; num2 >= 1 && list2.Count > 0; num2--)
+				for (int phase = 3; phase >= 1 && remainingCards.Count > 0; phase--)
 				{
-					List<CardDescription> list4 = MakePhaseFromSorterSublist(list2, num2);
-					if (list4.Count == 0)
+					List<CardDescription> fillPhaseCards = MakePhaseFromSorterSublist(remainingCards, phase);
+					if (fillPhaseCards.Count == 0)
 					{
 						continue;
 					}
-					while (list.Count < maxCards && list4.Count > 0)
+					while (pickedIds.Count < maxCards && fillPhaseCards.Count > 0)
 					{
-						AddCardForPhase(list, availableCards, list2, list4);
+						AddCardForPhase(pickedIds, availableCards, remainingCards, fillPhaseCards);
 					}
 				}
 			}
 		}
-		return list;
+		return pickedIds;
 	}
 
 	private void OnAutoDeck(object param)
@@ -428,9 +428,9 @@ public class UIDeckEditor : UICardListDialogBase
 			// the reverse of the ascending order used elsewhere.
 			return card2.transform.childCount - card1.transform.childCount;
 		}
-		HudCardController component = card1.transform.GetChild(0).gameObject.GetComponent<HudCardController>();
-		HudCardController component2 = card2.transform.GetChild(0).gameObject.GetComponent<HudCardController>();
-		return component2.Description.phase - component.Description.phase;
+		HudCardController card1Controller = card1.transform.GetChild(0).gameObject.GetComponent<HudCardController>();
+		HudCardController card2Controller = card2.transform.GetChild(0).gameObject.GetComponent<HudCardController>();
+		return card2Controller.Description.phase - card1Controller.Description.phase;
 	}
 
 	private void SortDeck()
@@ -449,18 +449,18 @@ public class UIDeckEditor : UICardListDialogBase
 
 	protected override int GetCardsCountToShow(string cardId)
 	{
-		int num = 0;
-		this.m_deckCardsCount.TryGetValue(cardId, out num);
+		int inDeckCount = 0;
+		this.m_deckCardsCount.TryGetValue(cardId, out inDeckCount);
 		int cardCount = this.m_profileCards.GetCardCount(cardId);
 		// A negative count is treated as unlimited and shows the display maximum.
 		if (cardCount < 0)
 		{
 			return ApplicationSettings.MaxCardNumToShow;
 		}
-		int num2 = cardCount - num;
+		int availableCount = cardCount - inDeckCount;
 		// The result is clamped to MaxCardNumToShow. For example, 7 owned with 2 in the deck and a
 		// max of 3 gives 3.
-		return (num2 <= ApplicationSettings.MaxCardNumToShow) ? num2 : ApplicationSettings.MaxCardNumToShow;
+		return (availableCount <= ApplicationSettings.MaxCardNumToShow) ? availableCount : ApplicationSettings.MaxCardNumToShow;
 	}
 
 	private void OnCardCountChanged()
@@ -526,10 +526,10 @@ public class UIDeckEditor : UICardListDialogBase
 
 	private void OnSelectCard(object sender)
 	{
-		GameObject gameObject = sender as GameObject;
+		GameObject card = sender as GameObject;
 		// The sender is the card, so its parent slot is the one selected.
-		GameObject gameObject2 = gameObject.transform.parent.gameObject;
-		this.SelectCard(gameObject2);
+		GameObject slot = card.transform.parent.gameObject;
+		this.SelectCard(slot);
 		this.UpdateSellButtonState();
 	}
 

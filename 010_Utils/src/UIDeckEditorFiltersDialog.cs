@@ -30,18 +30,18 @@ public class UIDeckEditorFiltersDialog : UIDialogBase
 	private void OnClose(object param)
 	{
 		// The index of the first toggle that is on becomes the phase, counted from 1. If none is
-		// on, num equals the array length, giving Length + 1.
+		// on, phaseIndex equals the array length, giving Length + 1.
 		if (this.m_togglePhaseFilterOff.isOn)
 		{
 			this.m_deckDEditor.DisablePhaseFilter();
 		}
 		else
 		{
-			int num = 0;
-			for (num = 0; num < this.m_togglePhaseFilters.Length && !this.m_togglePhaseFilters[num].isOn; num++)
+			int phaseIndex = 0;
+			for (phaseIndex = 0; phaseIndex < this.m_togglePhaseFilters.Length && !this.m_togglePhaseFilters[phaseIndex].isOn; phaseIndex++)
 			{
 			}
-			this.m_deckDEditor.EnablePhaseFilter(num + 1);
+			this.m_deckDEditor.EnablePhaseFilter(phaseIndex + 1);
 		}
 		if (this.m_toggleTypeFilterOff.isOn)
 		{
@@ -49,12 +49,12 @@ public class UIDeckEditorFiltersDialog : UIDialogBase
 		}
 		else
 		{
-			int num2 = 0;
-			for (num2 = 0; num2 < this.m_toggleTypeFilters.Length && !this.m_toggleTypeFilters[num2].isOn; num2++)
+			int typeIndex = 0;
+			for (typeIndex = 0; typeIndex < this.m_toggleTypeFilters.Length && !this.m_toggleTypeFilters[typeIndex].isOn; typeIndex++)
 			{
 			}
 			// Type toggles are indexed by the Type enum value, counted from 0.
-			this.m_deckDEditor.EnableTypeFilter((CardDescription.Type)num2);
+			this.m_deckDEditor.EnableTypeFilter((CardDescription.Type)typeIndex);
 		}
 		this.m_deckDEditor.FilterCards();
 		this.CloseWindow();

@@ -37,54 +37,54 @@ public class UILevelMatchProgress : MonoBehaviour
 			return;
 		}
 		base.gameObject.SetActive(true);
-		int num = 0;
+		int matchNum = 0;
 		LevelMatch levelMatch = null;
 		if (inBattle)
 		{
-			num = selectedLevel.getCurrentMatch().ID;
+			matchNum = selectedLevel.getCurrentMatch().ID;
 		}
 		else
 		{
-			num = selectedLevel.GetFirstOpenedMatch(out levelMatch);
+			matchNum = selectedLevel.GetFirstOpenedMatch(out levelMatch);
 		}
 		// After a win the bar already counts the just-won match.
 		if (isWinCurrent)
 		{
-			num++;
+			matchNum++;
 		}
-		// The label shows the next match number, capped at the count; with 3 matches, num 1 shows
-		// 2 and num 3 shows 3.
-		if (num == selectedLevel.avaliableMatches.Count)
+		// The label shows the next match number, capped at the count; with 3 matches, matchNum 1 shows
+		// 2 and matchNum 3 shows 3.
+		if (matchNum == selectedLevel.avaliableMatches.Count)
 		{
-			this.levelNumber.SetToken("%level_num%", num);
+			this.levelNumber.SetToken("%level_num%", matchNum);
 		}
 		else
 		{
-			this.levelNumber.SetToken("%level_num%", num + 1);
+			this.levelNumber.SetToken("%level_num%", matchNum + 1);
 		}
 		// Each match fills an equal share; 4 matches give 0.25 per match.
-		float num2 = 1f / (float)selectedLevel.avaliableMatches.Count;
+		float matchShare = 1f / (float)selectedLevel.avaliableMatches.Count;
 		if (!animatable)
 		{
-			float value = (float)num * num2;
+			float value = (float)matchNum * matchShare;
 			this.levelNumProgressBar.value = value;
 		}
 		else
 		{
-			// Animated mode starts one share back so StartAnimation fills the last step; num 2 of
+			// Animated mode starts one share back so StartAnimation fills the last step; matchNum 2 of
 			// 4 animates from 0.25 to 0.5.
-			if (num == 0)
+			if (matchNum == 0)
 			{
 				this.beginVal = 0f;
 			}
 			else
 			{
-				this.beginVal = (float)(num - 1) * num2;
+				this.beginVal = (float)(matchNum - 1) * matchShare;
 			}
-			this.endVal = (float)num * num2;
+			this.endVal = (float)matchNum * matchShare;
 			this.levelNumProgressBar.value = this.beginVal;
 		}
-		this.CreateRewards(selectedLevel, num);
+		this.CreateRewards(selectedLevel, matchNum);
 	}
 
 	private void CreateRewards(LevelDescriptor level, int currentPos)

@@ -61,36 +61,36 @@ public class UIMainScreeDeckCardslist : MonoBehaviour
 				dictionary.Add(current, 1);
 			}
 		}
-		string[] array = new string[dictionary.Keys.Count];
-		dictionary.Keys.CopyTo(array, 0);
-		Array.Sort<string>(array, new CompareCardPhaseByIds());
-		string[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		string[] cardIds = new string[dictionary.Keys.Count];
+		dictionary.Keys.CopyTo(cardIds, 0);
+		Array.Sort<string>(cardIds, new CompareCardPhaseByIds());
+		string[] sortedCardIds = cardIds;
+		for (int i = 0; i < sortedCardIds.Length; i++)
 		{
-			string key2 = array2[i];
-			int num2 = dictionary[key2];
-			for (int j = 0; j < num2; j++)
+			string key2 = sortedCardIds[i];
+			int copyCount = dictionary[key2];
+			for (int j = 0; j < copyCount; j++)
 			{
 				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_cardPrefab.gameObject);
 				gameObject.transform.SetParent(base.transform);
-				RectTransform component = gameObject.GetComponent<RectTransform>();
+				RectTransform cardRect = gameObject.GetComponent<RectTransform>();
 				// Centre pivot and anchors place every copy at the same origin; a layout component
 				// on this object is expected to arrange them.
 				Vector2 pivot = new Vector2(0.5f, 0.5f);
-				component.pivot = pivot;
-				component.anchorMax = pivot;
-				component.anchorMin = pivot;
-				component.anchoredPosition = Vector2.zero;
+				cardRect.pivot = pivot;
+				cardRect.anchorMax = pivot;
+				cardRect.anchorMin = pivot;
+				cardRect.anchoredPosition = Vector2.zero;
 				gameObject.transform.localScale = Vector3.one;
-				DragMe component2 = gameObject.GetComponent<DragMe>();
+				DragMe dragMe = gameObject.GetComponent<DragMe>();
 				// Dragging is stripped because this list is display only.
-				if (component2 != null)
+				if (dragMe != null)
 				{
-					UnityEngine.Object.Destroy(component2);
+					UnityEngine.Object.Destroy(dragMe);
 				}
-				HudCardController component3 = gameObject.GetComponent<HudCardController>();
+				HudCardController cardController = gameObject.GetComponent<HudCardController>();
 				CardDescription cardDescriptionById = CardDescriptionsController.GetCardDescriptionById(key2);
-				component3.SetCard(cardDescriptionById);
+				cardController.SetCard(cardDescriptionById);
 			}
 		}
 		// The count comes from the children, so it always matches the entries just created.

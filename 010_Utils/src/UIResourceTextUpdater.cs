@@ -53,17 +53,17 @@ public class UIResourceTextUpdater : MonoBehaviour
 			string money = this.GetMoney();
 			// int.Parse throws on the current/maximum form, so the compact style only works with a
 			// single value.
-			int num = int.Parse(money);
-			if (num > 999 && num < 100000)
+			int amount = int.Parse(money);
+			if (amount > 999 && amount < 100000)
 			{
-				float num2 = (float)num / 1000f;
-				this.m_text.text = string.Format("{0:0.#}K", num2);
+				float thousands = (float)amount / 1000f;
+				this.m_text.text = string.Format("{0:0.#}K", thousands);
 				return;
 			}
-			if (num > 99999)
+			if (amount > 99999)
 			{
-				float num3 = (float)num / 1000f;
-				this.m_text.text = string.Format("{0:0}K", num3);
+				float thousands = (float)amount / 1000f;
+				this.m_text.text = string.Format("{0:0}K", thousands);
 				return;
 			}
 		}

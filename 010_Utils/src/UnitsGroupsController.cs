@@ -119,10 +119,10 @@ public class UnitsGroupsController
 
 	private void EnsureConsistency()
 	{
-		int[] array = new int[groups.Count];
-		groups.Keys.CopyTo(array, 0);
-		int[] array2 = array;
-		foreach (int group in array2)
+		int[] groupIds = new int[groups.Count];
+		groups.Keys.CopyTo(groupIds, 0);
+		int[] groupIdsSnapshot = groupIds;
+		foreach (int group in groupIdsSnapshot)
 		{
 			EnsureGroupConsistency(group);
 		}

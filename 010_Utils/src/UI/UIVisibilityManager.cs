@@ -29,11 +29,11 @@ namespace UI
 		{
 			// The parameter must be a UIVisibilityElementType array; anything else makes Contains
 			// throw.
-			UIVisibilityElementType[] array = param as UIVisibilityElementType[];
-			UIVisibilityElement[] array2 = elements;
-			foreach (UIVisibilityElement uIVisibilityElement in array2)
+			UIVisibilityElementType[] typesToHide = param as UIVisibilityElementType[];
+			UIVisibilityElement[] allElements = elements;
+			foreach (UIVisibilityElement uIVisibilityElement in allElements)
 			{
-				if (array.Contains(uIVisibilityElement.Type))
+				if (typesToHide.Contains(uIVisibilityElement.Type))
 				{
 					uIVisibilityElement.Hide();
 				}
@@ -42,11 +42,11 @@ namespace UI
 
 		private void OnShowUIElements(object param)
 		{
-			UIVisibilityElementType[] array = param as UIVisibilityElementType[];
-			UIVisibilityElement[] array2 = elements;
-			foreach (UIVisibilityElement uIVisibilityElement in array2)
+			UIVisibilityElementType[] typesToShow = param as UIVisibilityElementType[];
+			UIVisibilityElement[] allElements = elements;
+			foreach (UIVisibilityElement uIVisibilityElement in allElements)
 			{
-				if (array.Contains(uIVisibilityElement.Type))
+				if (typesToShow.Contains(uIVisibilityElement.Type))
 				{
 					uIVisibilityElement.Show();
 				}

@@ -72,22 +72,19 @@ namespace Network.ClientEngine.GameClient.Battle
             // Replies hand on only the result code; their data is ignored.
             switch (subCode)
             {
-                // 1004 is SearchBattleRequest's 0x3ec.
-                case 1004:
+                case (int)BattleMessageCode.SearchBattle:
                     {
                         OnSearchBattleCallback(resultCode);
                         break;
                     }
 
-                // 1001 is SendBattleCommadResponseHandler's 0x3e9.
-                case 1001:
+                case (int)BattleMessageCode.BattleCommand:
                     {
                         OnSendBattleCommandCallback(resultCode);
                         break;
                     }
 
-                // 1002 is the move-approval subcode 0x3ea.
-                case 1002:
+                case (int)BattleMessageCode.MoveFinished:
                     {
                         OnSendMoveFinishedApprovalCallback(resultCode);
                         break;
@@ -109,24 +106,24 @@ namespace Network.ClientEngine.GameClient.Battle
         {
             switch (subCode)
             {
-                // 1006 marks the start of a battle.
-                case 1006:
+                // Marks the start of a battle.
+                case (int)BattleMessageCode.StartBattle:
                     {
                         StartBattleData startBattleData = (StartBattleData)data;
                         OnStartBattleCallback(startBattleData);
                         break;
                     }
 
-                // 1000 marks the start of a new move.
-                case 1000:
+                // Marks the start of a new move.
+                case (int)BattleMessageCode.StartNewMove:
                     {
                         NewMoveData newMoveData = (NewMoveData)data;
                         OnStartMoveCallback(newMoveData);
                         break;
                     }
 
-                // 1003 carries the final battle results.
-                case 1003:
+                // Carries the final battle results.
+                case (int)BattleMessageCode.BattleFinished:
                     {
                         BattleResultsData battleResult = (BattleResultsData)data;
                         OnBattleFinishedCallback(battleResult);

@@ -13,9 +13,9 @@ namespace Network.ClientEngine.GameClient.Battle.Handlers
         public static Action<int, short, ClientData> OnBattleMessageReceived { get; set; }
 
         /// <summary>
-        /// Operation code 8 is fixed for all battle server replies.
+        /// The operation code is fixed to the battle server for all replies.
         /// </summary>
-        protected BattleServerResponseHandler(int subCode, short succesResultCode) : base(8, subCode, succesResultCode)
+        protected BattleServerResponseHandler(int subCode, short succesResultCode) : base((byte)PlayerMessageCode.BattleServer, subCode, succesResultCode)
         { }
 
         /// <summary>

@@ -1,14 +1,12 @@
 namespace Network.ClientEngine.GameClient.Battle.Handlers
 {
+    using Network.Common;
     using Network.Data.Battle;
     using Network.Data.Common;
 
     internal class SearchBattleResponseHandler : BattleServerResponseHandler
     {
-        /// <summary>
-        /// Matches subcode 1004; result code 11 counts as success.
-        /// </summary>
-        public SearchBattleResponseHandler() : base(0x3ec, 0xb)
+        public SearchBattleResponseHandler() : base((int)BattleMessageCode.SearchBattle, (short)ClientReturnCode.SearchBattleRequestAdded)
         { }   
     }
 

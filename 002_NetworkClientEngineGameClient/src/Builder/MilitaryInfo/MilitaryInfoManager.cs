@@ -59,16 +59,16 @@ namespace Network.ClientEngine.GameClient.Builder.MilitaryInfo
         {
             switch (subCode)
             {
-                // 1001 is GetUserUnitsInfoRequest's 0x3e9; the list is copied into an array.
-                case 1001:
+                // The list is copied into an array.
+                case (int)CityBuilderMessageCode.GetUnitsInfo:
                     {
                         ClientDataList<UserUnitsInfoData> userInfo = (ClientDataList<UserUnitsInfoData>)data;
                         OnGetUserUnitsInfoCallback(resultCode, userInfo != null ? userInfo.Items.ToArray() : null);
                         break;
                     }
 
-                // 1000 is the update reply, which hands on only the result code.
-                case 1000:
+                // The update reply hands on only the result code.
+                case (int)CityBuilderMessageCode.UpdateUserUnitsInfo:
                     {
                         OnUpdateUserUnitsInfoCallback(resultCode);
                         break;

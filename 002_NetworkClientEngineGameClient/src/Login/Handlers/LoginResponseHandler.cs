@@ -6,10 +6,7 @@ namespace Network.ClientEngine.GameClient.Login.Handlers
 
     internal class LoginResponseHandler : LoginServerResponseHandler
     {
-        /// <summary>
-        /// Matches subcode 1001; result code 2 counts as success.
-        /// </summary>
-        public LoginResponseHandler() : base(0x3e9, 2)
+        public LoginResponseHandler() : base((int)LoginMessageCode.Login, (short)ClientReturnCode.UserLoggedIn)
         { }
 
         protected override ClientData ExtractParameters(IMessage message)

@@ -74,11 +74,9 @@ namespace Network.ClientEngine.GameClient.Social.BlackList
 
         private void OnBlackListMessageReceived(int subCode, short resultCode, ClientData data)
         {
-            // Subcodes are decimal forms of the request constants, for example 1012 is 0x3f4
-            // (AddToBlackList).
             switch (subCode)
             {
-                case 1012:
+                case (int)SocialMessageCode.AddToBlackList:
                 {
                     // The casts assume each handler's DefaultData type; a mismatched handler would
                     // throw InvalidCastException here.
@@ -86,22 +84,20 @@ namespace Network.ClientEngine.GameClient.Social.BlackList
                     OnAddToBlackListCallback(resultCode, userData);
                     break;
                 }
-                // 1018 is 0x3fa.
-                case 1018:
+                case (int)SocialMessageCode.GetBlackListSize:
                 {
                     QuantityData count = (QuantityData)data;
                     OnGetBlackListSizeCallback(resultCode, count);
                     break;
                 }
-                // 1014 is 0x3f6; the list is copied into an array before it is handed on.
-                case 1014:
+                // The list is copied into an array before it is handed on.
+                case (int)SocialMessageCode.GetBlackList:
                 {
                     ClientDataList<ShortUserInfoData> totalCount = (ClientDataList<ShortUserInfoData>)data;
                     OnGetBlackListCallback(resultCode, totalCount != null ? totalCount.Items.ToArray() : null);
                     break;
                 }
-                // 1013 is 0x3f5.
-                case 1013:
+                case (int)SocialMessageCode.RemoveFromBlackList:
                 {
                     CharacterData userData = (CharacterData)data;
                     OnRemoveFromBlackListCallback(resultCode, userData);

@@ -1,16 +1,16 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.Common.Economics;
 
 namespace Network.ClientEngine.GameClient.Builder.EconomicsInfo.Handlers
 {
     /// <summary>
-    /// Handles the price list reply. The second base argument, 42, is the result code this handler
-    /// treats as success.
+    /// Handles the price list reply.
     /// </summary>
     internal class GetPriceListResponseHandler : EconomicsInfoResponseHandler
     {
         public GetPriceListResponseHandler()
-            : base(SubCodes.Economics.GetPriceList, 42)
+            : base(SubCodes.Economics.GetPriceList, (short)ClientReturnCode.PricesReceived)
         {
         }
 

@@ -1,3 +1,4 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.CityBuilder;
 
@@ -8,7 +9,7 @@ namespace Network.ClientEngine.GameClient.Builder.GameInfo.Handlers
 	/// </summary>
 	class GetConflictsResponseHandler : GameInfoResposeHandler
 	{
-		public GetConflictsResponseHandler() : base( (int)BuilderMessageCode.GetPendingConflicts, (byte)23 )
+		public GetConflictsResponseHandler() : base( (int)BuilderMessageCode.GetPendingConflicts, (byte)ClientReturnCode.ConflictsReceived )
 		{
 
 		}

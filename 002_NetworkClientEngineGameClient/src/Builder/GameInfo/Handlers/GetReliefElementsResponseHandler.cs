@@ -1,3 +1,4 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.CityBuilder;
 
@@ -8,7 +9,7 @@ namespace Network.ClientEngine.GameClient.Builder.GameInfo.Handlers
 	/// </summary>
 	class GetReliefElementsResponseHandler : GameInfoResposeHandler
 	{
-		public GetReliefElementsResponseHandler() : base( (int)BuilderMessageCode.GetReliefElements, (byte)14 )
+		public GetReliefElementsResponseHandler() : base( (int)BuilderMessageCode.GetReliefElements, (byte)ClientReturnCode.ReliefElementsReceived )
 		{
 
 		}

@@ -1,14 +1,15 @@
 namespace Network.ClientEngine.GameClient.Builder.MilitaryInfo.Handlers
 {
+    using Network.Common;
     using Network.Data.CityBuilder;
     using Network.Data.Common;
 
     internal class GetUserUnitsInfoResponseHandler : MilitaryInfoResponseHandler
     {
         /// <summary>
-        /// Matches subcode 1001, the units-info case in MilitaryInfoManager.
+        /// Matches the units-info case in MilitaryInfoManager.
         /// </summary>
-        public GetUserUnitsInfoResponseHandler() : base(0x3e9, 6)
+        public GetUserUnitsInfoResponseHandler() : base((int)CityBuilderMessageCode.GetUnitsInfo, (short)ClientReturnCode.UnitsInfoReceived)
         { }
 
         protected override ClientData DefaultData

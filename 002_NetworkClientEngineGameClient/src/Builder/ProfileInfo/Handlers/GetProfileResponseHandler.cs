@@ -1,3 +1,4 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.CityBuilder;
 
@@ -8,7 +9,7 @@ namespace Network.ClientEngine.GameClient.Builder.ProfileInfo.Handlers
 	/// </summary>
 	class GetProfileResponseHandler : ProfileInfoResponseHandler
 	{
-		public GetProfileResponseHandler() : base( (int)BuilderMessageCode.GetProfile, (byte)8 )
+		public GetProfileResponseHandler() : base( (int)BuilderMessageCode.GetProfile, (byte)ClientReturnCode.ProfileIReceived )
 		{
 
 		}

@@ -1,13 +1,11 @@
 namespace Network.ClientEngine.GameClient.Builder.ProfileInfo.Handlers
 {
+    using Network.Common;
     using Network.Data.CityBuilder;
 
     internal class UpdateProfileResponseHandler : ProfileInfoResponseHandler
     {
-        /// <summary>
-        /// Matches subcode 1003; result code 9 counts as success.
-        /// </summary>
-        public UpdateProfileResponseHandler() : base(0x3eb, 9)
+        public UpdateProfileResponseHandler() : base((int)CityBuilderMessageCode.UpdateProfile, (short)ClientReturnCode.ProfileUpdated)
         { }
     }
 }

@@ -1,14 +1,15 @@
 namespace Network.ClientEngine.GameClient.Social.BlackList.Handlers
 {
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
     internal class AddToBlackListResponseHandler : BlackListResponseHandler
     {
         /// <summary>
-        /// Matches subcode 0x3f4 (1012), the AddToBlackList case, with 0x1f (31) as success.
+        /// Matches the AddToBlackList case.
         /// </summary>
-        public AddToBlackListResponseHandler() : base(0x3f4, 0x1f)
+        public AddToBlackListResponseHandler() : base((int)SocialMessageCode.AddToBlackList, (short)ClientReturnCode.BlackUserAdded)
         { }
 
         protected override ClientData DefaultData

@@ -1,3 +1,4 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.Social;
 
@@ -8,7 +9,7 @@ namespace Network.ClientEngine.GameClient.Social.BlackList.Handlers
 	/// </summary>
 	class GetBlackListSizeResponseHandler : BlackListResponseHandler
 	{
-		public GetBlackListSizeResponseHandler() : base((int)SocialMessageCode.GetBlackListSize, (byte)35)
+		public GetBlackListSizeResponseHandler() : base((int)SocialMessageCode.GetBlackListSize, (byte)ClientReturnCode.QuantityReceived)
 		{
 
 		}

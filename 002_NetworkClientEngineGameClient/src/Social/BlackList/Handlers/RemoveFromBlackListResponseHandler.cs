@@ -1,3 +1,4 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.Social;
 
@@ -9,7 +10,7 @@ namespace Network.ClientEngine.GameClient.Social.BlackList.Handlers
 	/// </summary>
 	class RemoveFromBlackListResponseHandler : BlackListResponseHandler
     {
-        public RemoveFromBlackListResponseHandler() : base((int)SocialMessageCode.RemoveFromBlackList, (byte)32)
+        public RemoveFromBlackListResponseHandler() : base((int)SocialMessageCode.RemoveFromBlackList, (byte)ClientReturnCode.BlackUserRemoved)
         {
              
         }

@@ -1,14 +1,12 @@
 namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
 {
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
     internal class AcceptClanInvitationResponseHandler : ClansResponseHandler
     {
-        /// <summary>
-        /// Matches subcode 0x411 (1041), with 0x30 (48) as success.
-        /// </summary>
-        public AcceptClanInvitationResponseHandler() : base(0x411, 0x30)
+        public AcceptClanInvitationResponseHandler() : base((int)SocialMessageCode.AcceptClanInvitation, (short)ClientReturnCode.InvitationAccepted)
         { }
 
         protected override ClientData DefaultData

@@ -1,14 +1,12 @@
 namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
 {
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
     internal class GetClanMembersResponseHandler : ClansResponseHandler
     {
-        /// <summary>
-        /// Matches subcode 0x413 (1043), with 0x31 (49) as success.
-        /// </summary>
-        public GetClanMembersResponseHandler() : base(0x413, 0x31)
+        public GetClanMembersResponseHandler() : base((int)SocialMessageCode.GetClanMembers, (short)ClientReturnCode.MembersReceived)
         { }
 
         protected override ClientData DefaultData

@@ -1,3 +1,4 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.Social;
 
@@ -8,7 +9,7 @@ namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
     /// </summary>
     class GetClanStatisticsResponseHandler : ClansResponseHandler
     {
-        public GetClanStatisticsResponseHandler() : base((int)SocialMessageCode.GetClanStatistics, (byte)21)
+        public GetClanStatisticsResponseHandler() : base((int)SocialMessageCode.GetClanStatistics, (byte)ClientReturnCode.StatisticsReceived)
         {
 
         }

@@ -1,3 +1,4 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.Social;
 
@@ -8,7 +9,7 @@ namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
     /// </summary>
     class GetClansResponseHandler : ClansResponseHandler
     {
-        public GetClansResponseHandler() : base((int)SocialMessageCode.GetClans, (byte)45)
+        public GetClansResponseHandler() : base((int)SocialMessageCode.GetClans, (byte)ClientReturnCode.ClansListReceived)
         {
 
         }

@@ -1,13 +1,15 @@
 namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
 {
+    using Network.Common;
     using Network.Data.Common;
+    using Network.Data.Social;
 
     internal class GetTotalClansInvitationsResponseHandler : ClansResponseHandler
     {
         /// <summary>
-        /// Matches subcode 0x40f (1039), the total clan invitations request.
+        /// Matches the total clan invitations request.
         /// </summary>
-        public GetTotalClansInvitationsResponseHandler() : base(0x40f, 0x23)
+        public GetTotalClansInvitationsResponseHandler() : base((int)SocialMessageCode.GetTotalClansInvitations, (short)ClientReturnCode.QuantityReceived)
         { }
 
         protected override ClientData DefaultData

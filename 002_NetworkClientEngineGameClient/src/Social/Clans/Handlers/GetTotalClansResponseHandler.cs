@@ -1,13 +1,15 @@
 namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
 {
+    using Network.Common;
     using Network.Data.Common;
+    using Network.Data.Social;
 
     internal class GetTotalClansResponseHandler : ClansResponseHandler
     {
         /// <summary>
-        /// Result code 0x23 (35) counts as success for every total-count clan reply.
+        /// The quantity result code counts as success for every total-count clan reply.
         /// </summary>
-        public GetTotalClansResponseHandler() : base(0x40c, 0x23)
+        public GetTotalClansResponseHandler() : base((int)SocialMessageCode.GetTotalClans, (short)ClientReturnCode.QuantityReceived)
         { }
 
         protected override ClientData DefaultData

@@ -1,13 +1,12 @@
 namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
 {
+    using Network.Common;
     using Network.Data.Common;
+    using Network.Data.Social;
 
     internal class GetTotalDesiredClansResponseHandler : ClansResponseHandler
     {
-        /// <summary>
-        /// Matches subcode 0x41b (1051), with 0x23 (35) as success.
-        /// </summary>
-        public GetTotalDesiredClansResponseHandler() : base(0x41b, 0x23)
+        public GetTotalDesiredClansResponseHandler() : base((int)SocialMessageCode.GetTotalDesiredClans, (short)ClientReturnCode.QuantityReceived)
         { }
 
         protected override ClientData DefaultData

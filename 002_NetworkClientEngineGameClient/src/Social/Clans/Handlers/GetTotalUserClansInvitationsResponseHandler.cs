@@ -1,15 +1,16 @@
 namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
 {
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
     internal class GetTotalUserClansInvitationsResponseHandler : ClansResponseHandler
     {
         /// <summary>
-        /// Matches subcode 0x412 (1042), with 0x23 (35) as success.
+        /// Matches subcode 0x412 (1042).
         /// </summary>
         public GetTotalUserClansInvitationsResponseHandler()
-            : base(0x412, 0x23)
+            : base(0x412, (short)ClientReturnCode.QuantityReceived)
         { }
 
         protected override ClientData DefaultData

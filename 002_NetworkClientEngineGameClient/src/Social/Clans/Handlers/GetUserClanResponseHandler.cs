@@ -1,15 +1,15 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.Social;
 
 namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
 {
     /// <summary>
-    /// Handles the user clan reply. Its success result code is 44, and its default is an empty
-    /// ClanData.
+    /// Handles the user clan reply. Its default is an empty ClanData.
     /// </summary>
     internal class GetUserClanResponseHandler : ClansResponseHandler
     {
-        public GetUserClanResponseHandler() : base(SubCodes.Clans.GetUserClan, 44)
+        public GetUserClanResponseHandler() : base(SubCodes.Clans.GetUserClan, (short)ClientReturnCode.ClanDataReceived)
         {
         }
 

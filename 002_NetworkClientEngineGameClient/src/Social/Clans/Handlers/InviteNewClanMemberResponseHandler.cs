@@ -1,14 +1,14 @@
+using Network.Common;
 using Network.Data.Common;
 
 namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
 {
     /// <summary>
-    /// Handles member invite replies. Its success result code is 46, and its default is a
-    /// CharacterData with id 0.
+    /// Handles member invite replies. Its default is a CharacterData with id 0.
     /// </summary>
     internal class InviteNewClanMemberResponseHandler : ClansResponseHandler
     {
-        public InviteNewClanMemberResponseHandler() : base(SubCodes.Clans.InviteNewClanMember, 46)
+        public InviteNewClanMemberResponseHandler() : base(SubCodes.Clans.InviteNewClanMember, (short)ClientReturnCode.ClanMemberInvited)
         {
         }
 

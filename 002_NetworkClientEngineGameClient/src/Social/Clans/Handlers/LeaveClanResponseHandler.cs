@@ -1,13 +1,14 @@
+using Network.Common;
 using Network.Data.Common;
 
 namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
 {
     /// <summary>
-    /// Handles leave clan replies. Its success result code is 50.
+    /// Handles leave clan replies.
     /// </summary>
     internal class LeaveClanResponseHandler : ClansResponseHandler
     {
-        public LeaveClanResponseHandler() : base(SubCodes.Clans.LeaveClan, 50)
+        public LeaveClanResponseHandler() : base(SubCodes.Clans.LeaveClan, (short)ClientReturnCode.MemberRemoved)
         {
         }
     }

@@ -1,14 +1,12 @@
 namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
 {
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
     internal class RemoveClanMemberResponseHandler : ClansResponseHandler
     {
-        /// <summary>
-        /// Matches subcode 0x415 (1045), with result code 50 as success.
-        /// </summary>
-        public RemoveClanMemberResponseHandler() : base(0x415, 50)
+        public RemoveClanMemberResponseHandler() : base((int)SocialMessageCode.RemoveClanMember, (short)ClientReturnCode.MemberRemoved)
         { }
 
         protected override ClientData DefaultData

@@ -1,3 +1,4 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.Social;
 
@@ -8,7 +9,7 @@ namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
 	/// </summary>
 	class RenameClanResponseHandler : ClansResponseHandler
 	{
-		public RenameClanResponseHandler() : base((int)SocialMessageCode.RenameClan, (byte)43)
+		public RenameClanResponseHandler() : base((int)SocialMessageCode.RenameClan, (byte)ClientReturnCode.ClanRenamed)
 		{
 
 		}

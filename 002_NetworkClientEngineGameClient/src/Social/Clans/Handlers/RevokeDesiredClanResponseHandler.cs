@@ -1,14 +1,12 @@
 namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
 {
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
     internal class RevokeDesiredClanResponseHandler : ClansResponseHandler
     {
-        /// <summary>
-        /// Matches subcode 0x41c (1052), with 0x36 (54) as success.
-        /// </summary>
-        public RevokeDesiredClanResponseHandler() : base(0x41c, 0x36)
+        public RevokeDesiredClanResponseHandler() : base((int)SocialMessageCode.RevokeDesiredClan, (short)ClientReturnCode.DesiredClanRevoked)
         { }
 
         protected override ClientData DefaultData

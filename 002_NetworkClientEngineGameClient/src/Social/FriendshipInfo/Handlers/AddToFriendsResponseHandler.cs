@@ -1,13 +1,12 @@
 namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Handlers
 {
+    using Network.Common;
     using Network.Data.Common;
+    using Network.Data.Social;
 
     internal class AddToFriendsResponseHandler : FriendshipInfoResponseHandler
     {
-        /// <summary>
-        /// Matches subcode 0x3f2 (1010), with result code 29 as success.
-        /// </summary>
-        public AddToFriendsResponseHandler() :base( 0x3f2,29)
+        public AddToFriendsResponseHandler() :base( (int)SocialMessageCode.AddToFriends,(short)ClientReturnCode.FriendAdded)
         { }
 
 

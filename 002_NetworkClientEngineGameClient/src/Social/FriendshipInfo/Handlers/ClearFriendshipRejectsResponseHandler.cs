@@ -1,13 +1,15 @@
 namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Handlers
 {
+    using Network.Common;
     using Network.Data.Common;
+    using Network.Data.Social;
 
     internal class ClearFriendshipRejectsResponseHandler : FriendshipInfoResponseHandler
     {
         /// <summary>
-        /// Matches subcode 0x3f9 (1017) with result code 36; it has no default data.
+        /// It has no default data.
         /// </summary>
-        public ClearFriendshipRejectsResponseHandler() : base(0x3f9, 36)
+        public ClearFriendshipRejectsResponseHandler() : base((int)SocialMessageCode.ClearFriendshipRejects, (short)ClientReturnCode.RejectsCleared)
         { }
     }
 }

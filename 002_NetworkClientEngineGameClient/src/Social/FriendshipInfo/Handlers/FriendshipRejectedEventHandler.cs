@@ -1,13 +1,11 @@
 namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Handlers
 {
     using Network.Data.Common;
+    using Network.Data.Social;
 
     internal class FriendshipRejectedEventHandler : FriendshipInfoEventHandler
     {
-        /// <summary>
-        /// Fires on server event 0x3f0 (1008).
-        /// </summary>
-        public FriendshipRejectedEventHandler() : base(0x3f0)
+        public FriendshipRejectedEventHandler() : base((int)SocialMessageCode.FriendshipRejected)
         { }
     }
 }

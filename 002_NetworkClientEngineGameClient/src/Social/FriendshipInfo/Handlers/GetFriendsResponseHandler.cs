@@ -1,3 +1,4 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.Social;
 
@@ -8,7 +9,7 @@ namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Handlers
 	/// </summary>
 	class GetFriendsResponseHandler : FriendshipInfoResponseHandler
 	{
-		public GetFriendsResponseHandler() : base( (int)SocialMessageCode.GetFriends, (byte)26 )
+		public GetFriendsResponseHandler() : base( (int)SocialMessageCode.GetFriends, (byte)ClientReturnCode.FriendsReceived )
 		{
 
 		}

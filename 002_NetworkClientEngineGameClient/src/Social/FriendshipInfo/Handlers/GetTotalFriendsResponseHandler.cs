@@ -1,3 +1,4 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.Social;
 
@@ -8,7 +9,7 @@ namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Handlers
     /// </summary>
     class GetTotalFriendsResponseHandler : FriendshipInfoResponseHandler
     {
-        public GetTotalFriendsResponseHandler() : base((int)SocialMessageCode.GetTotalFriends, (byte)35)
+        public GetTotalFriendsResponseHandler() : base((int)SocialMessageCode.GetTotalFriends, (byte)ClientReturnCode.QuantityReceived)
         {
             
         }

@@ -1,3 +1,4 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.Social;
 
@@ -9,7 +10,7 @@ namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Handlers
     /// </summary>
     class RejectFriendshipInvitementResponseHandler : FriendshipInfoResponseHandler
     {
-        public RejectFriendshipInvitementResponseHandler() : base((int)SocialMessageCode.RejectFriendshipInvitement, (byte)27)
+        public RejectFriendshipInvitementResponseHandler() : base((int)SocialMessageCode.RejectFriendshipInvitement, (byte)ClientReturnCode.InvitationRejected)
         {
             
         }

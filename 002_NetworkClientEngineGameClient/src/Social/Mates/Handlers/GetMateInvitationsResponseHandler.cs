@@ -1,15 +1,13 @@
 namespace Network.ClientEngine.GameClient.Social.Mates.Handlers
 {
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
     internal class GetMateInvitationsResponseHandler : MatesResponseHandler
     {
-        /// <summary>
-        /// Handles subcode 0x3fe (1022), with result code 25 meaning success.
-        /// </summary>
         public GetMateInvitationsResponseHandler()
-            : base(0x3fe, 25)
+            : base((int)SocialMessageCode.GetMatesInvitations, (short)ClientReturnCode.InvitationsReceived)
         { }
 
         protected override ClientData DefaultData

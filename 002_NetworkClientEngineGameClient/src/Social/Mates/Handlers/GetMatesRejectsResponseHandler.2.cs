@@ -1,3 +1,4 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.Social;
 
@@ -8,7 +9,7 @@ namespace Network.ClientEngine.GameClient.Social.Mates.Handlers
 	/// </summary>
 	class GetMatesRejectsResponseHandler : MatesResponseHandler
 	{
-		public GetMatesRejectsResponseHandler() : base((int)SocialMessageCode.GetMatesRejects, (byte)28)
+		public GetMatesRejectsResponseHandler() : base((int)SocialMessageCode.GetMatesRejects, (byte)ClientReturnCode.RejectsReceived)
 		{
 
 		}

@@ -1,3 +1,4 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.Social;
 
@@ -8,7 +9,7 @@ namespace Network.ClientEngine.GameClient.Social.Mates.Handlers
 	/// </summary>
 	class GetMatesResponseHandler : MatesResponseHandler
 	{
-		public GetMatesResponseHandler() : base((int)SocialMessageCode.GetMates, (byte)39)
+		public GetMatesResponseHandler() : base((int)SocialMessageCode.GetMates, (byte)ClientReturnCode.MatesReceived)
 		{
 
 		}

@@ -1,3 +1,4 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.Social;
 
@@ -8,7 +9,7 @@ namespace Network.ClientEngine.GameClient.Social.Mates.Handlers
 	/// </summary>
 	class GetTotalMateInvitationsResponseHandler : MatesResponseHandler
 	{
-		public GetTotalMateInvitationsResponseHandler() : base( (int)SocialMessageCode.GetTotalMatesInvitations, (byte)35 )
+		public GetTotalMateInvitationsResponseHandler() : base( (int)SocialMessageCode.GetTotalMatesInvitations, (byte)ClientReturnCode.QuantityReceived )
 		{
 
 		}

@@ -1,3 +1,4 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.Social;
 
@@ -9,7 +10,7 @@ namespace Network.ClientEngine.GameClient.Social.Mates.Handlers
     /// </summary>
     class GetTotalMatesRejectsResponseHandler : MatesResponseHandler
     {
-        public GetTotalMatesRejectsResponseHandler() : base((int)SocialMessageCode.GetTotalMatesRejects, (byte)35)
+        public GetTotalMatesRejectsResponseHandler() : base((int)SocialMessageCode.GetTotalMatesRejects, (byte)ClientReturnCode.QuantityReceived)
 		{
 
         }

@@ -1,3 +1,4 @@
+using Network.Common;
 using Network.Data.Common;
 using Network.Data.Social;
 
@@ -8,7 +9,7 @@ namespace Network.ClientEngine.GameClient.Social.Mates.Handlers
 	/// </summary>
 	class GetTotalMatesResponseHandler : MatesResponseHandler
     {
-        public GetTotalMatesResponseHandler() : base((int)SocialMessageCode.GetTotalMates, (byte)35)
+        public GetTotalMatesResponseHandler() : base((int)SocialMessageCode.GetTotalMates, (byte)ClientReturnCode.QuantityReceived)
         {
             
         }

@@ -1,13 +1,14 @@
+using Network.Common;
 using Network.Data.Common;
 
 namespace Network.ClientEngine.GameClient.Social.Mates.Handlers
 {
     /// <summary>
-    /// Handles invite replies. The success result code passed to the base is 37.
+    /// Handles invite replies.
     /// </summary>
     internal class InviteMateResponseHandler : MatesResponseHandler
     {
-        public InviteMateResponseHandler() : base(SubCodes.Mates.InviteMate, 37)
+        public InviteMateResponseHandler() : base(SubCodes.Mates.InviteMate, (short)ClientReturnCode.MateInvited)
         {
         }
 

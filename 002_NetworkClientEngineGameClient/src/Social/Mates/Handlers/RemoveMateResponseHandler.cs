@@ -1,14 +1,12 @@
 namespace Network.ClientEngine.GameClient.Social.Mates.Handlers
 {
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
     internal class RemoveMateResponseHandler : MatesResponseHandler
     {
-        /// <summary>
-        /// Matches subcode 0x402 (1026), with result code 40 as success.
-        /// </summary>
-        public RemoveMateResponseHandler() : base(0x402, 40)
+        public RemoveMateResponseHandler() : base((int)SocialMessageCode.RemoveMate, (short)ClientReturnCode.MateRemoved)
         { }
 
         protected override ClientData DefaultData

@@ -1,14 +1,12 @@
 namespace Network.ClientEngine.GameClient.Social.UsersInfo.Handlers
 {
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
     internal class GetUserStatisticsResponseHandler : UsersInfoResponseHandler
     {
-        /// <summary>
-        /// Matches subcode 0x3ea (1002), with 0x15 (21) as the success code.
-        /// </summary>
-        public GetUserStatisticsResponseHandler() : base(0x3ea, 0x15)
+        public GetUserStatisticsResponseHandler() : base((int)SocialMessageCode.GetUserStatistics, (short)ClientReturnCode.StatisticsReceived)
         { }
 
         protected override ClientData DefaultData

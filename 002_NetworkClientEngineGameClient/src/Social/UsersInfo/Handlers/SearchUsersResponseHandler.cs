@@ -1,14 +1,12 @@
 namespace Network.ClientEngine.GameClient.Social.UsersInfo.Handlers
 {
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
     internal class SearchUsersResponseHandler : UsersInfoResponseHandler
     {
-        /// <summary>
-        /// Matches subcode 0x3e8 (1000) and treats result code 20 as success.
-        /// </summary>
-        public SearchUsersResponseHandler() : base(0x3e8, 20)
+        public SearchUsersResponseHandler() : base((int)SocialMessageCode.SearchUsers, (short)ClientReturnCode.UsersListReceived)
         { }
 
         protected override ClientData DefaultData

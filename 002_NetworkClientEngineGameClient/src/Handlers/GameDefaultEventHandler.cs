@@ -4,7 +4,7 @@ using Network.Common;
 namespace Network.ClientEngine.GameClient.Handlers
 {
     /// <summary>
-    /// The catch-all handler for code-15 events that no other handler claimed; it only logs them.
+    /// The catch-all handler for events that no other handler claimed; it only logs them.
     /// </summary>
     public class GameDefaultEventHandler : DefaultEventHandler
     {
@@ -13,10 +13,10 @@ namespace Network.ClientEngine.GameClient.Handlers
             GameNetworkClient.Instance.GetGlobalLogger().LogFormatWarnign("Unexpected event with code {0} and subcode {1}.", message.Code, message.SubCode);
         }
 
-		public override byte Code { get { return 15; } }
+		public override byte Code { get { return (byte)OperationCode.GameEngine; } }
 		
 		/// <summary>
-		/// A null subcode lets this handler match any subcode under code 15.
+		/// A null subcode lets this handler match any subcode under its code.
 		/// </summary>
 		public override int? SubCode { get { return null; } }
 

@@ -12,8 +12,8 @@ namespace Network.ClientEngine.GameClient.Battle.Requests
         {
             get
             {
-                // 0x3ec is 1004, the search case in BattleManager.
-                return 0x3ec;
+                // The search case in BattleManager.
+                return (int)BattleMessageCode.SearchBattle;
             }
         }
     }

@@ -1,5 +1,6 @@
 namespace Network.ClientEngine.GameClient.Battle.Requests
 {
+    using Network.Common;
     using Network.Data.Battle;
     using Network.Data.Common;
 
@@ -11,15 +12,15 @@ namespace Network.ClientEngine.GameClient.Battle.Requests
     {
         public SendMoveFinishedApprovalRequest(FinishedMoveData command)
         {
-            // Parameter key 28 carries the packed payload, the same key every request here uses.
-            this.Parameters.Add((byte) 28, NetworkDataPacker.ToByteArray(command));
+            // The Data key carries the packed payload, the same key every request here uses.
+            this.Parameters.Add((byte)ClientParameterCode.Data, NetworkDataPacker.ToByteArray(command));
         }
         public override int SubCode
         {
             get
             {
-                // 0x3ea is 1002, the case BattleManager maps to the move-approval callback.
-                return 0x3ea;
+                // The case BattleManager maps to the move-approval callback.
+                return (int)BattleMessageCode.MoveFinished;
             }
         }
     }

@@ -11,12 +11,12 @@ namespace Network.ClientEngine.GameClient.Login.Handlers
 
         protected override ClientData ExtractParameters(IMessage message)
         {
-            // Session fields are stored only when key 5 is present; key 6 is then assumed present
-            // too, or the indexer throws.
-            if (message.Parameters.ContainsKey(5))
+            // Session fields are stored only when the UserId key is present; the SessionId key is
+            // then assumed present too, or the indexer throws.
+            if (message.Parameters.ContainsKey((byte)ClientParameterCode.UserId))
             {
-                Player.Instance.UserId = (string)message.Parameters[5];
-                Player.Instance.SessionId = (string)message.Parameters[6];
+                Player.Instance.UserId = (string)message.Parameters[(byte)ClientParameterCode.UserId];
+                Player.Instance.SessionId = (string)message.Parameters[(byte)ClientParameterCode.SessionId];
             }
             // Player state is set before the base extraction, so callbacks see the new session.
             return base.ExtractParameters(message);

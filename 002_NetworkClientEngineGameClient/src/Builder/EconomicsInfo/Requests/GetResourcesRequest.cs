@@ -1,9 +1,10 @@
 namespace Network.ClientEngine.GameClient.Builder.EconomicsInfo.Requests
 {
     using Network.ClientEngine.GameClient.Builder.Requests;
+    using Network.Data.CityBuilder;
 
     /// <summary>
-    /// Takes no payload; 0x3ef is 1007 on the builder server.
+    /// Takes no payload.
     /// </summary>
     internal class GetResourcesRequest : BuilderServerRequest
     {
@@ -11,7 +12,7 @@ namespace Network.ClientEngine.GameClient.Builder.EconomicsInfo.Requests
         {
             get
             {
-                return 0x3ef;
+                return (int)CityBuilderMessageCode.GetResources;
             }
         }
     }

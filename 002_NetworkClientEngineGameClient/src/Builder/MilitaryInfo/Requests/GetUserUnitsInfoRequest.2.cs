@@ -10,8 +10,8 @@ namespace Network.ClientEngine.GameClient.Builder.MilitaryInfo.Requests
         {
             get
             {
-                // 0x3e9 is 1001, the case MilitaryInfoManager maps to the units-info callback.
-                return 0x3e9;
+                // The case MilitaryInfoManager maps to the units-info callback.
+                return (int)CityBuilderMessageCode.GetUnitsInfo;
             }
         }
     }

@@ -12,8 +12,7 @@ namespace Network.ClientEngine.GameClient.Builder.ProfileInfo.Requests
         {
             get
             {
-                // 0x3ea is 1002 within the builder server's code space.
-                return 0x3ea;
+                return (int)CityBuilderMessageCode.GetProfile;
             }
         }
     }

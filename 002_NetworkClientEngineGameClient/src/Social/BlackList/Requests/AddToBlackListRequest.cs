@@ -1,6 +1,7 @@
 namespace Network.ClientEngine.GameClient.Social.BlackList.Requests
 {
     using GameClient.Social.Requests;
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
@@ -12,8 +13,8 @@ namespace Network.ClientEngine.GameClient.Social.BlackList.Requests
         public AddToBlackListRequest(ulong characterId)
         {
             CharacterData message = new CharacterData(characterId);
-            // The id goes packed inside a CharacterData under key 28.
-            this.Parameters.Add((byte) 28, NetworkDataPacker.ToByteArray(message));
+            // The id goes packed inside a CharacterData under the Data key.
+            this.Parameters.Add((byte)ClientParameterCode.Data, NetworkDataPacker.ToByteArray(message));
         }
         public override int SubCode
         {

@@ -1,6 +1,7 @@
 namespace Network.ClientEngine.GameClient.Social.BlackList.Requests
 {
     using GameClient.Social.Requests;
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
@@ -13,8 +14,8 @@ namespace Network.ClientEngine.GameClient.Social.BlackList.Requests
         public GetBlackListRequest(ulong blackListOffset,  ulong blackListCount)
         {
             BlackListRequestData message = new BlackListRequestData { BlackListOffset = blackListOffset, BlackListCount = blackListCount };
-            // Packed under key 28 like every other request payload.
-            this.Parameters.Add((byte)28, NetworkDataPacker.ToByteArray(message));
+            // Packed under the Data key like every other request payload.
+            this.Parameters.Add((byte)ClientParameterCode.Data, NetworkDataPacker.ToByteArray(message));
         }
 
         public override int SubCode

@@ -1,6 +1,7 @@
 namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
 {
     using Network.ClientEngine.GameClient.Social.Requests;
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
@@ -14,15 +15,14 @@ namespace Network.ClientEngine.GameClient.Social.Clans.Handlers
             // Offset 40 with count 20 asks for records 41 to 60.
             SearchClanRequestData message = new SearchClanRequestData() { RecordsOffset = offset, RecordsLimit = count };
 
-            this.Parameters.Add((byte)28, NetworkDataPacker.ToByteArray(message));
+            this.Parameters.Add((byte)ClientParameterCode.Data, NetworkDataPacker.ToByteArray(message));
         }
 
         public override int SubCode
         {
             get
             {
-                // 0x410 is 1040.
-                return 0x410;
+                return (int)SocialMessageCode.GetClansInvitations;
             }
         }
     }

@@ -1,6 +1,7 @@
 namespace Network.ClientEngine.GameClient.Social.Clans.Requests
 {
     using Network.ClientEngine.GameClient.Social.Requests;
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
@@ -17,15 +18,15 @@ namespace Network.ClientEngine.GameClient.Social.Clans.Requests
                 RecordsOffset = offset,
                 RecordsLimit = count
             };
-            // Packed under key 28 like every other request payload.
-            this.Parameters.Add((byte) 28, NetworkDataPacker.ToByteArray(message));
+            // Packed under the Data key like every other request payload.
+            this.Parameters.Add((byte)ClientParameterCode.Data, NetworkDataPacker.ToByteArray(message));
         }
         public override int SubCode
         {
             get
             {
-                // 0x410 is 1040, the same subcode as the overload in the Handlers namespace.
-                return 0x410;
+                // The same subcode as the overload in the Handlers namespace.
+                return (int)SocialMessageCode.GetClansInvitations;
             }
         }
     }

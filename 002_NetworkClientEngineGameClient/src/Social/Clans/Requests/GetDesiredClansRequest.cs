@@ -1,6 +1,7 @@
 namespace Network.ClientEngine.GameClient.Social.Clans.Requests
 {
     using Network.ClientEngine.GameClient.Social.Requests;
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
@@ -16,15 +17,15 @@ namespace Network.ClientEngine.GameClient.Social.Clans.Requests
                 RecordsOffset = offset,
                 RecordsLimit = count
             };
-            // Packed under key 28 like every other request payload.
-            this.Parameters.Add((byte) 28, NetworkDataPacker.ToByteArray(message));
+            // Packed under the Data key like every other request payload.
+            this.Parameters.Add((byte)ClientParameterCode.Data, NetworkDataPacker.ToByteArray(message));
         }
         public override int SubCode
         {
             get
             {
-                // 0x41a is 1050; its total comes back on subcode 0x41b.
-                return 0x41a;
+                // Its total comes back on subcode 0x41b.
+                return (int)SocialMessageCode.GetDesiredClans;
             }
         }
     }

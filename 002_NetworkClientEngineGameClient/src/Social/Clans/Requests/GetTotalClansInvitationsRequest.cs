@@ -6,13 +6,13 @@ namespace Network.ClientEngine.GameClient.Social.Clans.Requests
     internal class GetTotalClansInvitationsRequest : SocialServerRequest
     {
         /// <summary>
-        /// Takes no payload; 0x40f is 1039.
+        /// Takes no payload.
         /// </summary>
         public override int SubCode
         {
             get
             {
-                return 0x40f;
+                return (int)SocialMessageCode.GetTotalClansInvitations;
             }
         }
     }

@@ -9,8 +9,8 @@ namespace Network.ClientEngine.GameClient.Social.Clans.Requests
         {
             get
             {
-                // Takes no payload; 0x416 is 1046.
-                return 0x416;
+                // Takes no payload.
+                return (int)SocialMessageCode.GetUserClan;
             }
         }
     }

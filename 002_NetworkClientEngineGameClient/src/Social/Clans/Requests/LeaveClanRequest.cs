@@ -1,6 +1,7 @@
 namespace Network.ClientEngine.GameClient.Social.Clans.Requests
 {
     using Network.ClientEngine.GameClient.Social.Requests;
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
@@ -12,7 +13,7 @@ namespace Network.ClientEngine.GameClient.Social.Clans.Requests
         public LeaveClanRequest(ulong characterId)
         {
             CharacterData message = new CharacterData(characterId);
-            this.Parameters.Add((byte) 28, NetworkDataPacker.ToByteArray(message));
+            this.Parameters.Add((byte)ClientParameterCode.Data, NetworkDataPacker.ToByteArray(message));
         }
         public override int SubCode
         {

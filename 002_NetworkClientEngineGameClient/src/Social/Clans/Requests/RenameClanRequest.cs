@@ -1,6 +1,7 @@
 namespace Network.ClientEngine.GameClient.Social.Clans.Requests
 {
     using Network.ClientEngine.GameClient.Social.Requests;
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
@@ -17,15 +18,14 @@ namespace Network.ClientEngine.GameClient.Social.Clans.Requests
                 OldName = oldName,
                 NewName = newName
             };
-            // Packed under key 28 like every other request payload.
-            this.Parameters.Add((byte) 28, NetworkDataPacker.ToByteArray(message));
+            // Packed under the Data key like every other request payload.
+            this.Parameters.Add((byte)ClientParameterCode.Data, NetworkDataPacker.ToByteArray(message));
         }
         public override int SubCode
         {
             get
             {
-                // 0x40a is 1034 in the social code space.
-                return 0x40a;
+                return (int)SocialMessageCode.RenameClan;
             }
         }
     }

@@ -1,6 +1,7 @@
 namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Requests
 {
     using Network.ClientEngine.GameClient.Social.Requests;
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
@@ -12,15 +13,15 @@ namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Requests
         public AddToFriendRequest(ulong characterId)
         {
             CharacterData message = new CharacterData(characterId);
-            // The id goes packed inside a CharacterData under key 28.
-            this.Parameters.Add((byte) 28, NetworkDataPacker.ToByteArray(message));
+            // The id goes packed inside a CharacterData under the Data key.
+            this.Parameters.Add((byte)ClientParameterCode.Data, NetworkDataPacker.ToByteArray(message));
         }
         public override int SubCode
         {
             get
             {
-                // 0x3f2 is 1010, the subcode AddToFriendsResponseHandler matches.
-                return 0x3f2;
+                // The subcode AddToFriendsResponseHandler matches.
+                return (int)SocialMessageCode.AddToFriends;
             }
         }
     }

@@ -1,6 +1,7 @@
 namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Requests
 {
     using Network.ClientEngine.GameClient.Social.Requests;
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
@@ -17,8 +18,8 @@ namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Requests
                 RecordsOffset = (uint)offset,
                 RecordsLimit = (uint)count
             };
-            // Packed under key 28 like every other request payload.
-            this.Parameters.Add((byte) 28, NetworkDataPacker.ToByteArray(message));
+            // Packed under the Data key like every other request payload.
+            this.Parameters.Add((byte)ClientParameterCode.Data, NetworkDataPacker.ToByteArray(message));
         }
         public override int SubCode
         {

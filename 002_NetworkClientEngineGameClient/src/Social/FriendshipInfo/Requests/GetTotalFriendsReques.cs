@@ -4,7 +4,7 @@ namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Requests
     using Network.Data.Social;
 
     /// <summary>
-    /// Takes no payload; only the subcode 0x408 (1032) is sent.
+    /// Takes no payload; only the subcode is sent.
     /// </summary>
     internal class GetTotalFriendsReques : SocialServerRequest
     {
@@ -12,7 +12,7 @@ namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Requests
         {
             get
             {
-                return 0x408;
+                return (int)SocialMessageCode.GetTotalFriends;
             }
         }
     }

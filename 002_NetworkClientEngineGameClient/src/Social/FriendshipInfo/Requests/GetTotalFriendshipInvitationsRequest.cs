@@ -12,8 +12,7 @@ namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Requests
         {
             get
             {
-                // 0x3f7 is 1015 in the social code space.
-                return 0x3f7;
+                return (int)SocialMessageCode.GetTotalFriendshipInvitements;
             }
         }
     }

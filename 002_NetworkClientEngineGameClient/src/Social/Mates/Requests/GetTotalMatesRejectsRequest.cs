@@ -6,13 +6,13 @@ namespace Network.ClientEngine.GameClient.Social.Mates.Requests
     internal class GetTotalMatesRejectsRequest : SocialServerRequest
     {
         /// <summary>
-        /// Takes no payload; 0x405 is 1029.
+        /// Takes no payload.
         /// </summary>
         public override int SubCode
         {
             get
             {
-                return 0x405;
+                return (int)SocialMessageCode.GetTotalMatesRejects;
             }
         }
     }

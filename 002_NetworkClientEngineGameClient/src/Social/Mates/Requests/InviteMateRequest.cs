@@ -1,6 +1,7 @@
 namespace Network.ClientEngine.GameClient.Social.Mates.Requests
 {
     using Network.ClientEngine.GameClient.Social.Requests;
+    using Network.Common;
     using Network.Data.Common;
     using Network.Data.Social;
 
@@ -11,14 +12,13 @@ namespace Network.ClientEngine.GameClient.Social.Mates.Requests
         /// </summary>
         public InviteMateRequest(FriendshipPropositionData data)
         {
-            this.Parameters.Add((byte) 28, NetworkDataPacker.ToByteArray(data));
+            this.Parameters.Add((byte)ClientParameterCode.Data, NetworkDataPacker.ToByteArray(data));
         }
         public override int SubCode
         {
             get
             {
-                // 0x3fb is 1019 in the social code space.
-                return 0x3fb;
+                return (int)SocialMessageCode.InviteMate;
             }
         }
     }

@@ -12,8 +12,7 @@ namespace Network.ClientEngine.GameClient.Social.UsersInfo.Requests
         {
             get
             {
-                // 0x3e9 is 1001 within the social server's code space.
-                return 0x3e9;
+                return (int)SocialMessageCode.GetCurrentUserStatistics;
             }
         }
     }

@@ -1,7 +1,9 @@
 namespace Network.ClientEngine.GameClient.Social.UsersInfo.Requests
 {
     using Network.ClientEngine.GameClient.Social.Requests;
+    using Network.Common;
     using Network.Data.Common;
+    using Network.Data.Social;
 
     internal class GetUserStatisticsRequest : SocialServerRequest
     {
@@ -11,15 +13,14 @@ namespace Network.ClientEngine.GameClient.Social.UsersInfo.Requests
         public GetUserStatisticsRequest(ulong characterId)
         {
             CharacterData message = new CharacterData(characterId);
-            // The id is sent packed inside a CharacterData under key 28.
-            this.Parameters.Add((byte) 28, NetworkDataPacker.ToByteArray(message));
+            // The id is sent packed inside a CharacterData under the Data key.
+            this.Parameters.Add((byte)ClientParameterCode.Data, NetworkDataPacker.ToByteArray(message));
         }
         public override int SubCode
         {
             get
             {
-                // 0x3ea is 1002; GetCurrentUserStatisticsRequest uses 1001 instead.
-                return 0x3ea;
+                return (int)SocialMessageCode.GetUserStatistics;
             }
         }
     }

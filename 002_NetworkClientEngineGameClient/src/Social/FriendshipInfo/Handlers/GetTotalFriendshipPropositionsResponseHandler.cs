@@ -1,5 +1,6 @@
 using Network.Data.Social;
 using Network.Data.Common;
+using Network.Common;
 
 namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Handlers
 {
@@ -11,7 +12,7 @@ namespace Network.ClientEngine.GameClient.Social.FriendshipInfo.Handlers
         /// <summary>
         /// Конструктор.
         /// </summary>
-        public GetTotalFriendshipPropositionsResponseHandler() : base((int)SocialMessageCode.GetTotalFriendshipInvitements, (int)SocialErrorCode.GetTotalFriendshipRejects)
+        public GetTotalFriendshipPropositionsResponseHandler() : base((int)SocialMessageCode.GetTotalFriendshipInvitements, (int)ClientReturnCode.QuantityReceived)
         { }
 
         /// <summary>

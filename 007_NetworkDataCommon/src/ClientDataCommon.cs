@@ -280,6 +280,7 @@ namespace Network.Data.Common
         public static object FromByteArray(byte[] data)
         {
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new ClientDataBinder();
             object result = formatter.Deserialize(new System.IO.MemoryStream(data));
             return result;
         }
@@ -292,6 +293,41 @@ namespace Network.Data.Common
             return stream.GetBuffer();
         }
 
+        #endregion
+
+        #region ClientDataBinder
+        /// <summary>
+        /// Lets the unpacker build only the network data classes and the plain values they hold:
+        /// primitives, strings, decimals, dates, enums, and arrays and generic collections of these.
+        /// </summary>
+        private sealed class ClientDataBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !IsAllowed(type))
+                {
+                    throw new SerializationException("Not a network data type: " + typeName);
+                }
+                return type;
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return IsAllowed(type.GetElementType());
+                }
+                if (type.IsGenericType)
+                {
+                    Type definition = type.GetGenericTypeDefinition();
+                    return Array.TrueForAll(type.GetGenericArguments(), IsAllowed)
+                        && (definition.IsSubclassOf(typeof(ClientData)) || definition == typeof(Nullable<>) || definition.Namespace == "System.Collections.Generic");
+                }
+                return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime)
+                    || type == typeof(TimeSpan) || type == typeof(Guid) || type.IsSubclassOf(typeof(ClientData));
+            }
+        }
         #endregion
     }
 }

@@ -82,8 +82,7 @@ public class CardAvailableController : MonoBehaviour
             {
                 if (bigCard)
                 {
-                    // Only a Default frame becomes Available, so other frame states set elsewhere
-                    // are not overridden.
+                    // Only an Unavailable frame becomes Available.
                     if (cardBack.FrameState == HudCardBackController.CardFrameState.Unavailable)
                         cardBack.FrameState = HudCardBackController.CardFrameState.Available;
                 }

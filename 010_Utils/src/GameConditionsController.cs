@@ -263,9 +263,8 @@ public class GameConditionsController {
     }
 
 	/// <summary>
-	/// Win needs at least one win condition. Either all the ordinary ones hold, or any force_win
-	/// one holds. A level with only force_win conditions still counts as won, because result starts
-	/// true. ForceWin overrides everything.
+	/// Win needs at least one win condition. Either all the ordinary ones hold (and there is at
+	/// least one), or any force_win one holds. ForceWin overrides everything.
 	/// </summary>
 	public bool IsWinStatus()
     {
@@ -281,11 +280,13 @@ public class GameConditionsController {
                 if (win.force_win)
                     force_win = force_win || win.CheckCondition();
                 else
+                {
 				    result = result && win.CheckCondition();
-                status_exist = true;
+                    status_exist = true;
+                }
             }
 		}
-		return (result && status_exist) || (force_win && status_exist) || forceWin;
+		return (result && status_exist) || force_win || forceWin;
 	}
 
 	public void ForceWin()

@@ -579,10 +579,10 @@ public class Player
             fittingBuild.SetVisible(false);
             LockStepController lockStepController = BattleControllers.GetLockStepController();
             // Only the command is sent here. The building is really placed when the synchronised
-            // move runs FinishCreateBuilding. The control tower id has to be read before the tower
-            // reference is cleared below.
+            // move runs FinishCreateBuilding. The control tower id (-1 for none) has to be read
+            // before the tower reference is cleared below.
             lockStepController.SendBattleCommand(new PlayerCreateBuildingCommand(
-                lockStepController.BattleMoveNumber, GetId(), fittingBuild.GetControlTower().GetId(),
+                lockStepController.BattleMoveNumber, GetId(), controlTowerObject != null ? controlTowerObject.GetId() : -1,
                 fittingBuild.GetObjectPosition(), fittingBuild.buildType)
                 );
             fittingBuild.SetControlTower(null);

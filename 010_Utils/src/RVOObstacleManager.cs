@@ -150,11 +150,11 @@ public class RVOObstacleManager
 		return newId;
 	}
 	
-	public void UnregisterObstacle(int id)
+	public void UnregisterObstacle(int id, bool isStatic = false)
 	{
-		// An id not held as dynamic is treated as static. Because dynamic and static ids overlap
-		// numerically, a dynamic id always takes precedence.
-		if (dynamicObstacles.ContainsKey(id))
+		// Dynamic and static ids overlap numerically, so a static obstacle is named by isStatic;
+		// otherwise an id not held as dynamic is treated as static.
+		if (!isStatic && dynamicObstacles.ContainsKey(id))
 		{
 			UnregisterDynamicObstacle(id);
 		}

@@ -121,8 +121,9 @@ public partial class ShopScreen : UIDialogBase
     {
         base.OnLateUpdate();
 
-        // Cells are built once, after the profile is ready; isCellsFilled then blocks rebuilding.
-        if (IsReady && !isCellsFilled)
+        // Cells are built once, after the profile is ready and the products manager (where there
+        // is one) is initialized; isCellsFilled then blocks rebuilding.
+        if (IsReady && !isCellsFilled && (ProductsManager.Instance == null || ProductsManager.Instance.Initialized))
         {
             PrecreateCells();
             PrepareDataFromShop();
@@ -274,8 +275,6 @@ public partial class ShopScreen : UIDialogBase
         }
         RecalculateScrollSize();
         isCellsFilled = true;
-        // Reached even when the products manager is not initialized, so those products are never
-        // shown on this screen.
         shopLoadingScreen.SetActive(false);
     }
 

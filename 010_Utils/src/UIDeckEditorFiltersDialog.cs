@@ -22,7 +22,7 @@ public class UIDeckEditorFiltersDialog : UIDialogBase
 		EventManager.Subsribe(GlobalEvents.DeckEditorFilterDialogClose, new Action<object>(this.OnClose));
 	}
 
-	private void OnDestroy()
+	protected override void OnWindowDestroy()
 	{
 		EventManager.Unsubsribe(GlobalEvents.DeckEditorFilterDialogClose, new Action<object>(this.OnClose));
 	}

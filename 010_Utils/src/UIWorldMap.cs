@@ -92,9 +92,9 @@ public class UIWorldMap : MonoBehaviour
 				}
 				else
 				{
-					// A campaign name in the parameters overrides the saved campaign for this
-					// visit without being saved.
-					if (array.Length > 1)
+					// A campaign name in the parameters that names a campaign overrides the saved
+					// campaign for this visit without being saved.
+					if (array.Length > 1 && CampaignsController.Instance.GetCampaignIndexByPrefabName(array[1]) >= 0)
 					{
 						campaignIndexByPrefabName = CampaignsController.Instance.GetCampaignIndexByPrefabName(array[1]);
 					}

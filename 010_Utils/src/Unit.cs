@@ -384,7 +384,7 @@ public abstract class Unit : MoveableGameObject, ITargetSeeker
 		for (int j = i; j < i + count; j++) {
 			weaponControllers[j].SetTarget(target, canLooseByDistance);
 			
-			if (weaponControllers[j].GetTarget() == target && !markerActivated) {
+			if (target != null && weaponControllers[j].GetTarget() == target && !markerActivated) {
                 target.ActivateTargetMarker();
 				markerActivated = true;
 			}

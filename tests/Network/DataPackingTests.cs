@@ -35,5 +35,14 @@ namespace Tests.Network
             Assert.Equal((ulong?)9, unpacked.LiderCharacterId);
             Assert.Null(unpacked.FractionId);
         }
+
+        // A stream naming a type that is not network data is refused, not built.
+        [Fact]
+        public void UnpackerRefusesTypesThatAreNotNetworkData()
+        {
+            var stranger = new System.Collections.Hashtable { ["k"] = 1 };
+
+            Assert.Throws<SerializationException>(() => NetworkDataPacker.FromByteArray(NetworkDataPacker.ToByteArray(stranger)));
+        }
     }
 }

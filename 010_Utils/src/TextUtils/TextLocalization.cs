@@ -216,9 +216,9 @@ namespace TextUtils
         {
             CheckIfInitialized();
 
-            // Uses the start language, not the current one; if it was not loaded and the first
-            // language was chosen, the font can be out of step until the next change.
-            UpdateFont(LocalizationManager.Instance.GetStartLanguage());
+            // The current language once the manager has loaded its languages; before that, the
+            // language it will start with.
+            UpdateFont(LocalizationManager.Instance.GetLanguagesCount() > 0 ? LocalizationManager.Instance.GetCurrentLanguageID() : LocalizationManager.Instance.GetStartLanguage());
         }
 
         private void OnDestroy()

@@ -7,12 +7,19 @@ namespace Utils.Wrappers
         }
 
         /// <summary>
-        /// This file lives under Plugins/Android, so Process always runs the Android hook. The
-        /// other hooks are not called from here.
+        /// Runs the hook of the platform the game is built for.
         /// </summary>
         public void Process()
         {
+#if UNITY_EDITOR
+            EditorProcessCast();
+#elif UNITY_IOS
+            IOS_ProcessCast();
+#elif UNITY_ANDROID
             Android_ProcessCast();
+#else
+            PC_ProcessCast();
+#endif
         }
 
         #region Platform Specific Code

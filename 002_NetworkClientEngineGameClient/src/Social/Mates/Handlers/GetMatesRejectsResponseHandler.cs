@@ -15,7 +15,7 @@ namespace Network.ClientEngine.GameClient.Social.Mates.Handlers
         protected override ClientData DefaultData
         {
             // Gives an empty rejects list when the reply has none.
-            get { return new ClientDataList<MateShortInfoData>(); }
+            get { return new ClientDataList<FriendshipInvitementData>(); }
         }
     }
 }

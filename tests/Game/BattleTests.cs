@@ -191,6 +191,22 @@ namespace Tests.Game
             Assert.True(conditions.IsWinStatus());
         }
 
+        // A level whose only win condition is marked force_win is won once that holds, not before.
+        [Fact]
+        public void ForcedGoalAloneWinsOnlyOnceItHolds()
+        {
+            BattleKit.Start(goals =>
+            {
+                var forced = goals.AddComponent<game::GCTimeLimitWin>();
+                SceneData.Set(forced, "timeLimit", 20f);
+                forced.force_win = true;
+            });
+            var conditions = BC.GetGameConditionsController();
+            Assert.False(conditions.IsWinStatus());
+            conditions.Update(20f);
+            Assert.True(conditions.IsWinStatus());
+        }
+
         // A battle whose goal comes true ends through the frame loop: the match is won in the campaign,
         // the kill and win scores go to the profile and the game-end event fires once; destroying the world
         // (leaving the scene) tears the battle down.
@@ -451,6 +467,31 @@ namespace Tests.Game
         }
 
         static bool InHole(Vector3 p) { return p.x > 40 && p.x < 60 && p.z > 40 && p.z < 60; }
+
+        // A delivered tank's target can be cleared; a second DisableFire while one is on replaces it, and
+        // when it runs out the weapons fire again.
+        [Fact]
+        public void TankTargetClearsAndItsWeaponsReturnAfterARepeatedDisableFire()
+        {
+            BattleKit.Start(waves: "<root><wave id='test_level'><timeline time='0.1' label='first'/>" +
+                "<desc player_id='player2' delivery_object='Dock'><flow label='first' unit='HeavyTank' count='1'/></desc></wave>" +
+                "<limitations id='default_limitation'/></root>", scene: () =>
+            {
+                BattleKit.HeavyTank();
+                Spawner(1, new Vector3(80, 0, 80), "Dock", new Vector3(70, 0, 70));
+            });
+            RunUntil(() => BattleKit.Enemy.GetUnitsOnMap().Count > 0);
+            var tank = BattleKit.Enemy.GetUnitsOnMap()[0];
+            tank.SetTarget(null);
+            Assert.Null(tank.GetTarget(-1));
+
+            Assert.True(tank.GetWeaponControllersCount() > 0 && tank.GetWeaponController().Enabled);
+            tank.TemporarilyChangeAttribute(game::AttrType.DisableFire, 0.5f, 0f, "first", game::ModificatorSpecies.Negative);
+            tank.TemporarilyChangeAttribute(game::AttrType.DisableFire, 0.5f, 0f, "second", game::ModificatorSpecies.Negative);
+            Assert.False(tank.GetWeaponController().Enabled);
+            BattleKit.Run(0.6f);
+            Assert.True(tank.GetWeaponController().Enabled);
+        }
 
         // A delivery base of owner at position (named name, its mover bringing a heavy tank) and its spawner, whose
         // point is at point.

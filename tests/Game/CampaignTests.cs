@@ -126,6 +126,33 @@ namespace Tests.Game
             Assert.Equal(new[] { true, false }, buttons.Select(b => b.buttonObject.GetComponent<UnityEngine.UI.Button>().enabled));
         }
 
+        // The world map shows the saved campaign; a campaign named in its parameters replaces it for
+        // the visit, a name that matches none, or an empty one, keeps the saved one.
+        [Fact]
+        public void WorldMapShowsTheSavedCampaignUnlessItsParametersNameAnother()
+        {
+            ProfileWorld.Start();
+            Kit.Localization();
+            var loader = ProfileWorld.Loader();
+            var controller = Campaigns(Prefab<Campaign>("Campaign_A", 1, 1), Prefab<Campaign>("Campaign_B", 1, 1));
+            ProfileWorld.Part<game::HCPlayerProfileLocalProperties>().SetProperty("CurrentCampaignName", "Campaign_B");
+            foreach (var (parameters, expected) in new[] { ("0;Campaign_A", "Campaign_A"), ("0;Missing", "Campaign_B"), ("0;", "Campaign_B") })
+            {
+                Set(loader, "parameters", parameters);
+                var map = new GameObject("WorldMap", typeof(RectTransform), typeof(UnityEngine.UI.Image));
+                map.AddComponent<game::CampaignChanger>().enabled = false;
+                var title = new GameObject("Title");
+                title.AddComponent<UnityEngine.UI.Text>();
+                Add<game::UIWorldMap>(map, ("m_mapPointPrefab", new GameObject("Point").AddComponent<RectTransform>()),
+                    ("m_levelNameText", title.AddComponent<game::TextUtils.TextLocalization>()),
+                    ("minimap", new GameObject("Minimap").AddComponent<RectTransform>()), ("MinimapMarker", new GameObject("Marker", typeof(RectTransform))));
+                Host.Frame();
+                Assert.Equal(expected, controller.getActiveCampaign().name);
+                UnityEngine.Object.Destroy(map);
+                Host.Frame();
+            }
+        }
+
         // Starting charges the current match's energy cost and loads its scene through the
         // loading screen; without the energy nothing starts, a free start costs nothing.
         [Fact]

@@ -223,6 +223,20 @@ namespace Tests.Game
             Assert.Equal(3, C.GetPlayerDeck().Count);
         }
 
+        // A destroyed filters dialog no longer answers its show event.
+        [Fact]
+        public void DestroyedFiltersDialogNoLongerAnswersItsShowEvent()
+        {
+            var go = new GameObject("Filters");
+            Add<game::UIDeckEditorFiltersDialog>(go, ("m_showEventToTrack", Ev.DeckEditorShowFilters));
+            Host.Frame();
+            UnityEngine.Object.Destroy(go);
+            Host.Frame();
+
+            EventManager.SendEvent(Ev.DeckEditorShowFilters);
+            Assert.False(go.activeSelf);
+        }
+
         // A drag decides by the nearest card: a library card dropped by the library stays out,
         // dropped by the deck joins it; a deck card dropped by the library leaves. One drag at a time;
         // the dragged copy counts as used. Closing without OK drops the edits.

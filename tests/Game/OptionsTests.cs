@@ -128,6 +128,25 @@ namespace Tests.Game
             Assert.Equal("en", manager.GetCurrentLanguageID()); // the choice wins over the Russian device
         }
 
+        // A text that starts after the language was changed takes the font of that language.
+        [Fact]
+        public void TextStartedAfterALanguageChangeTakesThatLanguagesFont()
+        {
+            Fresh();
+            Profile();
+            Host.Language = SystemLanguage.English;
+            var fallback = new Font();
+            Host.RegisterResource("arial-fallback", fallback);
+            var manager = Add<LocalizationManager>("LocalizationManager", ("localizationFile", new TextAsset(
+                "<localizations><sheet name=\"menu\" languages=\"en,jp\"><string id=\"ID_PLAY\" description=\"\">" +
+                "<translation language=\"en\">Play</translation><translation language=\"jp\">Play</translation></string></sheet></localizations>")));
+            Host.Frame();
+            manager.SetLanguage("jp");
+            var play = Localized("ID_PLAY");
+            Host.Frame();
+            Assert.Same(fallback, play.font);
+        }
+
         [Fact]
         public void StartLanguageFallsBackFromDeviceToDefaultToFirstAndUnknownIdsShowThemselves()
         {

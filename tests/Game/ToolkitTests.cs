@@ -249,6 +249,22 @@ namespace Tests.Game
             Assert.False(t.Check());
         }
 
+        sealed class PlatformHooks : game::Utils.Wrappers.SimplePlatformWrapper
+        {
+            public string ran = "";
+            protected override void PC_ProcessCast() { ran += "pc"; }
+            protected override void Android_ProcessCast() { ran += "android"; }
+        }
+
+        // Built for no mobile platform and outside the editor, the wrapper runs the PC hook alone.
+        [Fact]
+        public void PlatformWrapperRunsTheHookOfThePlatformBuiltFor()
+        {
+            var hooks = new PlatformHooks();
+            hooks.Process();
+            Assert.Equal("pc", hooks.ran);
+        }
+
         // ---- parsing and serialization helpers ----
 
         [Fact]

@@ -2212,7 +2212,8 @@ public class Player
     {
         if (BattleControllers.GetGameCardController().IsCanUseCard(targetCard, this))
         {
-            if (BattleControllers.GetGameCardController().UseCard(targetCard, this, true, null, aimSelection))
+            // An aimed unit that died during the drag is no target; the unit under the touch is.
+            if (BattleControllers.GetGameCardController().UseCard(targetCard, this, true, null, aimSelection != null && aimSelection.IsAlive() ? aimSelection : null))
             {
                 applyCardObserver.RaiseEvent(targetCard);
             }

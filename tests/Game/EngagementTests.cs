@@ -310,6 +310,15 @@ namespace Tests.Game
             Assert.Equal(1, props.GetProperty(band, -1)); // only ever rises
             money.ChangeMoney(Cur.Credits, 5000);
             Assert.Equal(4, props.GetProperty(band, -1));
+
+            // A restore of ladder attempts that reaches a count band reports its spend once.
+            var sinks = new System.Collections.Generic.List<string>();
+            Application.LogCallback log = (message, trace, type) => { if (message.Contains("LedderAttemptsAdded")) sinks.Add(message); };
+            Application.logMessageReceived += log;
+            game::AnalyticsManager.Instance.GetEvent<game::RestoredLadderAttemptsAnalyticsEvent>().Activate("Credits", 30);
+            Run(0.1f);
+            Application.logMessageReceived -= log;
+            Assert.Equal(new[] { "GameAnalytics: resource Sink 30 Credits LedderAttemptsAdded:Full" }, sinks);
         }
         static T Asset<T>(string name) where T : Component
         {

@@ -94,9 +94,13 @@ public class UIWorldMap : MonoBehaviour
 				{
 					// A campaign name in the parameters that names a campaign overrides the saved
 					// campaign for this visit without being saved.
-					if (array.Length > 1 && CampaignsController.Instance.GetCampaignIndexByPrefabName(array[1]) >= 0)
+					if (array.Length > 1)
 					{
-						campaignIndexByPrefabName = CampaignsController.Instance.GetCampaignIndexByPrefabName(array[1]);
+						int parameterIndex = CampaignsController.Instance.GetCampaignIndexByPrefabName(array[1]);
+						if (parameterIndex >= 0)
+						{
+							campaignIndexByPrefabName = parameterIndex;
+						}
 					}
 					CampaignsController.Instance.setActiveCampaign(campaignIndexByPrefabName);
 				}

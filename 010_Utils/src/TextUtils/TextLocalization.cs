@@ -218,7 +218,8 @@ namespace TextUtils
 
             // The current language once the manager has loaded its languages; before that, the
             // language it will start with.
-            UpdateFont(LocalizationManager.Instance.GetLanguagesCount() > 0 ? LocalizationManager.Instance.GetCurrentLanguageID() : LocalizationManager.Instance.GetStartLanguage());
+            LocalizationManager locManagerInstance = LocalizationManager.Instance;
+            UpdateFont(locManagerInstance.GetLanguagesCount() > 0 ? locManagerInstance.GetCurrentLanguageID() : locManagerInstance.GetStartLanguage());
         }
 
         private void OnDestroy()
